@@ -1,0 +1,7 @@
+public enum AudioItemState
+{
+    NotLoaded,
+    Stopped,
+    Playing,
+    Fading
+}

@@ -1,0 +1,5 @@
+public enum AudioManagerType
+{
+    SoundTrack,
+    SoundFx,
+}

@@ -1,0 +1,5 @@
+public enum CameraTypeEnum
+{
+    Orthographic = 0,
+    Perspective = 1
+}

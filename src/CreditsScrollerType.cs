@@ -1,0 +1,5 @@
+public enum CreditsScrollerType
+{
+    Vertical,
+	Horizontal,
+}

@@ -1,0 +1,6 @@
+public enum HOTweenPanelMode
+{
+	Default,
+	TargetSelection,
+	PropertySelection
+}

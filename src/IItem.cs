@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IItem
+{
+    void Init(ItemData itemData);
+}

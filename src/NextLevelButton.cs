@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class NextLevelButton : TapButton
+{		
+	public override void TapAction()
+	{	
+		LevelsManager.Instance.SetupNextLevel();
+	}
+}

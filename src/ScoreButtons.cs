@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class ScoreButtons : MonoBehaviour {
+
+    public BaseButton[] buttons;
+
+    void Awake() {
+		foreach(BaseButton b in buttons){
+			Debug.Log("button");
+			b.OnTouch += HandleButtonOnTouch;
+		}
+    }
+
+    void HandleButtonOnTouch (Touchable sender){
+		var LS = LevelsManager.Instance;
+		// Home and List toggle the pause before leaving. Next does nothing when there is no next
+		// level, and other ids are ignored.
+		switch(sender.id){
+		case "Home":
+			TimeManager.TogglePause();
+			Global.RootFMS.ChangeState("HomeState","Loader");
+			break;
+		case "List":
+			TimeManager.TogglePause();
+			Global.RootFMS.ChangeState("LevelSelectorState","Loader");
+			break;
+		case "Next":
+			if (LS.HasNextLevel()) {
+				LS.SetupNextLevel();
+			}
+			break;
+		}
+	}
+}

@@ -1,0 +1,732 @@
+using UnityEngine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using ActionIcon;
+using Holoville.HOTween;
+using Holoville.HOTween.Plugins;
+using System.Text.RegularExpressions;
+
+public class ScoreScreen : AbstractScreen {
+
+    /// <summary>
+    /// These values index MonkeysStatsNames and BgColors.
+    /// </summary>
+    private enum MonkeysStat { LooseVinci = 0, Loose = 1, Waiting = 2, Win1 = 3, Win2 = 4, Win3 = 5 };
+
+    public string[] MonkeysStatsNames = new string[]{
+        "MonkeysLooseVinci",
+        "MonkeysLoose",
+        "MonkeysWaiting",
+        "MonkeysWin1",
+        "MonkeysWin2",
+        "MonkeysWin3"
+    };
+
+    public Color[] BgColors = new Color[]{      
+        Tools.Int2FloatColor(181, 120, 255, 255),
+        Tools.Int2FloatColor(181, 120, 255, 255),
+        Tools.Int2FloatColor(105, 212, 230, 255),
+        Tools.Int2FloatColor(146, 217, 66, 255),
+        Tools.Int2FloatColor(255, 201, 86, 255),
+        Tools.Int2FloatColor(245, 78, 73, 255)
+    };
+
+    public BaseButton[] buttons;
+
+    public GameObject starNut1;
+    public GameObject starNut2;
+    public GameObject starNut3;
+    public GameObject bestPathBadge;
+    public GameObject highScoreBadge;
+    public GameObject NewWorldUnlockedBadgePrefab;
+    public GameObject NewLevelUnlockedBadgePrefab;
+    public GameObject NextLevelLockedButton;
+    public GameObject ButtonsContainer;
+    public NutGenerator Generator;
+    public exSpriteFont ScoreField;
+    public exSpriteFont LastScoreField;
+    public exSpriteFont LevelStatusField;
+    public exSpriteFont necesssaryItemsField;
+    public exSpriteFont instructionsField;
+    public exSprite missingItemSprite;
+    public exAtlas MonkeysAtlas;
+    public exSprite MonkeysSprite;
+    public exSprite basketNuts;
+    public exSprite Bg;
+    public PercentBar InkBar;
+    public ParticleEmitter Emmiter;
+    public GameObject TL;
+    public float PercentIncrement = 0.01f;
+    public float nutProcessorUpdateStep = 0.05f;
+    public float BPM = 135f;
+    public float Compass = 4f;
+    public GUIText DebugLengthField;
+    public GUIText DebugSpeedField;
+    public GUIText DebugMovementsField;
+    public GUIText DebugBestPathField;
+    public GUIText DebugWorldField;
+    public GUIText DebugLevelField;
+
+    private float _fsp = 0.3333333f;
+    private float _ssp = 0.6666666f;
+    private float _tsp = 1f;
+    private float _atsp = 0.83f;
+    private float _gwsa = 0.86f;
+    private float _BPS;
+    private float _spb;
+    private float _sbt;
+    private float _ppb;
+    private float _asp = float.NaN;
+    private float _pa;
+    private float _or;
+    private bool _gs;
+    private float _as;
+    private int _ls;
+    private float _crp;
+    private string _aal = "NONE";
+    private GameObject _nwb;
+    private GameObject _nlb;
+    private Vector3 _nwbp = new Vector3(134f, -147f, -12f);
+    private Vector3 _nlbp = new Vector3(134f, -75f, -12f);
+    private Vector3 _nlwbmp = new Vector3(134f, -103f, -12f);
+    private Vector3 _lbcp = new Vector3(-16f, 0f, 0f);
+    private string _ln;
+    private float _bfmo = 60f;
+    private LevelManager<InkMonkeyLevelScoreData> _lm;
+    private Vector2 _bfo = Vector2.zero;
+    private static Dictionary<string, int> dw;
+
+    // Use this for initialization
+    protected override void OnAwake() {
+
+        Vector3 p = AlignmentManager.TL;
+        p.z = -10f;
+        TL.transform.position = p;
+
+        starNut1.transform.localScale = highScoreBadge.transform.localScale = bestPathBadge.transform.localScale = starNut3.transform.localScale = starNut2.transform.localScale = Vector3.zero;
+
+        _lm = LevelManager<InkMonkeyLevelScoreData>.Get();
+
+        if (Global.LOW_PERFORMANCE) {
+            StopOscillators();
+        }
+        foreach (BaseButton button in buttons) {
+            if (button.id == "Next") {
+
+                SetupNextLevelButton(button);
+
+            } else {
+                button.OnTouch += new TouchableHandle(HandleButtonOnTouch);
+            }
+        }
+        // This assignment overrides any PercentIncrement set in the inspector, so the count-up
+        // speed is always 0.01 per tick.
+        PercentIncrement = 0.01f;
+        InkBar.LerpFactor = 0.2f;
+        // The timing values come from the music tempo. At 135 BPM and a Compass of 4, _BPS = 2.25,
+        // _spb = 0.5625, _sbt = 5 / 2.25 ≈ 2.22 s and _ppb ≈ 0.0833.
+        _BPS = BPM / 60f;
+        _spb = _BPS / Compass;
+        _sbt = (Compass + 1f) / _BPS;
+        _ppb = 0.333333f / Compass;
+        // This spreads the count-up over about _sbt seconds. At 135 BPM the step is about 0.067 s,
+        // so roughly 33 ticks pass per _sbt window.
+        nutProcessorUpdateStep = _sbt / 33.33333f;
+
+        Type = ScreenType.ScoreScreen;
+
+        base.OnAwake();
+    }
+
+    /// <summary>
+    /// Sets the Next button to one of two states. If the next level or world is open, the button is
+    /// enabled. If not, the button is hidden, the row is shifted by _lbcp, and the count of missing
+    /// items is shown.
+    /// </summary>
+    private void SetupNextLevelButton(BaseButton button) {
+
+        // there is next level available?
+        if (_lm.HasNextLevel()) {
+
+            // if next level is locked...
+            if (_lm.GetNextLevel().locked) {
+                ButtonsContainer.transform.Translate(_lbcp);
+                int l = _lm.GetNextLevel().amountStarsNecessary;
+                int s = _lm.GetAmountStarsCaptured();
+
+                // The number of stars still needed may be zero or negative if the level stays
+                // locked for other reasons. Counts below 10 are padded with a zero, so 7 becomes
+                // "07".
+                int r = l - s;
+                necesssaryItemsField.text = r < 10 ? "0" + r.ToString() : r.ToString();
+                necesssaryItemsField.Commit();
+
+                button.gameObject.SetActive(false);
+            } else {
+                NextLevelLockedButton.gameObject.SetActive(false);
+                button.OnTouch += new TouchableHandle(HandleButtonOnTouch);
+                button.gameObject.SetActive(true);
+            }
+        } else {
+            // check if we have another world unlocked
+            if (_lm.HasNextWorld()) {
+                if (_lm.GetNextWorld().locked) {
+                    ButtonsContainer.transform.Translate(_lbcp);
+                    int ws = _lm.GetNextWorld().amountStarsNecessary;
+                    int gss = _lm.GetAmountStarsCaptured();
+                    int wr = ws - gss;
+
+                    button.gameObject.SetActive(false);
+                    // The world is a bonus world and the stars are complete, so the missing items
+                    // are best-path badges, not stars.
+                    if (wr == 0 && _lm.GetNextWorld().isBonus) {
+
+                        int wBp = _lm.GetNextWorld().amountBadgeNecessary;
+                        int gbs = _lm.GetAmountBadgeCaptured();
+                        int wbr = wBp - gbs;
+
+                        necesssaryItemsField.text = wbr < 10 ? "0" + wbr.ToString() : wbr.ToString();
+                        instructionsField.text = System.Text.RegularExpressions.Regex.Unescape("best path\nneeded");
+                        missingItemSprite.SetSprite(missingItemSprite.atlas, missingItemSprite.atlas.GetIndexByName("bestpath"), false);
+                    } else {
+                        necesssaryItemsField.text = wr < 10 ? "0" + wr.ToString() : wr.ToString();
+                        instructionsField.text = System.Text.RegularExpressions.Regex.Unescape("golden fruits\nneeded");
+                        missingItemSprite.SetSprite(missingItemSprite.atlas, missingItemSprite.atlas.GetIndexByName("goldenfruit"), false);
+                    }
+
+                    missingItemSprite.Commit();
+                    necesssaryItemsField.Commit();
+                    instructionsField.Commit();
+
+                } else {
+                    NextLevelLockedButton.gameObject.SetActive(false);
+                    button.OnTouch += new TouchableHandle(HandleButtonOnTouch);
+                    button.gameObject.SetActive(true);
+                }
+            } else {
+                ButtonsContainer.transform.Translate(_lbcp);
+                // end of game...
+                int worlds = MainGame.instance.fullVersionAmountLevels * MainGame.instance.fullVersionAmountWorlds;
+                int tsc = worlds * 3;
+                int sc = _lm.GetAmountStarsCaptured();
+                int r = tsc - sc;
+
+                int badges = worlds;
+                int bc = _lm.GetAmountBadgeCaptured();
+                int br = badges - bc;
+
+
+                // still missing stars to end the game?
+                if (r > 0) {
+                    necesssaryItemsField.text = r < 10 ? "0" + r.ToString() : r.ToString();
+                    instructionsField.text = System.Text.RegularExpressions.Regex.Unescape("golden fruits\nneeded");
+                    missingItemSprite.SetSprite(missingItemSprite.atlas, missingItemSprite.atlas.GetIndexByName("goldenfruit"), false);
+                    button.gameObject.SetActive(false);
+
+                    // still missing best paths to end the game?
+                } else if (br > 0) {
+                    necesssaryItemsField.text = br < 10 ? "0" + br.ToString() : br.ToString();
+                    instructionsField.text = System.Text.RegularExpressions.Regex.Unescape("best path\nneeded");
+                    missingItemSprite.SetSprite(missingItemSprite.atlas, missingItemSprite.atlas.GetIndexByName("bestpath"), false);
+                    button.gameObject.SetActive(false);
+                } else {
+                    NextLevelLockedButton.gameObject.SetActive(false);
+                    button.OnTouch += new TouchableHandle(HandleButtonOnTouch);
+                    button.gameObject.SetActive(true);
+                }
+
+                missingItemSprite.Commit();
+                necesssaryItemsField.Commit();
+                instructionsField.Commit();
+            }
+        }
+    }
+
+    void HandleButtonOnTouch(Touchable sender) {
+        switch (sender.id) {
+            case "Next":
+                LevelsManager.Instance.SetupNextLevel();
+                break;
+            case "List":
+                TimeManager.TogglePause(0f, 1f);
+                Global.RootFMS.ChangeState("LevelSelectorState", "Loader", false);
+                break;
+            case "Restart":
+                Global.SoundFxAudioManager.PlayOneShotAudio("Button" + UnityEngine.Random.Range(1, 3).ToString(), Vector3.zero, 1f, false, 1f);
+                TimeManager.Play(0f, 1f);
+                HudManager.Instance.PauseBtn.GetComponent<PauseButton>().SetSprite("pauseButton");
+                LevelsManager.Instance.RestartLevel();
+                break;
+            case "Skip":
+                SkipAnimations();
+                break;
+            case "Twitter":
+                // The score uses en-US grouping so that shared text looks the same on every
+                // device. The format "##,#" gives an empty string for 0.
+                Twitter.Share("http://www.fruitsntails.example", "fruitsntails", "I just made " + ScoreManager.Instance.GetScore().ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US")) + " points on " + _ln.ToLower() + "! Can you beat my score? #fruitsntails", "en");
+                break;
+            case "Facebook":
+                Facebook.Share("http://www.fruitsntails.example", "http://www.fruitsntails.example/fruitsntailslogo.jpg", "Fruits'n Tails", "A innovative action puzzle game by Lanledor", "I just made " + ScoreManager.Instance.GetScore().ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US")) + " points on " + _ln.ToLower() + "! Can you beat my score?", "http://www.fruitsntails.example");
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Jumps straight to the final state of the count-up. It returns early once _pa has reached
+    /// _crp, so repeated skips and skips after the count has finished do nothing.
+    /// </summary>
+    public void SkipAnimations() {
+
+        if (_pa >= _crp) {
+            return;
+        }
+        // The pending invokes and the coroutine are cancelled before _pa is set, so no late tick
+        // can run the star effects a second time.
+        CancelInvoke("StartCounting");
+        CancelInvoke("NutProcessor");
+        CancelInvoke("NotifyLevelFailed");
+        StopCoroutine("UpdateScoreField");
+        _pa = _crp;
+
+        InkBar.SkipTo(_crp);
+        _bfo.y = _pa * _bfmo;
+        basketNuts.offset = _bfo;
+
+        Global.SoundFxAudioManager.StopAudio("ScoreStep1");
+        Global.SoundFxAudioManager.StopAudio("ScoreStep1Loop");
+        Global.SoundFxAudioManager.StopAudio("ScoreStep2");
+        Global.SoundFxAudioManager.StopAudio("ScoreStep2Loop");
+        Global.SoundFxAudioManager.StopAudio("ScoreStep3");
+
+        Generator.StopGenerator(true);
+
+        // These checks use the exact thresholds, not the beat-adjusted ones, and they are not
+        // exclusive. Every star earned is added, and the last one that matches sets the final
+        // sprite and status.
+        if (_pa >= _fsp) {
+            ChangeStatusField("KEEP'EM COMING!", Vector2.zero);
+            AddStarNut(starNut1);
+            ChangeMonkeySprite(MonkeysStat.Win1);
+        }
+        if (_pa >= _ssp) {
+            if (_pa >= _atsp) {
+                ChangeStatusField("ALMOST THERE!", Vector2.zero);
+            } else {
+                ChangeStatusField("AWESOME!", Vector2.zero);
+            }
+            AddStarNut(starNut2);
+            ChangeMonkeySprite(MonkeysStat.Win2);
+        }
+        if (_pa >= _tsp) {
+            ChangeStatusField("CONGRATULATIONS!", new Vector2(1.3f, 1.3f));
+            AddStarNut(starNut3);
+            ChangeMonkeySprite(MonkeysStat.Win3);
+        }
+
+        _as = ScoreManager.Instance.GetScore();
+        ScoreField.text = Mathf.RoundToInt(_as).ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
+        StopOscillators();
+        // Badges show with no delay, since nothing plays ahead of them.
+        CheckHighScore(true);
+        CheckBestPath(true);
+        CheckUnlockedWorld(true);
+        CheckUnlockedLevel(true);
+        Global.SoundTrackAudioManager.FadeVolume("MainSoundTrack", GamePlayController.Instance.MainTrackVolume, .03f, false);
+
+    }
+
+    /// <summary>
+    /// Resets all the counting state on each entry, since the screen is reused between levels. The
+    /// music is faded out so the score stingers can be heard.
+    /// </summary>
+    protected override void OnTransitionIn() {
+        ShowDebugData();
+        int lwi = LevelManager<InkMonkeyLevelScoreData>.Get().GetCurrentLevel().index + 1;
+        int wwi = LevelManager<InkMonkeyLevelScoreData>.Get().GetCurrentLevel().worldIndex + 1;
+        _ln = lwi.ToString();
+        _ln = "Chapter: " + wwi.ToString() + " - Level: " + _ln;
+        HudManager.Instance.Hide();
+
+        _gs = false;
+        _bfo = Vector2.zero;
+        basketNuts.offset = _bfo;
+        LastScoreField.text = _ln + " - HIGH SCORE: " + (ScoreManager.Instance.LastScore == 0 ? "0" : ScoreManager.Instance.LastScore.ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US")));
+        ScoreField.text = string.Empty;
+        LevelStatusField.text = string.Empty;
+        _aal = string.Empty;
+        _asp = float.NaN;
+        _pa = 0f;
+        _as = 0f;
+        _crp = ItemsManager.Instance.GetPercentCollectedRightPerLevel();
+        InkBar.ResetBar();
+        Global.SoundTrackAudioManager.FadeVolume("MainSoundTrack", 0f, 0.06f, false);
+        // Below the first star the counting is skipped entirely. The final score is shown and the
+        // failure is signalled at once; _asp is still NaN here, so the non-zero failure text is
+        // picked.
+        if (_crp < _fsp) {
+            ScoreField.text = ScoreManager.Instance.GetScore().ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
+            NotifyLevelFailed();
+            // Passing true also stops the Next button's oscillator, which is the only case where
+            // it stops.
+            StopOscillators(true);
+        } else {
+            ChangeMonkeySprite(MonkeysStat.Waiting);
+            base.Invoke("StartCounting", 0.3f);
+        }
+        LastScoreField.Commit();
+        ScoreField.Commit();
+        base.OnTransitionIn();
+        base.OnTransitionInComplete();
+    }
+
+    private void ShowDebugData() {
+
+        if (DebugLengthField) {
+            DebugLengthField.text = "Length: " + MonkeysManager.Instance.GetTotalTailsLength();
+        }
+        if (DebugSpeedField) {
+            DebugSpeedField.text = "Speed: " + MonkeysManager.Instance.GetTotalTailsAverageSpeed();
+        }
+        if (DebugMovementsField) {
+            DebugMovementsField.text = "Movements: " + MovementCounter.Instance.Count;
+        }
+        if (DebugBestPathField) {
+            DebugBestPathField.text = "BestPath?: " + ScoreManager.Instance.DidBestPath;
+        }
+        if (DebugWorldField) {
+            DebugWorldField.text = "NewWorldUnlocked?: " + LevelsManager.Instance.HasWorldUnlocked;
+        }
+        if (DebugLevelField) {
+            DebugLevelField.text = "NewLevelUnlocked?: " + LevelsManager.Instance.HasLevelUnlocked;
+        }
+    }
+
+    private void StartCounting() {
+        StartCoroutine("UpdateScoreField");
+        InkBar.StartBarUpdate(true);
+        InvokeRepeating("NutProcessor", 0, nutProcessorUpdateStep);
+        Generator.StartGenerator();
+
+        if (UnityEngine.Random.Range(1, 3) == 1) {
+            ChangeStatusField("OK, LET'S SEE", Vector2.zero);
+        } else {
+            ChangeStatusField("SO, DO WE HAVE FRUITS?", Vector2.zero);
+        }
+
+        // This check always passes when reached, because OnTransitionIn only schedules
+        // StartCounting when _crp is at least _fsp. The loop is started delayed by the length of
+        // the intro clip so it follows straight after.
+        if (_crp >= _fsp) {
+            Global.SoundFxAudioManager.PlayAudio("ScoreStep1", false, 1f, 0f);
+            Global.SoundFxAudioManager.PlayAudio("ScoreStep1Loop", true, 1f, Global.SoundFxAudioManager.GetAudioItemByName("ScoreStep1").clip.length);
+            _aal = "ScoreStep1Loop";
+        }
+
+    }
+
+    /// <summary>
+    /// Stops every timer, coroutine and sound started on this screen, so nothing keeps running into
+    /// the next screen.
+    /// </summary>
+    protected override void OnTransitionOut(Action OnTransitionOutComplete) {
+        HudManager.Instance.Show();
+        MonkeysManager.Instance.ChangeMonkeysMotionState("MONKEY-STOPPED");
+        Global.SoundFxAudioManager.StopAllSounds();
+        Generator.StopGenerator(true);
+        InkBar.StopBarUpdate();
+        CancelInvoke("StartCounting");
+        CancelInvoke("NutProcessor");
+        CancelInvoke("NotifyLevelFailed");
+        StopCoroutine("UpdateScoreField");
+        StopCoroutine("UpdateGameOverScoreField");
+        base.OnTransitionOut(null);
+        base.OnTransitionOutComplete();
+        OnTransitionOutComplete();
+    }
+
+    /// <summary>
+    /// Called repeatedly at nutProcessorUpdateStep while counting. Each tick raises _pa by
+    /// PercentIncrement toward _crp, and the counting ends on the first tick where _pa passes _crp.
+    /// At 0.01 per tick, a _crp of 0.7 takes about 71 ticks.
+    /// </summary>
+    private void NutProcessor() {
+        CheckStarsPercent();
+
+        // This uses a strict greater-than, so the tick that reaches _crp exactly still draws the
+        // bar and stars before the counting stops.
+        if (_pa > _crp) {
+            StopCoroutine("UpdateScoreField");
+            CancelInvoke("NutProcessor");
+            // _asp holds the threshold that CheckStarsPercent last reached. A value of 0 means no
+            // star was won, so the level is shown as failed instead of badges.
+            if (_asp == 0f) {
+                Invoke("NotifyLevelFailed", 1f);
+            } else {
+                // When all three stars were won (_asp == 1), the badges appear after a beat delay.
+                // Otherwise they appear at once, since no star fanfare needs to finish first.
+                CheckHighScore(_asp < 1f);
+                CheckBestPath(_asp < 1f);
+                CheckUnlockedWorld(_asp < 1f);
+                CheckUnlockedLevel(_asp < 1f);
+            }
+            if (_aal != string.Empty) {
+                Global.SoundFxAudioManager.FadeVolume(_aal, 0f, .005f, true);
+            }
+
+            StopOscillators();
+            _as = ScoreManager.Instance.GetScore();
+            ScoreField.text = Mathf.RoundToInt(_as).ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
+            Global.SoundTrackAudioManager.FadeVolume("MainSoundTrack", GamePlayController.Instance.MainTrackVolume, .03f, false);
+            return;
+        }
+
+        // op is the fraction of the counting done so far, from 0 to 1. The nut generator is
+        // stopped gently once when op reaches _gwsa (0.86), so falling nuts can land before the
+        // count ends; _gs keeps that from repeating.
+        float op = _pa / _crp;
+        if (op >= _gwsa && !_gs) {
+            _gs = true;
+            Generator.StopGenerator(false);
+        }
+
+        // The bar tracks op mapped into the range 0 to _crp, while the basket scrolls by _pa times
+        // _bfmo. For example, _pa of 0.5 gives a y offset of 30.
+        InkBar.Percent = Tools.GetFloatInRange(0f, _crp, op);
+        _bfo.y = _pa * _bfmo;
+        basketNuts.offset = _bfo;
+        _pa += PercentIncrement;
+    }
+
+    private void StopOscillators(bool stopNextButton = false) {
+        Oscillator[] components = transform.GetComponentsInChildren<Oscillator>();
+        for (int i = 0; i < components.Length; i++) {
+            if (stopNextButton) {
+                components[i].StopOscillator();
+            } else if (components[i].gameObject.name != "Button-Next") {
+                components[i].StopOscillator();
+            }
+        }
+    }
+
+    private void NotifyLevelFailed() {
+        foreach (BaseButton button in buttons) {
+            if (button.id == "Facebook" || button.id == "Twitter") {
+                button.gameObject.SetActive(false);
+            }
+        }
+        InkBar.gameObject.SetActive(false);
+        ChangeMonkeySprite(MonkeysStat.LooseVinci);
+        if (_asp == 0f) {
+            if (UnityEngine.Random.Range(1, 3) == 1) {
+                ChangeStatusField("WELL ... IT'S A START", Vector2.zero);
+            } else {
+                ChangeStatusField("WE'LL NEED MORE FRUITS", Vector2.zero);
+            }
+        } else if (UnityEngine.Random.Range(1, 3) == 1) {
+            ChangeStatusField("NO FRUITS FOR YOU", Vector2.zero);
+        } else {
+            ChangeStatusField("THAT'S ... EMPTY!", Vector2.zero);
+        }
+        InkBar.StopAnimations();
+        StopOscillators();
+        Global.SoundTrackAudioManager.FadeVolume("MainSoundTrack", GamePlayController.Instance.MainTrackVolume, .03f, false);
+    }
+
+    private IEnumerator UpdateScoreField() {
+        while (true) {
+            // The displayed score eases each frame toward the final score multiplied by the bar's
+            // current percent, so it rises along with the bar.
+            _as = Mathf.Lerp(_as, ScoreManager.Instance.GetScore() * InkBar.Percent, 0.7f);
+            ScoreField.text = Mathf.RoundToInt(_as).ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
+            yield return null;
+        }
+    }
+
+    /// <summary>
+    /// Any running scale tween is killed first, so fast status changes restart cleanly from 0.4.
+    /// Vector2.zero stands for the default target scale of 1.
+    /// </summary>
+    private void ChangeStatusField(string status, Vector2 fieldScale) {
+        HOTween.Kill(LevelStatusField);
+        LevelStatusField.scale = new Vector2(0.4f, 0.4f);
+        LevelStatusField.text = status;
+        TweenParms tp = new TweenParms().Prop("scale", fieldScale == Vector2.zero ? Vector2.one : fieldScale).Ease(EaseType.EaseOutElastic);
+        HOTween.To(LevelStatusField, 0.8f, tp);
+    }
+
+    private void ChangeMonkeySprite(MonkeysStat stat) {
+        HOTween.Kill(MonkeysSprite);
+        HOTween.Kill(Bg);
+        MonkeysSprite.scale = new Vector2(0.4f, 0.4f);
+        // The colour channels are given on a 0 to 255 scale, but Unity's Color uses 0 to 1. Only
+        // the alpha fade from 0 to 1 follows the usual range.
+        MonkeysSprite.color = new Color(255f, 255f, 255f, 0f);
+
+        // MonkeysStatsNames and BgColors are indexed by the enum value, so both must keep the same
+        // order and length as MonkeysStat.
+        MonkeysSprite.SetSprite(MonkeysAtlas, MonkeysAtlas.GetIndexByName(MonkeysStatsNames[(int)stat]), false);
+        MonkeysSprite.Commit();
+
+        TweenParms tp = new TweenParms()
+                            .Prop("scale", new Vector2(1f, 1f))
+                            .Prop("color", new Color(255f, 255f, 255f, 1f))
+                            .Ease(EaseType.EaseOutBack).
+                            UpdateType(UpdateType.TimeScaleIndependentUpdate);
+
+        HOTween.To(MonkeysSprite, 0.3f, tp);
+
+        TweenParms btp = new TweenParms()
+                            .Prop("color", BgColors[(int)stat])
+                            .UpdateType(UpdateType.TimeScaleIndependentUpdate);
+
+        HOTween.To(Bg, 1f, btp);
+    }
+
+    /// <summary>
+    /// The thresholds are checked from the highest down, so a skipped tick still lands on the
+    /// highest star reached. Each branch runs its effects only once, guarded by _asp. The third
+    /// star triggers _ppb early, and the second triggers a quarter of _ppb early, so each star
+    /// lands on the music beat.
+    /// </summary>
+    private void CheckStarsPercent() {
+        if (_pa >= _tsp - _ppb) {
+            if (_asp != _tsp) {
+                ChangeStatusField("CONGRATULATIONS!", new Vector2(1.3f, 1.3f));
+                Emmiter.Emit(30);
+                AddStarNut(starNut3);
+                ChangeMonkeySprite(MonkeysStat.Win3);
+                _asp = _tsp;
+                Global.SoundFxAudioManager.StopAudio("ScoreStep2Loop");
+                Global.SoundFxAudioManager.PlayAudio("ScoreStep3", false, 1f, 0f);
+            }
+        } else if (_pa >= _atsp) {
+            if (_asp != _atsp) {
+                ChangeStatusField("ALMOST THERE!", Vector2.zero);
+                _asp = _atsp;
+            }
+        } else if (_pa >= _ssp - _ppb * 0.25f) {
+            if (_asp != _ssp) {
+                ChangeStatusField("AWESOME!", Vector2.zero);
+                Emmiter.Emit(20);
+                AddStarNut(starNut2);
+                ChangeMonkeySprite(MonkeysStat.Win2);
+                _asp = _ssp;
+                Global.SoundFxAudioManager.StopAudio("ScoreStep1Loop");
+                Global.SoundFxAudioManager.PlayAudio("ScoreStep2", false, 1f, 0f);
+                Global.SoundFxAudioManager.PlayAudio("ScoreStep2Loop", true, 1f, Global.SoundFxAudioManager.GetAudioItemByName("ScoreStep2").clip.length);
+                _aal = "ScoreStep2Loop";
+            }
+        } else if (_pa >= _fsp) {
+            if (_asp != _fsp) {
+                Emmiter.Emit(10);
+                ChangeStatusField("KEEP'EM COMMING!", Vector2.zero);
+                AddStarNut(starNut1);
+                ChangeMonkeySprite(MonkeysStat.Win1);
+                _asp = _fsp;
+            }
+        } else {
+            // Below the first star, _asp is set to 0, which NutProcessor and NotifyLevelFailed
+            // read as no star won.
+            _asp = 0f;
+        }
+    }
+
+    private void CheckUnlockedWorld(bool noDelay = false) {
+        if (LevelsManager.Instance.HasWorldUnlocked) {
+            // A new badge is created on each call. A skip after the counting has ended returns
+            // early, so this is not reached twice that way.
+            _nwb = (GameObject)Instantiate(NewWorldUnlockedBadgePrefab);
+            _nwb.SetActive(false);
+            _nwb.transform.parent = transform;
+            // When both a world and a level are unlocked, each badge takes its own slot. When only
+            // one is unlocked, it takes the middle position _nlwbmp.
+            _nwb.transform.localPosition = LevelsManager.Instance.HasLevelUnlocked ? _nwbp : _nlwbmp;
+            _nwb.transform.localScale = new Vector3(3f, 3f, 3f);
+            HOTween.To(_nwb.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _spb * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, _nwb));
+        }
+    }
+
+    private void CheckUnlockedLevel(bool noDelay = false) {
+        if (LevelsManager.Instance.HasLevelUnlocked) {
+            _nlb = (GameObject)Instantiate(NewLevelUnlockedBadgePrefab);
+            _nlb.SetActive(false);
+            _nlb.transform.parent = transform;
+            _nlb.transform.localPosition = LevelsManager.Instance.HasWorldUnlocked ? _nlbp : _nlwbmp;
+            _nlb.transform.localScale = new Vector3(3f, 3f, 3f);
+
+            HOTween.To(_nlb.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _spb * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, _nlb));
+        }
+    }
+
+    private void CheckBestPath(bool noDelay = false) {
+        if (ScoreManager.Instance.DidBestPath) {
+            bestPathBadge.SetActive(false);
+            bestPathBadge.transform.localScale = new Vector3(3f, 3f, 3f);
+            HOTween.To(bestPathBadge.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _spb * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, bestPathBadge));
+        }
+    }
+
+    private void OnBadgeMotionStart(TweenEvent data) {
+
+        // The badge is passed as the first OnStart parameter. It is kept hidden until its delayed
+        // tween begins, and then shown here.
+        GameObject badge = ((object[])data.parms)[0] as GameObject;
+        if (badge == bestPathBadge) {
+            Global.SoundFxAudioManager.PlayOneShotAudio("ScoreBestPathBadge", Vector3.zero, 1f, false, 1f);
+        } else if (badge == highScoreBadge) {
+            Global.SoundFxAudioManager.PlayOneShotAudio("ScoreHighScoreBadge", Vector3.zero, 1f, false, 1f);
+            // The high-score line takes the text that ScoreField shows at that moment, so it
+            // depends on the score already being final.
+            UpdateHighScoreField();
+        }
+
+        badge.SetActive(true);
+
+        ParticlesContainer pe = badge.GetComponentInChildren<ParticlesContainer>();
+
+        if (pe != null) {
+            if (pe.sparkling) {
+                pe.sparkling.emit = true;
+            }
+            if (pe.oneShot) {
+                pe.oneShot.Emit();
+            }
+        }
+
+    }
+
+    private void CheckHighScore(bool noDelay = false) {
+        if (ScoreManager.Instance.IsBestScore) {
+            highScoreBadge.SetActive(false);
+            highScoreBadge.transform.localScale = new Vector3(3f, 3f, 3f);
+            HOTween.To(highScoreBadge.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _spb * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, highScoreBadge));
+        }
+    }
+
+    private void UpdateHighScoreField() {
+        HOTween.Kill(LastScoreField);
+        LastScoreField.transform.localScale = Vector3.one;
+        // The tween runs From 1.1 back to 1, which gives a short pop.
+        HOTween.From(LastScoreField.transform, 0.5f, new TweenParms().Prop("localScale", new Vector3(1.1f, 1.1f, 1.1f)).Ease(EaseType.EaseOutBack));
+        LastScoreField.text = _ln + " - HIGH SCORE: " + ScoreField.text;
+    }
+
+    private void AddStarNut(GameObject starNut) {
+        ParticlesContainer pe = starNut.GetComponentInChildren<ParticlesContainer>();
+        if (pe != null) {
+            if (pe.sparkling) {
+                pe.sparkling.emit = true;
+            }
+            if (pe.oneShot) {
+                pe.oneShot.Emit();
+            }
+        }
+        exSprite sprite = starNut.GetComponent<exSprite>();
+        sprite.renderCamera = Global.OrthographicCamera;
+        HOTween.To(starNut.transform, 0.2f, new TweenParms().Prop("localScale", new Vector3(0.5f, 0.5f, 1f)).Ease(EaseType.EaseOutBack));
+        // The star grows to half size, then, after three quarters of a beat, to full size.
+        HOTween.To(starNut.transform, 0.3f, new TweenParms().Delay(_spb * 0.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack));
+    }
+}

@@ -1,0 +1,80 @@
+using UnityEngine;
+using ex2D;
+
+public class Test_GUIList : MonoBehaviour {
+	
+	void Start ()
+	{
+		// Needs a GUIRender on this GameObject, since GetComponent returning null makes the
+		// rootGUI access throw. GUIManager is initialised before any window is added.
+		GUIManager.Init(transform.GetComponent<GUIRender>().rootGUI);
+			
+		var g = new GUIWindow(new Rect(0, 0, 400, 400), "Teste Group"); 
+		g.layout = BaseGUILayout.VERTICAL;
+		
+		var asd = new GUIList(new Rect(0, 0, 300, 300), new Rect(0,0,300,300));
+		// Fifty-seven identical buttons, all labelled "oi", go into the 300x300 list.
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		asd.Add(new GUIButton("oi"));
+		
+		// The list is nested in the window, and only the window is registered with GUIManager.
+		g.Add(asd);
+		
+		GUIManager.Add(g);
+	}
+}
