@@ -3,5 +3,6 @@ public enum AudioItemState
     NotLoaded,
     Stopped,
     Playing,
-    Fading
+    Fading,
+    Paused
 }

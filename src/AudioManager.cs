@@ -70,7 +70,7 @@ public class AudioManager : MonoBehaviour
 			if(AutoLoad)
 				ai.CheckAndLoadAudioClip();
 			ai.State     = (ai.clip == null) 
-				? AudioItemState.None : AudioItemState.Stopped;
+				? AudioItemState.NotLoaded : AudioItemState.Stopped;
 			_audioItems[i] = ai;
 		}
 		
@@ -138,7 +138,7 @@ public class AudioManager : MonoBehaviour
 	/// <param name="position">Position.</param>
 	/// <param name="volume">Volume.</param>
 	/// <param name="autoDispose">If set to <c>true</c> auto-dispose the specified audio.</param>
-	public void PlayOneShotAudio(string audioName, Vector3 position, float volume = 1f, bool autoDispose = false, float pitch = 1f)
+	public void PlayOneShotAudio(string audioName, Vector3 position = default(Vector3), float volume = 1f, bool autoDispose = false, float pitch = 1f)
 	{
 		// An unknown name gives -1, and indexing _oneShotAudios with it throws.
 		int i = GetAudioIndexByName(audioName);

@@ -11,7 +11,7 @@ public class AutoCamera : MonoBehaviour {
     void Awake() {
         exSprite sprite = gameObject.GetComponent<exSprite>();
         switch (type) {
-            case CameraTypeEnum.ORTHOGRAPHIC: {
+            case CameraTypeEnum.Orthographic: {
                 sprite.renderCamera = Global.OrthographicCamera;
                 break;
             }

@@ -1,5 +1,5 @@
 public enum CreditsScrollerType
 {
-    Vertical,
+    VERTICAL,
 	Horizontal,
 }

@@ -1,0 +1,154 @@
+// Stand-in for ex2D (the 2D sprite renderer): exSprite, exSpriteFont, exAtlas, exSpriteAnimation and its clips
+// as plain holders of what is set on them; nothing is drawn.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace ex2D
+{
+	public enum Anchor { TopLeft, TopCenter, TopRight, MidLeft, MidCenter, MidRight, BotLeft, BotCenter, BotRight }
+
+	public class exPlane : MonoBehaviour
+	{
+		public Camera renderCamera;
+		public Anchor anchor = Anchor.MidCenter;
+		public Vector2 offset = Vector2.zero;
+		public float width;
+		public float height;
+		public bool customSize;
+
+		public virtual void Commit() { }
+	}
+
+	public class exSpriteBase : exPlane
+	{
+		public Color color = Color.white;
+		public Vector2 scale = Vector2.one;
+
+		// Mirrors the sprite horizontally by negating its x scale.
+		public void HFlip() { scale.x = -scale.x; }
+		public void VFlip() { scale.y = -scale.y; }
+	}
+
+	public class exAtlas : Object
+	{
+		[System.Serializable]
+		public class Element
+		{
+			public string name;
+		}
+
+		public Element[] elements = new Element[0];
+
+		public int GetIndexByName(string name)
+		{
+			for (int i = 0; i < elements.Length; i++)
+				if (elements[i].name == name) return i;
+			return -1;
+		}
+	}
+
+	public class exSprite : exSpriteBase
+	{
+		public exAtlas atlas;
+		public int index = -1;
+		public bool useAtlas = true;
+
+		public exSpriteAnimation spanim { get { return GetComponent<exSpriteAnimation>(); } }
+
+		public void SetSprite(exAtlas atlas, int index) { SetSprite(atlas, index, true); }
+
+		public void SetSprite(exAtlas atlas, int index, bool useSpriteSize)
+		{
+			this.atlas = atlas;
+			this.index = index;
+		}
+	}
+
+	public class exSpriteFont : exSpriteBase
+	{
+		public string text = string.Empty;
+		public int fontSize = 16;
+		public TextAlignment textAlign;
+		public bool useMultiline;
+		public bool useOutline;
+		public Color topColor = Color.white;
+		public Color botColor = Color.white;
+		public Color outlineColor = Color.black;
+	}
+
+	[System.Serializable]
+	public class exSpriteAnimClip : Object
+	{
+		[System.Serializable]
+		public class FrameInfo
+		{
+			public string textureGUID;
+			public float length;
+			public exAtlas atlas;
+			public int index;
+		}
+
+		public WrapMode wrapMode = WrapMode.Once;
+		public List<FrameInfo> frameInfos = new List<FrameInfo>();
+		public float speed = 1f;
+	}
+
+	public class exSpriteAnimState
+	{
+		public string name;
+		public exSpriteAnimClip clip;
+		public float speed = 1f;
+		public int frame;
+		public float time;
+
+		public exSpriteAnimState(exSpriteAnimClip clip) { this.clip = clip; name = clip.name; speed = clip.speed; }
+	}
+
+	public class exSpriteAnimation : MonoBehaviour
+	{
+		readonly Dictionary<string, exSpriteAnimState> _states = new Dictionary<string, exSpriteAnimState>();
+		exSpriteAnimState _current;
+
+		public exSpriteAnimClip defaultAnimation;
+		public List<exSpriteAnimClip> animations = new List<exSpriteAnimClip>();
+		public bool playAutomatically;
+
+		exSpriteAnimState GetState(string name)
+		{
+			exSpriteAnimState state;
+			if (_states.TryGetValue(name, out state)) return state;
+			exSpriteAnimClip clip = defaultAnimation != null && defaultAnimation.name == name ? defaultAnimation : animations.Find(c => c != null && c.name == name);
+			if (clip == null) return null;
+			_states[name] = state = new exSpriteAnimState(clip);
+			return state;
+		}
+
+		public exSpriteAnimState GetAnimation(string name) { return GetState(name); }
+		public exSpriteAnimState GetCurrentAnimation() { return _current; }
+
+		public bool IsPlaying() { return _current != null; }
+		public bool IsPlaying(string name) { return _current != null && _current.name == name; }
+
+		public void Play(string name) { Play(name, 0); }
+
+		public void Play(string name, int frame)
+		{
+			_current = GetState(name);
+			if (_current != null) _current.frame = frame;
+		}
+
+		public void PlayDefault() { if (defaultAnimation != null) Play(defaultAnimation.name); }
+
+		public void SetFrame(string name, int frame)
+		{
+			exSpriteAnimState state = GetState(name);
+			if (state == null) return;
+			_current = state;
+			state.frame = frame;
+		}
+
+		public void Stop() { _current = null; }
+		public void Pause() { }
+		public void Resume() { }
+	}
+}
