@@ -120,11 +120,11 @@ namespace UnityEngine
 
 		#region Components
 
-		internal Component AddComponentSilently(Type type)
+		internal Component AddComponentSilently(Type type, bool withRequired = false)
 		{
-			// Components a [RequireComponent] names come first, as in Unity.
-			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+			if (withRequired)
+				foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+					if (GetComponent(r.m_Type0) == null) AddComponentSilently(r.m_Type0, true);
 			Component c = (Component)Activator.CreateInstance(type);
 			c.Attach(this);
 			components.Add(c);
@@ -133,6 +133,9 @@ namespace UnityEngine
 
 		public Component AddComponent(Type componentType)
 		{
+			// Components a [RequireComponent] names come first, as in Unity.
+			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			Component c = AddComponentSilently(componentType);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null && activeInHierarchy && !InPrefab) {

@@ -113,7 +113,7 @@ namespace UnityEngine
 				// Components and GameObjects are found only while active in the scene, assets always.
 				Component c = o as Component;
 				GameObject g = o as GameObject ?? (c != null ? c.gameObject : null);
-				if (g != null && (g.isPrefab || !g.activeInHierarchy)) continue;
+				if (g != null && (!g.inScene || !g.activeInHierarchy)) continue;
 				result.Add(o);
 			}
 			return result.ToArray();

@@ -131,7 +131,7 @@ namespace UnityEngine
 			GameObject go = new GameObject(name, false);
 			go.isPrefab = true;
 			if (component != null && !component.IsAbstract) {
-				Component c = go.AddComponentSilently(component);
+				Component c = go.AddComponentSilently(component, true);
 				FillBlanks(c, go, depth);
 			}
 			return go;

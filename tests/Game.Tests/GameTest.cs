@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,8 +9,9 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Each test starts on a clean stand-in engine: no objects, time at zero, the game's Resources
-	/// folder, a save folder of its own and the three cameras the game finds by tag.
+	/// Each test starts on a clean stand-in engine (no objects, time at zero, the game's Resources
+	/// folder, a save folder of its own) and with the game's cached progress and preferences dropped,
+	/// as on a fresh start of the application.
 	/// </summary>
 	public abstract class GameTest : IDisposable
 	{
@@ -23,29 +25,22 @@ namespace Game.Tests
 			SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(SaveFolder);
 			Application.persistentDataPath = SaveFolder;
+			DropStatic(typeof(BasePlayerPreference<JaltaNiaPreference>), "instance");
+			DropStatic(typeof(LevelManager<InkMonkeyLevelScoreData>), "instance");
 			TouchManager.Init();
 			TimeManager.Play(0f, 1f);
-			MakeCamera(CameraType.ORTHOGRAPHIC, true);
-			MakeCamera(CameraType.PERSPECTIVE, false);
-			MakeCamera(CameraType.TAIL_ZOOM, true);
 		}
 
-		static string RepoRoot()
+		static void DropStatic(Type type, string field)
+		{
+			type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, null);
+		}
+
+		internal static string RepoRoot()
 		{
 			string dir = AppContext.BaseDirectory;
 			while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
 			return dir;
-		}
-
-		static Camera MakeCamera(string tag, bool orthographic)
-		{
-			GameObject go = new GameObject(tag);
-			go.tag = tag;
-			go.transform.position = new Vector3(0, 0, -500);
-			Camera cam = go.AddComponent<Camera>();
-			cam.orthographic = orthographic;
-			cam.orthographicSize = Screen.height * 0.5f;
-			return cam;
 		}
 
 		/// <summary>A touch that begins at a world point, seen from the orthographic camera, for the next frame.</summary>
@@ -57,6 +52,11 @@ namespace Game.Tests
 		protected static void Frames(int count)
 		{
 			for (int i = 0; i < count; i++) PlayerLoop.Step();
+		}
+
+		protected static void Seconds(float seconds)
+		{
+			PlayerLoop.Run(seconds);
 		}
 
 		public virtual void Dispose()
