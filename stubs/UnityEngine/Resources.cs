@@ -102,7 +102,7 @@ namespace UnityEngine
 		/// <summary>
 		/// A missing asset comes back blank; a missing prefab as a GameObject named after the path's last
 		/// segment carrying the MonoBehaviour of that name or of the type asked for. Data files (TextAsset)
-		/// that are not there stay null.
+		/// that are not there stay null, and so does an untyped path that names no MonoBehaviour.
 		/// </summary>
 		static Object Placeholder(string path, Type type)
 		{
@@ -117,7 +117,9 @@ namespace UnityEngine
 				result.name = name;
 			} else {
 				Type component = typeof(Component).IsAssignableFrom(type) ? type : GameObject.FindType(name);
-				if (component != null && !typeof(MonoBehaviour).IsAssignableFrom(component) && type == typeof(Object)) component = null;
+				// Asked for no type, a path is taken for a prefab only when a MonoBehaviour bears its name:
+				// anything else (a data file that is not there, say) stays null.
+				if (type == typeof(Object) && (component == null || !typeof(MonoBehaviour).IsAssignableFrom(component))) return null;
 				GameObject go = BlankGameObject(name, component, 0);
 				go.isPrefab = true;
 				result = typeof(Component).IsAssignableFrom(type) ? (Object)go.GetComponent(type) : go;

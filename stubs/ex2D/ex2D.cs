@@ -7,6 +7,8 @@ namespace ex2D
 {
 	public enum Anchor { TopLeft, TopCenter, TopRight, MidLeft, MidCenter, MidRight, BotLeft, BotCenter, BotRight }
 
+	// Like ex2D's planes, a sprite draws through a MeshRenderer of its own.
+	[RequireComponent(typeof(MeshRenderer))]
 	public class exPlane : MonoBehaviour
 	{
 		public Camera renderCamera;
