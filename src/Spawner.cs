@@ -39,6 +39,9 @@ public class Spawner : MonoBehaviour {
 	}
 
 	public GameObject SpawnByName( string name ){
+		foreach( GameObject prefab in Prefabs ){
+			if( prefab.name == name ) return Instantiate( prefab ) as GameObject;
+		}
 		return null;
 	}
 }
