@@ -1,0 +1,77 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class AudioTests : GameTest
+	{
+		static AudioClip Clip(string path, float length)
+		{
+			AudioClip clip = new AudioClip();
+			clip.name = path.Substring(path.LastIndexOf('/') + 1);
+			clip.length = length;
+			Resources.Register(path, clip);
+			return clip;
+		}
+
+		[Fact]
+		public void AudioManagerPlaysLoopsFadesAndQueues()
+		{
+			Clip("Sounds/SoundFx/Coin", 1f);
+			Clip("Sounds/SoundFx/Go", 2f);
+			Clip("Sounds/SoundTrack/MainSoundTrack", 5f);
+			Example.Scene.Build();
+			Frames(1);
+			AudioManager fx = Global.SoundFxAudioManager, music = Global.SoundTrackAudioManager;
+
+			fx.PlayAudio("Coin");
+			Assert.True(fx.IsPlaying("Coin"));
+			Seconds(1.1f);
+			Assert.True(fx.IsStopped("Coin"));
+
+			music.PlayAudio("MainSoundTrack", true);
+			Seconds(6f);
+			Assert.True(music.IsPlaying("MainSoundTrack"));
+			music.FadeVolume("MainSoundTrack", 0.5f, 0.2f);
+			Frames(1);
+			Assert.True(music.IsFading("MainSoundTrack"));
+			Seconds(2f);
+			Assert.Equal(0.5f, music.GetAudioItemByName("MainSoundTrack").Volume, 2);
+			Assert.True(music.IsPlaying("MainSoundTrack") && !music.IsFading("MainSoundTrack"));
+			music.FadeVolume("MainSoundTrack", 0f, 0.2f, true);
+			Seconds(2f);
+			Assert.True(music.IsStopped("MainSoundTrack"));
+			Assert.False(music.GetAudioItemByName("MainSoundTrack").source.isPlaying);
+
+			fx.PlayAudiosInQueue("Coin", "Go", 0.7f, true);
+			AudioSource go = fx.GetAudioItemByName("Go").source;
+			Seconds(1.5f);
+			Assert.True(fx.IsStopped("Coin"));
+			Assert.True(go.isPlaying && go.loop);
+			Assert.Equal(0.7f, go.volume, 3);
+			Assert.Empty(PlayerLoop.Exceptions);
+		}
+
+		[Fact]
+		public void AudioManagersMuteByThePreferences()
+		{
+			Clip("Sounds/SoundFx/Coin", 1f);
+			BasePlayerPreference<JaltaNiaPreference>.Get().SoundFxMute = true;
+			Example.Scene.Build();
+			Frames(1);
+
+			Global.SoundFxAudioManager.PlayAudio("Coin");
+			Global.SoundFxAudioManager.PlayOneShotAudio("Coin");
+			Global.SoundTrackAudioManager.PlayAudio("MainSoundTrack", true);
+			Assert.True(Global.SoundFxAudioManager.GetAudioItemByName("Coin").source.mute);
+			Assert.Null(GameObject.Find("Audio_Coin_1"));
+			Assert.False(Global.SoundTrackAudioManager.GetAudioItemByName("MainSoundTrack").source.mute);
+
+			BasePlayerPreference<JaltaNiaPreference>.Get().SoundFxMute = false;
+			Global.SoundFxAudioManager.PlayOneShotAudio("Coin");
+			Assert.NotNull(GameObject.Find("Audio_Coin_1"));
+			Seconds(1.1f);
+			Assert.Null(GameObject.Find("Audio_Coin_1"));
+		}
+	}
+}
