@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -72,6 +73,33 @@ namespace Game.Tests
 			Assert.NotNull(GameObject.Find("Audio_Coin_1"));
 			Seconds(1.1f);
 			Assert.Null(GameObject.Find("Audio_Coin_1"));
+		}
+
+		[Fact]
+		public void SoundManagerKeepsItsLibraryPlaysTheMainSoundAndMutesAll()
+		{
+			typeof(SoundManager).GetField("inited", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+			AudioClip tap = Clip("Sounds/Tap", 1f);
+			Clip("Sounds/Music", 10f);
+			SoundManager.Init();
+			GameObject button = new GameObject("Button");
+
+			SoundManager.PlaySound(button, "Tap", 0.5f, false);
+			Assert.Same(tap, button.audio.oneShots[0]);
+			Resources.Register("Sounds/Tap", new AudioClip());
+			Assert.Same(tap, SoundManager.GetClip("Tap"));
+			SoundManager.PlayMainSound("Music", 1f, true, 1f);
+			Assert.True(SoundManager.isPlaySoundOnMain());
+
+			SoundManager.Mute(true);
+			GameObject other = new GameObject("Other");
+			SoundManager.PlaySound(other, "Tap", 1f, false);
+			AudioSource main = ((SoundManager)Object.FindObjectOfType(typeof(SoundManager))).audio;
+			Assert.True(button.audio.mute && other.audio.mute && main.mute);
+			SoundManager.Mute(false);
+			Assert.False(button.audio.mute || other.audio.mute || main.mute);
+			SoundManager.StopMainSound();
+			Assert.False(SoundManager.isPlaySoundOnMain());
 		}
 	}
 }
