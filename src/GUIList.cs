@@ -1,12 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// A scroll view: its children are laid out in viewRect, moved by scrollPosition and seen only inside
-/// rect (as GUI.BeginScrollView(position, scrollPosition, viewRect) does).
+/// A list view: its children are laid out in viewRect, placed inside rect, and seen only inside rect
+/// (what does not fit is cut off, as in a scroll view at its start).
 /// </summary>
 public class GUIList : BaseGUI {
 	public Rect viewRect;
-	public Vector2 scrollPosition = Vector2.zero;
 
 	public GUIList(Rect position, Rect viewRect) {
 		rect = position;
@@ -14,7 +13,7 @@ public class GUIList : BaseGUI {
 	}
 
 	public override void Draw(Rect position, BaseGUILayout parentLayout, Rect clip) {
-		Rect view = new Rect(position.x + viewRect.x - scrollPosition.x, position.y + viewRect.y - scrollPosition.y, viewRect.width, viewRect.height);
+		Rect view = new Rect(position.x + viewRect.x, position.y + viewRect.y, viewRect.width, viewRect.height);
 		DrawChildren(view, parentLayout, Intersect(position, clip));
 	}
 }
