@@ -18,6 +18,7 @@ public class LevelItemController : MonoBehaviour {
 
 	public void Init(BaseLevelData<InkMonkeyLevelScoreData> level){
 		data = level;
+		gameObject.GetComponentInChildren<Touchable>().OnTouch += delegate(Touchable sender) { OnTouch(); };
 
 		locker.gameObject.SetActive (level.IsLocked);
 

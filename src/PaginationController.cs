@@ -28,6 +28,7 @@ public class PaginationController : MonoBehaviour {
 			item.Init((i+1).ToString());
 			item.index = i;
 			item.Deactive();
+			item.OnTouch += HandleItemTouched;
 
 		
 		}

@@ -30,10 +30,13 @@ public class SocialHelper : MonoBehaviour {
 
 	void Start () 
 	{
+		if(autoAuthenticate)
+			Authenticate();
 	}
 
 	public void Authenticate()
 	{
+		Social.localUser.Authenticate(ProcessAuthentication);
 	}	
 
 	public void Authenticate(Action<bool> OnAuthenticate)
@@ -44,13 +47,22 @@ public class SocialHelper : MonoBehaviour {
 			
 	void ProcessAuthentication(bool success)
 	{
+		_authenticate = success;
+#if UNITY_IPHONE
+		if(success)
+			UnityEngine.SocialPlatforms.GameCenter.GameCenterPlatform.ShowDefaultAchievementCompletionBanner(showDefaultAchievementCompletionBanner);
+#endif
+		if(OnAuthenticate != null)
+			OnAuthenticate(success);
 	}
 
 	public void ReportScore(long score, string boardID, Action<bool> OnComplete)
 	{
+		Social.ReportScore(score, boardID, OnComplete);
 	}
 
 	public void ShowLeaderboard ()
 	{
+		Social.ShowLeaderboardUI();
 	}
 }

@@ -56,9 +56,11 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 	}
 
+	// Serialized with its Animation, so the clips added survive Instantiate as in Unity.
+	[System.Serializable]
 	public class AnimationState
 	{
-		internal AnimationClip clip;
+		[SerializeField] internal AnimationClip clip;
 		public string name;
 		public bool enabled;
 		public float weight;
@@ -76,7 +78,7 @@ namespace UnityEngine
 
 	public class Animation : Behaviour, IEnumerable
 	{
-		readonly List<AnimationState> _states = new List<AnimationState>();
+		[SerializeField] List<AnimationState> _states = new List<AnimationState>();
 
 		public AnimationClip clip;
 		public bool playAutomatically = true;

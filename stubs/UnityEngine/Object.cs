@@ -197,7 +197,7 @@ namespace UnityEngine
 			if (type.IsArray) return Serializable(type.GetElementType());
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(type.GetGenericArguments()[0]);
 			if (type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)) return true;
-			if (type.IsGenericType || typeof(Delegate).IsAssignableFrom(type) || type.Namespace == null || type.Namespace.StartsWith("System")) return false;
+			if (type.IsGenericType || typeof(Delegate).IsAssignableFrom(type) || (type.Namespace != null && type.Namespace.StartsWith("System"))) return false;
 			return type.IsValueType || type.IsSerializable;
 		}
 
