@@ -348,6 +348,41 @@ namespace Game.Tests
 			Assert.Equal(4, BasePlayerPreference<JaltaNiaPreference>.Get().VisualizedIntro);
 		}
 
+		static void Swipe(float dx)
+		{
+			Vector2 start = new Vector2(500, 800);
+			Input.SetTouch(start, TouchPhase.Began);
+			Frames(1);
+			Input.SetTouch(start - new Vector2(dx * 0.5f, 0), TouchPhase.Moved);
+			Frames(1);
+			Input.SetTouch(start - new Vector2(dx, 0), TouchPhase.Ended);
+			Seconds(0.7f);
+		}
+
+		[Fact]
+		public void ASwipeBeyondTheThresholdTurnsThePageWithinTheFirstAndLast()
+		{
+			WorldLayout();
+			GoHome();
+			Go("WorldSelectorState");
+			Scrollable scroll = ((WorldSelectorState)Active).scroll;
+			Transform worlds = scroll.target.transform;
+
+			Swipe(150);
+			Assert.Equal(0f, worlds.localPosition.x, 1);
+			Swipe(-300);
+			Assert.Equal(0f, worlds.localPosition.x, 1);
+			Swipe(300);
+			Assert.Equal(-698f, worlds.localPosition.x, 1);
+			Assert.Equal("On", StateOf(Dots(scroll)[1].state));
+			Swipe(300);
+			Swipe(300);
+			Swipe(300);
+			Assert.Equal(-3 * 698f, worlds.localPosition.x, 1);
+			Swipe(-300);
+			Assert.Equal(-2 * 698f, worlds.localPosition.x, 1);
+		}
+
 		[Fact]
 		public void FreeEditionsExtraWorldPageOpensTheFullGamesStore()
 		{
