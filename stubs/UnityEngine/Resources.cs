@@ -102,7 +102,7 @@ namespace UnityEngine
 		/// <summary>
 		/// A missing asset comes back blank; a missing prefab as a GameObject named after the path's last
 		/// segment carrying the MonoBehaviour of that name or of the type asked for. Data files (TextAsset)
-		/// that are not there stay null, and so does an untyped path that names no MonoBehaviour.
+		/// that are not there stay null, and so does an untyped path in a folder of data files.
 		/// </summary>
 		static Object Placeholder(string path, Type type)
 		{
@@ -117,9 +117,11 @@ namespace UnityEngine
 				result.name = name;
 			} else {
 				Type component = typeof(Component).IsAssignableFrom(type) ? type : GameObject.FindType(name);
-				// Asked for no type, a path is taken for a prefab only when a MonoBehaviour bears its name:
-				// anything else (a data file that is not there, say) stays null.
-				if (type == typeof(Object) && (component == null || !typeof(MonoBehaviour).IsAssignableFrom(component))) return null;
+				if (component != null && !typeof(MonoBehaviour).IsAssignableFrom(component) && type == typeof(Object)) component = null;
+				// Asked for no type, a path in the folders the project ships as files (its first folder is
+				// there under the root, or it has none) names data, which stays null when missing.
+				int slash = path.IndexOf('/');
+				if (type == typeof(Object) && component == null && (slash < 0 || Directory.Exists(Path.Combine(root, path.Substring(0, slash))))) return null;
 				GameObject go = BlankGameObject(name, component, 0);
 				go.isPrefab = true;
 				result = typeof(Component).IsAssignableFrom(type) ? (Object)go.GetComponent(type) : go;
