@@ -369,6 +369,7 @@ public class ItemData {
         obj.ChameleonSubTypes = ChameleonSubTypes;
         obj.ChameleonSubTypesAmount = ChameleonSubTypesAmount;
         obj.ChameleonChangeDelay = ChameleonChangeDelay;
+        obj.IsChameleon = IsChameleon;
         obj.Pos = Pos;
         obj.ColorId = ColorId;
         obj.OriginalColorId = OriginalColorId;

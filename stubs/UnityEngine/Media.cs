@@ -124,6 +124,7 @@ namespace UnityEngine
 		public void Blend(string animation, float targetWeight, float fadeLength) { AnimationState s = this[animation]; s.enabled = true; s.weight = targetWeight; }
 		public void Stop() { foreach (AnimationState s in _states) s.enabled = false; }
 		public void Stop(string name) { this[name].enabled = false; }
+		public void Rewind() { foreach (AnimationState s in _states) s.time = 0f; }
 		public void Sample() { }
 
 		public IEnumerator GetEnumerator() { return _states.ToArray().GetEnumerator(); }
