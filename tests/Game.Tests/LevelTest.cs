@@ -30,12 +30,19 @@ namespace Game.Tests
 			Frames(1);
 		}
 
-		/// <summary>Opens a level of the installed data and steps until the monkeys are released.</summary>
+		/// <summary>Opens a level of the installed data, closes its help, steps until the monkeys are released.</summary>
 		protected void OpenLevel(int world, int level)
 		{
 			Progress.SetLevel(world, level);
 			Global.RootFMS.ChangeState("GameState");
-			Seconds(2.5f);
+			Frames(2);
+			Input.PressKey(KeyCode.Escape);
+			Seconds(3f);
+		}
+
+		protected static string Log()
+		{
+			return string.Join("\n", Debug.Messages) + "\n----\n" + string.Join("\n", PlayerLoop.Exceptions);
 		}
 
 		/// <summary>Level 0-0 made of these items instead of its file, without the help popup.</summary>
@@ -116,7 +123,10 @@ namespace Game.Tests
 		{
 			GameObject go = new GameObject(name);
 			if (parent == null) go.SetActive(false);
-			else go.transform.parent = parent;
+			else {
+				go.transform.parent = parent;
+				go.transform.localPosition = Vector3.zero;
+			}
 			return go;
 		}
 

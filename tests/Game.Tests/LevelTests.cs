@@ -27,5 +27,49 @@ namespace Game.Tests
 			Assert.True(MonkeyOf(0).enabled);
 			Assert.Equal("Level 1-1", TopBar.Instance.LevelNameField.text);
 		}
+	
+
+		[Fact]
+		public void DraggingATailOverAFruitOfItsColourCollectsItAndScores()
+		{
+			StartGame();
+			OpenLevel(0, 0);
+
+			Drag(0, new Vector3(-130, -220, 0));
+
+			Assert.Empty(PlayerLoop.Exceptions);
+			Assert.Equal(1, ItemsManager.Instance.GetCollectedRightAmountPerLevel());
+			Assert.Equal(1000, ScoreManager.Instance.GetScore());
+			Assert.Equal("1,000", TopBar.Instance.ScoreField.text);
+			Assert.Equal(1, MovementCounter.Instance.Count);
+			Assert.True(MonkeysManager.Instance.GetTotalTailsLength() > 200);
+			Assert.Equal(3, LevelContainer.Instance.GetComponentsInChildren<Nut>().Length);
+		}
+	
+
+		static readonly Vector3[] BesideFruit = {
+			new Vector3(-130, -220, 0), new Vector3(130, -220, 0), new Vector3(-130, 220, 0), new Vector3(130, 220, 0)
+		};
+
+		[Fact]
+		public void FinishingALevelSavesItsScoreStarsBadgeAndUnlocksAndShowsTheScoreScreen()
+		{
+			StartGame();
+			OpenLevel(0, 0);
+
+			for (int i = 0; i < 4; i++) Drag(i, BesideFruit[i]);
+			Seconds(4f);
+
+			Assert.True(ItemsManager.Instance.LevelIsSuccessful);
+			Assert.True(ScoreManager.Instance.DidBestPath);
+			Assert.True(ScreensManager.Instance.scoreIsActive);
+			Assert.NotNull(Object.FindObjectOfType(typeof(ScoreScreen)));
+			BaseLevelData<InkMonkeyLevelScoreData> saved = LevelManager<InkMonkeyLevelScoreData>.Load().GetLevel(0, 0);
+			Assert.True(saved.completed);
+			Assert.Equal(ScoreManager.Instance.GetScore(), saved.score.bestScore);
+			Assert.True(saved.score.badge);
+			Assert.Equal(3, saved.score.GetAmountBestCapturedStars());
+			Assert.False(LevelManager<InkMonkeyLevelScoreData>.Load().GetLevel(0, 1).locked);
+		}
 	}
 }
