@@ -71,5 +71,52 @@ namespace Game.Tests
 			Assert.Equal(3, saved.score.GetAmountBestCapturedStars());
 			Assert.False(LevelManager<InkMonkeyLevelScoreData>.Load().GetLevel(0, 1).locked);
 		}
+	
+
+		[Fact]
+		public void WastingMoreThanTwoThirdsOfTheFruitFailsTheLevel()
+		{
+			StartGame();
+			OpenLevel(0, 0);
+
+			// Red's tail over the yellow, gray and blue fruits: each is wasted as it returns.
+			Drag(0, new Vector3(150, -250, 0), new Vector3(150, 250, 0), new Vector3(-150, 250, 0));
+
+			Assert.True(ItemsManager.Instance.LevelFailed);
+			Assert.Equal(0f, ItemsManager.Instance.GetPercentCollectedRightPerLevel());
+			Seconds(4f);
+			Assert.True(ScreensManager.Instance.scoreIsActive);
+			Assert.False(LevelManager<InkMonkeyLevelScoreData>.Load().GetLevel(0, 0).completed);
+		}
+
+		[Fact]
+		public void TheNextLevelButtonMovesToTheNextLevelTheNextWorldOrTheFinalState()
+		{
+			StartGame();
+			OpenLevel(0, 0);
+			Vector3 next = NextButton.transform.position;
+
+			Progress.GetLevel(0, 1).locked = false;
+			TouchAt(next);
+			Seconds(3f);
+			Assert.Equal(1, LevelsManager.Instance.ActiveLevelIndex);
+			Assert.True(ItemsManager.Instance.AllItemsReady);
+
+			Progress.SetLevel(0, 23);
+			Progress.GetWorld(1).locked = false;
+			TouchAt(next);
+			Seconds(3f);
+			Assert.Equal(1, LevelsManager.Instance.ActiveWorldIndex);
+			Assert.Equal(0, LevelsManager.Instance.ActiveLevelIndex);
+			Assert.True(ItemsManager.Instance.AllItemsReady);
+
+			// After world 3 comes the bonus world.
+			Progress.SetLevel(2, 23);
+			System.Collections.Generic.List<string> states = new System.Collections.Generic.List<string>();
+			Global.RootFMS.OnAfterChange += s => states.Add(s.StateName);
+			TouchAt(next);
+			Seconds(3f);
+			Assert.Contains("FinalState", states);
+		}
 	}
 }
