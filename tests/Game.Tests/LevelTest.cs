@@ -36,7 +36,7 @@ namespace Game.Tests
 			Progress.SetLevel(world, level);
 			Global.RootFMS.ChangeState("GameState");
 			Frames(2);
-			Input.PressKey(KeyCode.Escape);
+			if (Object.FindObjectOfType(typeof(HelpManager)) != null) Input.PressKey(KeyCode.Escape);
 			Seconds(3f);
 		}
 
@@ -45,18 +45,27 @@ namespace Game.Tests
 			return string.Join("\n", Debug.Messages) + "\n----\n" + string.Join("\n", PlayerLoop.Exceptions);
 		}
 
-		/// <summary>Level 0-0 made of these items instead of its file, without the help popup.</summary>
+		/// <summary>Level 0-0 made of these items instead of its file, without the help popup; opened, or restarted.</summary>
 		protected void OpenLevelWith(int tailLength, int moves, params ItemData[] items)
 		{
 			LevelData data = new LevelData { LevelTailLength = tailLength, LevelMinimumMovements = moves };
 			data.ItemsData.AddRange(items);
 			new SerializeHelper<LevelData>().Serialize(SaveFolder + "/Levels/0/0.gdf", data);
-			OpenLevel(0, 0);
+			if (LevelsManager.Instance == null) OpenLevel(0, 0);
+			else {
+				LevelsManager.Instance.RestartLevel();
+				Seconds(3f);
+			}
 		}
 
 		protected static ItemData Item(string type, string subType, float x, float y)
 		{
-			return new ItemData { Category = type == "Zarachne" || type == "Moloch" ? "Neutral" : "Good", Type = type, SubType = subType, Pos = new Vector3(x, y, 15) };
+			ItemData item = new ItemData { Category = type == "Zarachne" || type == "Moloch" ? "Neutral" : "Good", Type = type, SubType = subType, Pos = new Vector3(x, y, 15) };
+			if (type == "ChameleonNut") {
+				item.ChameleonSubTypes = subType.Split('-');
+				item.ChameleonChangeDelay = 1f;
+			}
+			return item;
 		}
 
 		protected static Monkey MonkeyOf(int colorId) { return MonkeysManager.Instance.GetMonkey(colorId).GetComponent<Monkey>(); }
@@ -74,24 +83,41 @@ namespace Game.Tests
 			Frames(1);
 		}
 
+		static Vector3 _at;
+
 		/// <summary>
 		/// Presses a monkey, drags its tail through the points in steps of 20 units, one frame each,
 		/// and lets go; the tail then returns over what it crossed.
 		/// </summary>
 		protected static void Drag(int colorId, params Vector3[] points)
 		{
-			Vector3 at = MonkeyAt[colorId];
-			Touch(at, TouchPhase.Began);
-			at += new Vector3(5, 5, 0);
-			Touch(at, TouchPhase.Moved);
-			foreach (Vector3 point in points) {
-				int steps = Mathf.CeilToInt(Vector3.Distance(at, point) / 20f);
-				Vector3 from = at;
-				for (int i = 1; i <= steps; i++) Touch(Vector3.Lerp(from, point, (float)i / steps), TouchPhase.Moved);
-				at = point;
-			}
-			Touch(at, TouchPhase.Ended);
+			Press(colorId);
+			MoveThrough(points);
+			Release();
 			Seconds(2f);
+		}
+
+		protected static void Press(int colorId)
+		{
+			_at = MonkeyAt[colorId];
+			Touch(_at, TouchPhase.Began);
+			_at += new Vector3(5, 5, 0);
+			Touch(_at, TouchPhase.Moved);
+		}
+
+		protected static void MoveThrough(params Vector3[] points)
+		{
+			foreach (Vector3 point in points) {
+				int steps = Mathf.CeilToInt(Vector3.Distance(_at, point) / 20f);
+				Vector3 from = _at;
+				for (int i = 1; i <= steps; i++) Touch(Vector3.Lerp(from, point, (float)i / steps), TouchPhase.Moved);
+				_at = point;
+			}
+		}
+
+		protected static void Release()
+		{
+			Touch(_at, TouchPhase.Ended);
 		}
 
 		void RegisterLayouts()
