@@ -21,6 +21,7 @@ namespace Game.Tests
 			Assert.Equal(0, ScoreManager.Instance.GetScore());
 			Assert.Equal(2, LevelContainer.Instance.GetComponentsInChildren<Nut>().Length);
 			Assert.False(ItemsManager.Instance.LevelFailed);
+			Assert.Empty(PlayerLoop.Exceptions);
 		}
 
 		[Fact]
@@ -43,6 +44,7 @@ namespace Game.Tests
 			Assert.Single(Alive<MegaChain>());
 			Seconds(3f);
 			Assert.Equal(110000, ScoreManager.Instance.GetScore());
+			Assert.Empty(PlayerLoop.Exceptions);
 		}
 
 		[Fact]
@@ -60,6 +62,7 @@ namespace Game.Tests
 			Assert.Equal(2, ItemsManager.Instance.Grabbed);
 			Assert.Single(Alive<Chain>());
 			Assert.Empty(Alive<SuperChain>());
+			Assert.Empty(PlayerLoop.Exceptions);
 		}
 
 		[Fact]
@@ -82,6 +85,7 @@ namespace Game.Tests
 			foreach (Nut nut in LevelContainer.Instance.GetComponentsInChildren<Nut>()) if (nut.transform.position.x == 0) painted = nut;
 			Assert.Equal(0, painted.Data.ColorId);
 			Assert.Equal(1, ItemsManager.Instance.GetCollectableAmountPerColor(0));
+			Assert.Empty(PlayerLoop.Exceptions);
 		}
 
 		[Fact]
@@ -98,6 +102,7 @@ namespace Game.Tests
 				Assert.Equal(1, ItemsManager.Instance.GetCollectableAmountPerColor(1 - before));
 				Assert.Equal(0, ItemsManager.Instance.GetCollectableAmountPerColor(before));
 			}
+			Assert.Empty(PlayerLoop.Exceptions);
 		}
 
 		[Fact]
@@ -120,6 +125,7 @@ namespace Game.Tests
 			MoveThrough(new Vector3(-130, -220, 0));
 			Assert.True(BestPathMovements.Instance.PointsComputed);
 			Assert.Contains(Alive<WarningSmall>(), w => w.GetComponent<exSpriteFont>().text == "NO TAIL LENGTH LEFT!");
+			Assert.Empty(PlayerLoop.Exceptions);
 		}
 	}
 }

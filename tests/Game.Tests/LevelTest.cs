@@ -40,11 +40,6 @@ namespace Game.Tests
 			Seconds(3f);
 		}
 
-		protected static string Log()
-		{
-			return string.Join("\n", Debug.Messages) + "\n----\n" + string.Join("\n", PlayerLoop.Exceptions);
-		}
-
 		/// <summary>Level 0-0 made of these items instead of its file, without the help popup; opened, or restarted.</summary>
 		protected void OpenLevelWith(int tailLength, int moves, params ItemData[] items)
 		{
