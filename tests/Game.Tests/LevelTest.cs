@@ -12,7 +12,7 @@ namespace Game.Tests
 	/// level container, the notification and item prefabs. Open a level, then drag tails through the
 	/// stand-in's touches, one frame a step.
 	/// </summary>
-	public abstract class LevelTest : GameTest
+	public abstract partial class LevelTest : GameTest
 	{
 		public static readonly Vector3[] MonkeyAt = {
 			new Vector3(-280, -420, 0), new Vector3(280, -420, 0), new Vector3(-280, 420, 0), new Vector3(280, 420, 0)
@@ -130,6 +130,7 @@ namespace Game.Tests
 			splatter.tag = "Splatter";
 			splatter.AddComponent<exSprite>();
 			Prefab("Prefabs/Items/Splatter", splatter);
+			RegisterScreens();
 		}
 
 		/// <summary>Registered, a layout becomes a prefab; it is then made active, as a saved prefab is.</summary>

@@ -60,6 +60,7 @@ namespace Game.Tests
 			for (int i = 0; i < 4; i++) Drag(i, BesideFruit[i]);
 			Seconds(4f);
 
+			Assert.Empty(PlayerLoop.Exceptions);
 			Assert.True(ItemsManager.Instance.LevelIsSuccessful);
 			Assert.True(ScoreManager.Instance.DidBestPath);
 			Assert.True(ScreensManager.Instance.scoreIsActive);
@@ -85,6 +86,7 @@ namespace Game.Tests
 			Assert.True(ItemsManager.Instance.LevelFailed);
 			Assert.Equal(0f, ItemsManager.Instance.GetPercentCollectedRightPerLevel());
 			Seconds(4f);
+			Assert.Empty(PlayerLoop.Exceptions);
 			Assert.True(ScreensManager.Instance.scoreIsActive);
 			Assert.False(LevelManager<InkMonkeyLevelScoreData>.Load().GetLevel(0, 0).completed);
 		}
@@ -117,6 +119,7 @@ namespace Game.Tests
 			TouchAt(next);
 			Seconds(3f);
 			Assert.Contains("FinalState", states);
+			Assert.Empty(PlayerLoop.Exceptions);
 		}
 	}
 }
