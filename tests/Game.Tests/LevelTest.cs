@@ -206,10 +206,15 @@ namespace Game.Tests
 			top.LevelNameField = Child<exSpriteFont>("LevelName", top.transform);
 			top.ScoreField = Child<exSpriteFont>("Score", top.transform);
 			top.pauseButton = Child<PauseButton>("Pause", top.transform);
-			top.pauseButton.gameObject.AddComponent<exSprite>().atlas = new exAtlas();
+			top.pauseButton.gameObject.AddComponent<exSprite>().atlas = Atlas("pauseButton", "resumeButton");
 			top.restartButton = Child<RestartButton>("Restart", top.transform);
 			top.helpButton = Child<HelpButton>("Help", top.transform);
 			top.tailZoomButton = Child<TailZoomButton>("TailZoom", top.transform);
+			BaseButton[] hudButtons = { top.pauseButton, top.restartButton, top.helpButton, top.tailZoomButton };
+			for (int i = 0; i < hudButtons.Length; i++) {
+				hudButtons[i].transform.localPosition = new Vector3(-150 + 100 * i, 470, 0);
+				hudButtons[i].gameObject.AddComponent<BoxCollider>().size = new Vector3(60, 60, 10);
+			}
 			BottomBar bottom = Child<BottomBar>("BottomBar", t);
 			bottom.levelTitle = Child<exSpriteFont>("Title", bottom.transform);
 

@@ -1,0 +1,190 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The HUD and the screens over a level: pause, help, score, reset progress.</summary>
+	public class ScreenTests : LevelTest
+	{
+		static readonly ItemData[] FourFruits = {
+			Item("Nut", "Red", -130, -220), Item("Nut", "Yellow", 130, -220), Item("Nut", "Blue", -130, 220), Item("Nut", "Gray", 130, 220)
+		};
+
+		static void Tap(Component button)
+		{
+			TouchAt(button.transform.position);
+			Seconds(1f);
+		}
+
+		static T Find<T>() where T : Object
+		{
+			return (T)Object.FindObjectOfType(typeof(T));
+		}
+
+		[Fact]
+		public void HudButtonsPauseRestartOpenHelpAndToggleTheTailZoom()
+		{
+			StartGame();
+			OpenLevelWith(1600, 4, FourFruits);
+			TopBar top = TopBar.Instance;
+			ScreensManager screens = ScreensManager.Instance;
+
+			Tap(top.pauseButton);
+			Assert.True(screens.pauseIsActive && TimeManager.IsPaused);
+			Assert.NotNull(Find<PauseScreen>());
+			Assert.Equal(1, top.pauseButton.Sprite.index);
+			Tap(top.pauseButton);
+			Assert.False(screens.pauseIsActive || TimeManager.IsPaused);
+			Assert.Null(Find<PauseScreen>());
+			Assert.Equal(0, top.pauseButton.Sprite.index);
+
+			Tap(top.helpButton);
+			Assert.True(screens.helpIsActive && TimeManager.IsPaused);
+			Assert.NotNull(Find<HelpScreen>());
+			Tap(top.helpButton);
+			Assert.False(screens.helpIsActive || TimeManager.IsPaused);
+
+			// A tablet starts with the zoom off; the button turns it on, then off.
+			Transform zoom = HudManager.Instance.TailZoom.transform;
+			HudManager.Instance.ShowTailZoom();
+			Seconds(1f);
+			Assert.Equal(Vector3.zero, zoom.localScale);
+			Tap(top.tailZoomButton);
+			HudManager.Instance.ShowTailZoom();
+			Seconds(1f);
+			Assert.Equal(Vector3.one, zoom.localScale);
+			HudManager.Instance.HideTailZoom();
+			Tap(top.tailZoomButton);
+			HudManager.Instance.ShowTailZoom();
+			Seconds(1f);
+			Assert.Equal(Vector3.zero, zoom.localScale);
+
+			Drag(0, new Vector3(-130, -220, 0));
+			Assert.Equal(1000, ScoreManager.Instance.GetScore());
+			Tap(top.pauseButton);
+			Tap(top.restartButton);
+			Seconds(3f);
+			Assert.False(TimeManager.IsPaused);
+			Assert.Equal(0, ScoreManager.Instance.GetScore());
+			Assert.Equal(4, LevelContainer.Instance.GetComponentsInChildren<Nut>().Length);
+			Assert.True(ItemsManager.Instance.AllItemsReady);
+			Assert.Empty(PlayerLoop.Exceptions);
+		}
+		/// <summary>Ends level 0-0 (or one made of FourFruits) with every fruit collected.</summary>
+		static void CollectAll()
+		{
+			for (int i = 0; i < 4; i++) Drag(i, FourFruits[i].Pos);
+			Seconds(1.5f);
+		}
+
+		[Fact]
+		public void EscapeTogglesThePauseScreenButNotOverTheHelpPopupOrTheScoreScreen()
+		{
+			StartGame();
+			Progress.SetLevel(0, 0);
+			Global.RootFMS.ChangeState("GameState");
+			Seconds(2f);
+			Input.PressKey(KeyCode.Escape);
+			Seconds(1f);
+			Assert.Null(Find<HelpManager>());
+			Assert.False(ScreensManager.Instance.pauseIsActive);
+			Seconds(2f);
+
+			Input.PressKey(KeyCode.Escape);
+			Seconds(1f);
+			Assert.True(ScreensManager.Instance.pauseIsActive && TimeManager.IsPaused);
+			Input.PressKey(KeyCode.Escape);
+			Seconds(1f);
+			Assert.False(ScreensManager.Instance.pauseIsActive || TimeManager.IsPaused);
+
+			CollectAll();
+			Assert.True(ScreensManager.Instance.scoreIsActive);
+			Input.PressKey(KeyCode.Escape);
+			Seconds(1f);
+			Assert.True(ScreensManager.Instance.scoreIsActive);
+			Assert.Null(Find<PauseScreen>());
+			Assert.Empty(PlayerLoop.Exceptions);
+		}
+		static BaseButton Button(BaseButton[] buttons, string id)
+		{
+			return System.Array.Find(buttons, b => b.id == id);
+		}
+
+		static PauseScreen OpenPause()
+		{
+			Tap(TopBar.Instance.pauseButton);
+			return Find<PauseScreen>();
+		}
+
+		static List<string> StatesEntered()
+		{
+			List<string> states = new List<string>();
+			Global.RootFMS.OnAfterChange += s => states.Add(s.StateName);
+			return states;
+		}
+
+		[Fact]
+		public void ThePauseScreenStopsTimeAndLowersTheMusicUntilClosedAndHomeLeavesUnpaused()
+		{
+			StartGame();
+			OpenLevelWith(1600, 4, FourFruits);
+			AudioItem music = Global.SoundTrackAudioManager.GetAudioItemByName("MainSoundTrack");
+
+			PauseScreen pause = OpenPause();
+			Seconds(2f);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Equal(0.3f, music.Volume, 2);
+			Assert.Equal("Chapter: 1 - Level: 1", pause.levelField.text);
+			Tap(TopBar.Instance.pauseButton);
+			Seconds(2f);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal(0.6f, music.Volume, 2);
+
+			List<string> states = StatesEntered();
+			Tap(Button(OpenPause().buttons, "Home"));
+			Seconds(2f);
+			Assert.Equal("HomeState", states[0]);
+			Assert.False(TimeManager.IsPaused);
+		}
+
+		[Fact]
+		public void ThePauseScreenNextButtonMovesOnWhenOpenOtherwiseCountsWhatIsMissing()
+		{
+			StartGame();
+			OpenLevelWith(1600, 4, FourFruits);
+			PauseScreen pause = OpenPause();
+			Assert.False(Button(pause.buttons, "Next").gameObject.activeSelf);
+			Assert.Equal("02", pause.necesssaryItemsField.text);
+			Tap(TopBar.Instance.pauseButton);
+
+			Progress.SetLevel(0, 23);
+			pause = OpenPause();
+			Assert.Equal("36", pause.necesssaryItemsField.text);
+			Assert.Equal("golden fruits\nneeded", pause.instructionsField.text);
+			Assert.Equal(0, pause.missingItemSprite.index);
+			Tap(TopBar.Instance.pauseButton);
+
+			// Enough fruits for the bonus world: best-path badges are missing instead.
+			for (int i = 0; i < 50; i++) Progress.GetLevel(i / 24, i % 24).score.SetPercentFruitCaptured(1f);
+			Progress.GetLevel(0, 0).score.SetBadge(true);
+			Progress.SetLevel(2, 23);
+			pause = OpenPause();
+			Assert.Equal("29", pause.necesssaryItemsField.text);
+			Assert.Equal("best path\nneeded", pause.instructionsField.text);
+			Assert.Equal(1, pause.missingItemSprite.index);
+			Tap(TopBar.Instance.pauseButton);
+
+			Progress.SetLevel(0, 0);
+			Progress.GetLevel(0, 1).locked = false;
+			pause = OpenPause();
+			Assert.False(pause.NextLevelLockedButton.activeSelf);
+			Tap(Button(pause.buttons, "Next"));
+			Seconds(2f);
+			Assert.Equal(1, LevelsManager.Instance.ActiveLevelIndex);
+			Assert.False(TimeManager.IsPaused);
+			Assert.Null(Find<PauseScreen>());
+			Assert.Empty(PlayerLoop.Exceptions);
+		}
+	}
+}
