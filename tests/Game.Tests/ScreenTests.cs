@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -185,6 +186,149 @@ namespace Game.Tests
 			Assert.False(TimeManager.IsPaused);
 			Assert.Null(Find<PauseScreen>());
 			Assert.Empty(PlayerLoop.Exceptions);
+		}
+		[Fact]
+		public void TheHelpPopupPausesShowsItsPageAndRecordsItAndItsButtonResumesAndStartsTheLevel()
+		{
+			StartGame();
+			LevelData data = new LevelData { LevelTailLength = 1600, LevelMinimumMovements = 4, showHelpOnOpen = true, tutoriaID = 3 };
+			data.ItemsData.AddRange(FourFruits);
+			new SerializeHelper<LevelData>().Serialize(SaveFolder + "/Levels/0/0.gdf", data);
+			Progress.SetLevel(0, 0);
+			Global.RootFMS.ChangeState("GameState");
+			Seconds(2f);
+
+			HelpManager help = Find<HelpManager>();
+			Assert.True(TimeManager.IsPaused && ScreensManager.Instance.helpPopupIsActive);
+			Assert.Same(help.Atlases[1], help.target.atlas);
+			Assert.Equal(1, help.target.index);
+			Assert.Contains("<LastTutorialViewed>3<", File.ReadAllText(SaveFolder + "/PlayerPreference/PlayerPreference.xml"));
+			Assert.False(TopBar.Instance.pauseButton.IsEnabled);
+			Assert.Equal(string.Empty, TopBar.Instance.LevelNameField.text);
+
+			Tap(help.button);
+			Seconds(1f);
+			Assert.Null(Find<HelpManager>());
+			Assert.False(TimeManager.IsPaused || ScreensManager.Instance.helpPopupIsActive);
+			Assert.True(TopBar.Instance.pauseButton.IsEnabled);
+			Assert.Equal("Level 1-1", TopBar.Instance.LevelNameField.text);
+			Assert.Empty(PlayerLoop.Exceptions);
+		}
+
+		[Fact]
+		public void TheHelpScreenShowsThePagesViewedSoFarAndHidesTheRest()
+		{
+			StartGame();
+			OpenLevelWith(1600, 4, FourFruits);
+			BasePlayerPreference<JaltaNiaPreference>.Get().LastTutorialViewed = 1;
+
+			Tap(TopBar.Instance.helpButton);
+			HelpScreen help = Find<HelpScreen>();
+			HelpScreenImage[] pages = help.container.GetComponentsInChildren<HelpScreenImage>();
+			Assert.Equal(new[] { -1, -1, 0 }, System.Array.ConvertAll(pages, p => p.Sprite.index));
+			Assert.Equal(-698f, help.scroll.target.transform.localPosition.x);
+
+			Tap(help.closeButton);
+			Assert.Null(Find<HelpScreen>());
+			Assert.False(TimeManager.IsPaused);
+			Assert.Empty(PlayerLoop.Exceptions);
+		}
+		/// <summary>How far each star has grown, to two decimals.</summary>
+		static float[] Stars(ScoreScreen score)
+		{
+			return System.Array.ConvertAll(new[] { score.starNut1, score.starNut2, score.starNut3 }, s => Mathf.Round(s.transform.localScale.x * 100) / 100);
+		}
+
+		static int Clones(ScoreScreen score, string name)
+		{
+			int count = 0;
+			foreach (Transform child in score.transform) if (child.name == name + "(Clone)") count++;
+			return count;
+		}
+
+		[Fact]
+		public void TheScoreScreenCountsUpAndSkipJumpsOnceToThreeStarsAndTheBadgesThenSharesAndMovesOn()
+		{
+			StartGame();
+			OpenLevelWith(1600, 4, FourFruits);
+			CollectAll();
+			ScoreScreen score = Find<ScoreScreen>();
+			Seconds(2f);
+			Assert.InRange(score.InkBar.Percent, 0.05f, 0.9f);
+			Assert.Equal(Vector3.zero, score.highScoreBadge.transform.localScale);
+
+			Tap(Button(score.buttons, "Skip"));
+			Seconds(0.5f);
+			Assert.Equal(1f, score.InkBar.Percent);
+			Assert.Equal(new[] { 1f, 1f, 1f }, Stars(score));
+			Assert.Equal("CONGRATULATIONS!", score.LevelStatusField.text);
+			Assert.Equal("11,000", score.ScoreField.text);
+			Assert.Equal("Chapter: 1 - Level: 1 - HIGH SCORE: 11,000", score.LastScoreField.text);
+			Assert.Equal(Vector3.one, score.highScoreBadge.transform.localScale);
+			Assert.Equal(Vector3.one, score.bestPathBadge.transform.localScale);
+			Assert.Equal(1, Clones(score, "NewLevelBadge"));
+			Assert.Equal(0, Clones(score, "NewWorldBadge"));
+			Tap(Button(score.buttons, "Skip"));
+			Seconds(5f);
+			Assert.Equal(1, Clones(score, "NewLevelBadge"));
+
+			Tap(Button(score.buttons, "Twitter"));
+			Assert.Contains("I just made 11,000 points on chapter: 1 - level: 1!", WWW.UnEscapeURL(Application.OpenedURLs[0]));
+			Tap(Button(score.buttons, "Next"));
+			Seconds(2f);
+			Assert.Equal(1, LevelsManager.Instance.ActiveLevelIndex);
+			Assert.False(ScreensManager.Instance.scoreIsActive);
+			Assert.Null(Find<ScoreScreen>());
+			Assert.True(TopBar.Instance.gameObject.activeSelf);
+			Assert.Empty(PlayerLoop.Exceptions);
+		}
+		[Fact]
+		public void TheScoreScreenGivesTwoOrOneStarsAtTheThresholdsAndFailsBelowTheFirstThenRestartsOrLists()
+		{
+			StartGame();
+			OpenLevelWith(1600, 4, FourFruits);
+			// Three fruits collected, the gray one wasted by red's tail: 75 %.
+			for (int i = 0; i < 3; i++) Drag(i, FourFruits[i].Pos);
+			Drag(0, FourFruits[3].Pos);
+			Seconds(12f);
+			ScoreScreen score = Find<ScoreScreen>();
+			Assert.Equal(0.75f, score.InkBar.Percent, 3);
+			Assert.Equal(new[] { 1f, 1f, 0f }, Stars(score));
+			Assert.Equal("AWESOME!", score.LevelStatusField.text);
+			Assert.Equal(Vector3.zero, score.bestPathBadge.transform.localScale);
+			Assert.Equal(Vector3.one, score.highScoreBadge.transform.localScale);
+			Assert.Equal(1, Clones(score, "NewLevelBadge"));
+
+			Tap(Button(score.buttons, "Restart"));
+			Seconds(3f);
+			Assert.Null(Find<ScoreScreen>());
+			Assert.Equal(4, LevelContainer.Instance.GetComponentsInChildren<Nut>().Length);
+			// Half the fruits: one star, and no more a high score.
+			Drag(0, FourFruits[0].Pos);
+			Drag(1, FourFruits[1].Pos);
+			Drag(0, FourFruits[2].Pos, FourFruits[3].Pos);
+			Seconds(12f);
+			score = Find<ScoreScreen>();
+			Assert.Equal(new[] { 1f, 0f, 0f }, Stars(score));
+			Assert.Equal("KEEP'EM COMMING!", score.LevelStatusField.text);
+			Assert.Equal(Vector3.zero, score.highScoreBadge.transform.localScale);
+
+			Tap(Button(score.buttons, "Restart"));
+			Seconds(3f);
+			Drag(0, FourFruits[1].Pos, FourFruits[3].Pos, FourFruits[2].Pos);
+			Seconds(4f);
+			score = Find<ScoreScreen>();
+			Assert.Contains(score.LevelStatusField.text, new[] { "NO FRUITS FOR YOU", "THAT'S ... EMPTY!" });
+			Assert.False(score.InkBar.gameObject.activeSelf);
+			Assert.False(Button(score.buttons, "Twitter").gameObject.activeSelf);
+			Assert.Equal(new[] { 0f, 0f, 0f }, Stars(score));
+			Assert.Empty(PlayerLoop.Exceptions);
+
+			List<string> states = StatesEntered();
+			Tap(Button(score.buttons, "List"));
+			Seconds(2f);
+			Assert.Equal("LevelSelectorState", states[0]);
+			Assert.False(TimeManager.IsPaused);
 		}
 	}
 }
