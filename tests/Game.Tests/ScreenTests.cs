@@ -330,5 +330,40 @@ namespace Game.Tests
 			Assert.Equal("LevelSelectorState", states[0]);
 			Assert.False(TimeManager.IsPaused);
 		}
+		[Fact]
+		public void ResettingProgressAsksFirstThenReinstallsTheEditionsFilesAndRestartsTheGame()
+		{
+			Application.RegisterLevel(Example.Scene.Name, () => Example.Scene.Build());
+			StartGame();
+			OpenLevelWith(1600, 4, FourFruits);
+			Progress.GetLevel(0, 1).locked = false;
+			Progress.Save();
+			string install = Path.Combine(RepoRoot(), "src", "Resources", "Install", "Full");
+
+			PauseScreen pause = OpenPause();
+			BaseButton reset = Button(pause.buttons, "Reset");
+			Tap(reset);
+			Assert.All(pause.buttons, b => Assert.False(b.IsEnabled));
+			Tap(Find<ConfirmationBox>().cancelButton);
+			Assert.All(pause.buttons, b => Assert.True(b.IsEnabled));
+			Assert.Null(Find<ConfirmationBox>());
+
+			Tap(reset);
+			Tap(Find<ConfirmationBox>().confirmButton);
+			Assert.Equal(File.ReadAllText(install + "/LevelManager/LevelManager.xml"), File.ReadAllText(SaveFolder + "/LevelManager/LevelManager.gdf"));
+			Assert.Equal(File.ReadAllText(install + "/Tablet/Levels/0/0.xml"), File.ReadAllText(SaveFolder + "/Levels/0/0.gdf"));
+			MainGame before = MainGame.instance;
+			Tap(Find<ConfirmationBox>().confirmButton);
+			Assert.Null(Find<GameState>());
+			Assert.NotSame(before, MainGame.instance);
+			Assert.True(Progress.GetLevel(0, 1).locked);
+			Assert.Equal("AndroidIntroState", Global.RootFMS.GetActiveState().StateName);
+
+			// The restarted game plays: time runs and the monkeys answer.
+			OpenLevel(0, 1);
+			Drag(0, new Vector3(-200, -300, 0));
+			Assert.Equal(1, MovementCounter.Instance.Count);
+			Assert.Empty(PlayerLoop.Exceptions);
+		}
 	}
 }
