@@ -24,7 +24,7 @@ namespace Game.Tests
 			return button;
 		}
 
-		static BaseButton[] Buttons(Transform parent, float y, params string[] ids)
+		protected static BaseButton[] Buttons(Transform parent, float y, params string[] ids)
 		{
 			BaseButton[] buttons = new BaseButton[ids.Length];
 			for (int i = 0; i < ids.Length; i++)

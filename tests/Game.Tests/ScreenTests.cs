@@ -185,6 +185,11 @@ namespace Game.Tests
 			Assert.Equal(1, LevelsManager.Instance.ActiveLevelIndex);
 			Assert.False(TimeManager.IsPaused);
 			Assert.Null(Find<PauseScreen>());
+			Progress.SetLevel(0, 23);
+			Progress.GetWorld(1).locked = false;
+			Tap(Button(OpenPause().buttons, "Next"));
+			Seconds(2f);
+			Assert.Equal(1, LevelsManager.Instance.ActiveWorldIndex);
 			Assert.Empty(PlayerLoop.Exceptions);
 		}
 		[Fact]
@@ -363,6 +368,65 @@ namespace Game.Tests
 			OpenLevel(0, 1);
 			Drag(0, new Vector3(-200, -300, 0));
 			Assert.Equal(1, MovementCounter.Instance.Count);
+			Assert.Empty(PlayerLoop.Exceptions);
+		}
+		[Fact]
+		public void ScoreButtonsGoToTheNextLevelOnlyWhenThereIsOneAndHomeLeaves()
+		{
+			StartGame();
+			OpenLevelWith(1600, 4, FourFruits);
+			GameObject go = new GameObject("ScoreButtons");
+			go.SetActive(false);
+			ScoreButtons score = go.AddComponent<ScoreButtons>();
+			score.buttons = Buttons(go.transform, -300, "Home", "List", "Next");
+			go.SetActive(true);
+
+			Progress.GetLevel(0, 1).locked = false;
+			Tap(Button(score.buttons, "Next"));
+			Seconds(2f);
+			Assert.Equal(1, LevelsManager.Instance.ActiveLevelIndex);
+			Progress.SetLevel(0, 23);
+			Tap(Button(score.buttons, "Next"));
+			Assert.Equal(1, LevelsManager.Instance.ActiveLevelIndex);
+			Assert.Empty(PlayerLoop.Exceptions);
+
+			List<string> states = StatesEntered();
+			Tap(Button(score.buttons, "Home"));
+			Seconds(2f);
+			Assert.Equal("HomeState", states[0]);
+		}
+		[Fact]
+		public void GeneratedNutsFallFasterEachFrameComeBackToTheTopAndGoOnceStopped()
+		{
+			StartGame();
+			OpenLevelWith(1600, 4, FourFruits);
+			NutGenerator generator = new GameObject("Generator").AddComponent<NutGenerator>();
+			generator.Amount = 2;
+			generator.StartGenerator();
+			Seconds(1f);
+			Assert.Equal(2, generator.GetComponentsInChildren<NutParticle>().Length);
+
+			Transform nut = generator.GetComponentInChildren<NutParticle>().transform;
+			float[] y = new float[3];
+			for (int i = 0; i < 3; i++) {
+				y[i] = nut.localPosition.y;
+				Frames(1);
+			}
+			Assert.True(y[1] - y[2] > y[0] - y[1] && y[0] > y[1]);
+			float last = nut.localPosition.y;
+			for (int i = 0; i < 100 && nut.localPosition.y <= last; i++) {
+				last = nut.localPosition.y;
+				Frames(1);
+			}
+			Assert.True(last < -700f);
+			Assert.Equal(0f, nut.localPosition.y);
+			Assert.True(generator.LimitAchieved);
+			Seconds(2f);
+			Assert.Equal(2, generator.GetComponentsInChildren<NutParticle>().Length);
+
+			generator.StopGenerator();
+			Seconds(3f);
+			Assert.Empty(generator.GetComponentsInChildren<NutParticle>());
 			Assert.Empty(PlayerLoop.Exceptions);
 		}
 	}
