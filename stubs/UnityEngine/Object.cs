@@ -146,10 +146,9 @@ namespace UnityEngine
 				if (pair.Key is Component && !(pair.Key is Transform))
 					CopyFields(pair.Key, pair.Value, map);
 			}
-			Transform t = cloneRoot.transform;
-			t.localPosition = position ?? rootGo.transform.localPosition;
-			t.localRotation = rotation ?? rootGo.transform.localRotation;
-			t.localScale = rootGo.transform.localScale;
+			// CreateShells copied the root's local pose; Instantiate's position and rotation replace it.
+			if (position != null) cloneRoot.transform.localPosition = position.Value;
+			if (rotation != null) cloneRoot.transform.localRotation = rotation.Value;
 			cloneRoot.name = rootGo.name + "(Clone)";
 			cloneRoot.AwakeHierarchy();
 

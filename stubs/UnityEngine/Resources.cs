@@ -123,7 +123,6 @@ namespace UnityEngine
 				int slash = path.IndexOf('/');
 				if (type == typeof(Object) && component == null && (slash < 0 || Directory.Exists(Path.Combine(root, path.Substring(0, slash))))) return null;
 				GameObject go = BlankGameObject(name, component, 0);
-				go.isPrefab = true;
 				result = typeof(Component).IsAssignableFrom(type) ? (Object)go.GetComponent(type) : go;
 			}
 			_placeholders[key] = result;
