@@ -7,13 +7,15 @@ namespace Example
 {
 	/// <summary>
 	/// Does Unity's part and no more: screen, Resources folder and save folder, the first scene, then
-	/// the frame loop for the given simulated seconds (15 by default), or until the game quits.
+	/// the frame loop for the given simulated seconds (15 by default), or until the game quits. A second
+	/// argument "free" starts the free edition.
 	/// </summary>
 	public static class Program
 	{
 		public static int Main(string[] args)
 		{
 			float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 15f;
+			bool free = args.Length > 1 && args[1] == "free";
 
 			Screen.width = 768;
 			Screen.height = 1024;
@@ -21,8 +23,8 @@ namespace Example
 			Application.persistentDataPath = Path.GetFullPath("save");
 			Directory.CreateDirectory(Application.persistentDataPath);
 
-			Application.RegisterLevel(Scene.Name, () => Scene.Build());
-			Scene.Build();
+			Application.RegisterLevel(Scene.Name, () => Scene.Build(free));
+			Scene.Build(free);
 
 			// Prints the way through the state machine: each new state and the loader's coming and going.
 			string shown = null;

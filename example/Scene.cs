@@ -4,8 +4,9 @@ namespace Example
 {
 	/// <summary>
 	/// The game's first scene as Unity would load it: the three tagged cameras and the "Game" object
-	/// with MainGame, both AudioManagers, AlignmentManager, SocialHelper and Colors. Fields are set
-	/// while the object is inactive, so every Awake sees them, as with a loaded scene.
+	/// with MainGame (its store addresses are placeholders), both AudioManagers, AlignmentManager,
+	/// SocialHelper and Colors. Fields are set while the object is inactive, so every Awake sees them,
+	/// as with a loaded scene.
 	/// </summary>
 	public static class Scene
 	{
@@ -34,6 +35,8 @@ namespace Example
 			MainGame main = game.AddComponent<MainGame>();
 			main.store = StoreType.GooglePlay;
 			main.isFreeVersion = freeVersion;
+			main.fullGooglePlayGameURL = "http://www.game.example/store/googleplay";
+			main.fullAmazonStoreGameURL = "http://www.game.example/store/amazon";
 			AddAudio(game, AudioManagerType.SoundTrack, "Sounds/SoundTrack/", SoundTrackNames);
 			AddAudio(game, AudioManagerType.SoundFx, "Sounds/SoundFx/", SoundFxNames);
 			game.AddComponent<AlignmentManager>().camera = orthographic;

@@ -107,6 +107,18 @@ public class AudioManager : MonoBehaviour
 			_audioItems[i].Mute(mute);
 	}
 	
+	/// <summary>
+	/// Flips and saves this manager's mute preference, then mutes or unmutes every sound to match.
+	/// </summary>
+	public void ToggleMute()
+	{
+		JaltaNiaPreference preference = BasePlayerPreference<JaltaNiaPreference>.Get();
+		if(type == AudioManagerType.SoundFx) preference.SoundFxMute = !preference.SoundFxMute;
+		else preference.SoundTrackMute = !preference.SoundTrackMute;
+		BasePlayerPreference<JaltaNiaPreference>.Save();
+		MuteAllSounds(type == AudioManagerType.SoundFx ? isSoundFxMuted : isSoundTrackMuted);
+	}
+	
 	
 	/// <summary>
 	/// Fades the volume to specified amount.

@@ -125,11 +125,15 @@ public class HomeState : FMSState {
 			break;
 
 		case "SoundFx":
-
+			Global.SoundFxAudioManager.ToggleMute();
 			break;
 
 		case "SoundTrack":
+			Global.SoundTrackAudioManager.ToggleMute();
+			break;
 
+		case "BuyFullVersionHome":
+			Application.OpenURL(Global.FULL_GOOGLE_PLAY_GAME_URL);
 			break;
 
 		case "GameCenter":

@@ -356,13 +356,16 @@ public class PauseScreen : AbstractScreen
                 Global.RootFMS.ChangeState( "LevelSelectorState", "Loader", false );
                 break;
 
-            // These ids are accepted but do nothing here.
+            // The sound buttons flip and save their mute preference.
             case "SoundFx":
+                Global.SoundFxAudioManager.ToggleMute();
                 break;
 
             case "SoundTrack":
+                Global.SoundTrackAudioManager.ToggleMute();
                 break;
 
+            // Accepted but does nothing here.
             case "Reset":
                 break;
 

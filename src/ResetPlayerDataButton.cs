@@ -59,8 +59,6 @@ public class ResetPlayerDataButton : BaseButton
     /// </summary>
     private void RestartGameAfterReset()
     {
-        // Resumed first, as the pause screen left time stopped, so the restarted game does not start paused.
-        TimeManager.Play();
         Application.LoadLevel(Application.loadedLevel);
     }
     

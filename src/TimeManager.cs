@@ -2,18 +2,17 @@ using UnityEngine;
 
 /// <summary>
 /// Pauses and resumes game time. A pause stops Time.timeScale, so tweens that must run while paused
-/// use TimeScaleIndependentUpdate. A change asked for with a time takes effect after that many
+/// use TimeScaleIndependentUpdate, and whatever sets it back to 1 ends the pause. A change asked for with a time takes effect after that many
 /// real seconds; until a pause is in force WillPause is true.
 /// </summary>
 public static class TimeManager
 {
-	private static bool _isPaused;
 	private static bool _willPause;
 	private static float _playScale = 1f;
 	private static TimeManagerClock _clock;
 
 	public static bool IsPaused {
-		get { return _isPaused; }
+		get { return Time.timeScale == 0f; }
 	}
 
 	public static bool WillPause {
@@ -24,7 +23,7 @@ public static class TimeManager
 	/// Per-tick factor for scripts that move on their own: 0 while paused.
 	/// </summary>
 	public static float Scale {
-		get { return _isPaused ? 0f : Time.timeScale; }
+		get { return Time.timeScale; }
 	}
 
 	public static void Pause() {
@@ -54,7 +53,7 @@ public static class TimeManager
 	}
 
 	public static void TogglePause(float time, float scale) {
-		if (_isPaused || _willPause) {
+		if (IsPaused || _willPause) {
 			Play(time, scale);
 		} else {
 			Pause(time);
@@ -76,7 +75,6 @@ public static class TimeManager
 	}
 
 	internal static void Apply(bool pause, float scale) {
-		_isPaused = pause;
 		_willPause = false;
 		if (pause) {
 			Time.timeScale = 0f;

@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// A touch that begins over the collider, seen from the orthographic camera, reaches InternalTouch;
-/// OnTouch follows after delayEvent real seconds, so paused screens still answer. Nothing is
-/// raised while disabled or while TouchManager is paused.
+/// OnTouch follows after delayEvent real seconds, so paused screens still answer. A touch is refused
+/// before InternalTouch while disabled or while TouchManager is paused, as buttons act in their overrides.
 /// </summary>
 public class Touchable : MonoBehaviour
 {
@@ -32,7 +32,7 @@ public class Touchable : MonoBehaviour
 	}
 
 	void Update() {
-		if (Input.touchCount == 0 || Input.GetTouch(0).phase != TouchPhase.Began || !gameObject.collider) {
+		if (!_enabled || TouchManager.IsPaused || Input.touchCount == 0 || Input.GetTouch(0).phase != TouchPhase.Began || !gameObject.collider) {
 			return;
 		}
 		Camera cam = Global.OrthographicCamera;
@@ -43,9 +43,6 @@ public class Touchable : MonoBehaviour
 	}
 
 	public virtual void InternalTouch() {
-		if (!_enabled || TouchManager.IsPaused) {
-			return;
-		}
 		StartCoroutine(RaiseTouch(delayEvent));
 	}
 

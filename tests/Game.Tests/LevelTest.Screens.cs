@@ -51,7 +51,7 @@ namespace Game.Tests
 			p.container = Blank("Container", pause.transform);
 			p.levelField = Child<exSpriteFont>("Level", p.container.transform);
 			p.containerButtons = Blank("Buttons", p.container.transform).transform;
-			p.buttons = Buttons(p.containerButtons, -100, "Home", "List", "Next", "Reset");
+			p.buttons = Buttons(p.containerButtons, -100, "Home", "List", "Next", "Reset", "SoundTrack");
 			p.NextLevelLockedButton = Blank("Locked", p.containerButtons);
 			p.necesssaryItemsField = Child<exSpriteFont>("Necessary", p.NextLevelLockedButton.transform);
 			p.instructionsField = Child<exSpriteFont>("Instructions", p.NextLevelLockedButton.transform);

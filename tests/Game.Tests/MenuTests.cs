@@ -128,9 +128,9 @@ namespace Game.Tests
 			home.TopLeftButtons = Child(root, "TopLeft");
 			home.TopRightButtons = Child(root, "TopRight");
 			home.BottomCenterButtons = Child(root, "BottomCenter");
-			string[] ids = { "Play", "Credits", "Facebook", "Twitter", "GameCenter", "ShowBonusContent" };
+			string[] ids = { "Play", "Credits", "Facebook", "Twitter", "GameCenter", "ShowBonusContent", "BuyFullVersionHome" };
 			home.buttons = new BaseButton[ids.Length];
-			for (int i = 0; i < ids.Length; i++) home.buttons[i] = Button(root, ids[i], -300 + 120 * i, 300);
+			for (int i = 0; i < ids.Length; i++) home.buttons[i] = Button(root, ids[i], -300 + 100 * i, 300);
 			Register("Game/States/HomeState", root);
 			return home;
 		}
@@ -239,6 +239,16 @@ namespace Game.Tests
 				Assert.DoesNotContain(" ", query);
 				foreach (string pair in query.Split('&')) Assert.Equal(2, pair.Split('=').Length);
 			}
+		}
+
+		[Fact]
+		public void FreeHomesBuyButtonOpensTheFullGamesStore()
+		{
+			HomeLayout();
+			GoHome(true);
+
+			Touch(HomeButton("BuyFullVersionHome"));
+			Assert.Equal(new[] { "http://www.game.example/store/googleplay" }, Application.OpenedURLs);
 		}
 
 		[Fact]

@@ -150,6 +150,36 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ThePauseScreensSoundTrackButtonMutesTheMusicAndSavesItUntilTappedAgain()
+		{
+			StartGame();
+			OpenLevelWith(1600, 4, FourFruits);
+			AudioItem music = Global.SoundTrackAudioManager.GetAudioItemByName("MainSoundTrack");
+			BaseButton sound = Button(OpenPause().buttons, "SoundTrack");
+			string preference = SaveFolder + "/PlayerPreference/PlayerPreference.xml";
+
+			Tap(sound);
+			Assert.True(music.isMuted);
+			Assert.False(Global.SoundFxAudioManager.isSoundFxMuted);
+			Assert.Contains("<SoundTrackMute>true<", File.ReadAllText(preference));
+			Tap(sound);
+			Assert.False(music.isMuted);
+			Assert.Contains("<SoundTrackMute>false<", File.ReadAllText(preference));
+		}
+
+		[Fact]
+		public void AStateChangeEndsAPause()
+		{
+			StartGame();
+			OpenLevelWith(1600, 4, FourFruits);
+			TimeManager.Pause();
+			Global.RootFMS.ChangeState("HomeState", "Loader", false);
+			Seconds(2f);
+			Assert.False(TimeManager.IsPaused);
+			Assert.Equal(1f, TimeManager.Scale);
+		}
+
+		[Fact]
 		public void ThePauseScreenNextButtonMovesOnWhenOpenOtherwiseCountsWhatIsMissing()
 		{
 			StartGame();
@@ -208,15 +238,18 @@ namespace Game.Tests
 			Assert.Same(help.Atlases[1], help.target.atlas);
 			Assert.Equal(1, help.target.index);
 			Assert.Contains("<LastTutorialViewed>3<", File.ReadAllText(SaveFolder + "/PlayerPreference/PlayerPreference.xml"));
-			Assert.False(TopBar.Instance.pauseButton.IsEnabled);
 			Assert.Equal(string.Empty, TopBar.Instance.LevelNameField.text);
+			// The switched-off HUD pause button under the popup opens nothing.
+			Tap(TopBar.Instance.pauseButton);
+			Assert.Null(Find<PauseScreen>());
 
 			Tap(help.button);
 			Seconds(1f);
 			Assert.Null(Find<HelpManager>());
 			Assert.False(TimeManager.IsPaused || ScreensManager.Instance.helpPopupIsActive);
-			Assert.True(TopBar.Instance.pauseButton.IsEnabled);
 			Assert.Equal("Level 1-1", TopBar.Instance.LevelNameField.text);
+			Tap(TopBar.Instance.pauseButton);
+			Assert.NotNull(Find<PauseScreen>());
 			Assert.Empty(PlayerLoop.Exceptions);
 		}
 
