@@ -16,10 +16,6 @@ public class Touchable : MonoBehaviour
 
 	private bool _enabled = true;
 
-	public bool IsEnabled {
-		get { return _enabled; }
-	}
-
 	public virtual void Awake() {
 	}
 

@@ -1,4 +1,3 @@
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -26,10 +25,8 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void XMLBuilderSceneBuildsTheWindowsOfItsTargetsAsset()
+		public void XMLBuilderSceneBuildsTheWindowsOfItsTargetsShippedAsset()
 		{
-			Resources.Register("GUI/Menu", new TextAsset("Menu", Encoding.UTF8.GetBytes(
-				"<GUI><Window rect='10,10,200,100' title='Menu' layout='HORIZONTAL'><Button text='A'/><Button text='B'/><Button text='C'/></Window></GUI>")));
 			GameObject scene = new GameObject("Scene");
 			scene.SetActive(false);
 			scene.AddComponent<TestGUIXMLBuilder>().target = new GameObject("Menu");
@@ -39,7 +36,7 @@ namespace Game.Tests
 			Frames(1);
 
 			Assert.Empty(PlayerLoop.Exceptions);
-			Assert.Equal(new[] { "Menu", "A", "B" }, GUI.Drawn.ToArray());
+			Assert.Equal(new[] { "Menu", "Play" }, GUI.Drawn.ToArray());
 		}
 	}
 }

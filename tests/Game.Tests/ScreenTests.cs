@@ -381,9 +381,12 @@ namespace Game.Tests
 			PauseScreen pause = OpenPause();
 			BaseButton reset = Button(pause.buttons, "Reset");
 			Tap(reset);
-			Assert.All(pause.buttons, b => Assert.False(b.IsEnabled));
+			// The pause screen's buttons are off under the box: Home does not leave.
+			List<string> states = StatesEntered();
+			Tap(Button(pause.buttons, "Home"));
+			Seconds(2f);
+			Assert.Empty(states);
 			Tap(Find<ConfirmationBox>().cancelButton);
-			Assert.All(pause.buttons, b => Assert.True(b.IsEnabled));
 			Assert.Null(Find<ConfirmationBox>());
 
 			Tap(reset);
