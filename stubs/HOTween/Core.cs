@@ -5,19 +5,16 @@ using Holoville.HOTween.Core;
 namespace Holoville.HOTween
 {
 	// TweenEvent lives in Holoville.HOTween (files that only say `using Holoville.HOTween;` name it).
-	/// <summary>What a TweenCallbackWParms receives: the tween and the parameters given with the callback.</summary>
+	/// <summary>What a TweenCallbackWParms receives: the parameters given with the callback.</summary>
 	public class TweenEvent
 	{
-		readonly Tweener _tween;
 		readonly object[] _parms;
 
-		internal TweenEvent(Tweener tween, object[] parms)
+		internal TweenEvent(object[] parms)
 		{
-			_tween = tween;
 			_parms = parms;
 		}
 
-		public Tweener tween { get { return _tween; } }
 		public object[] parms { get { return _parms; } }
 	}
 }

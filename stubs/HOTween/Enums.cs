@@ -4,25 +4,19 @@ namespace Holoville.HOTween
 {
 	public enum EaseType
 	{
-		Linear,
-		EaseInSine, EaseOutSine, EaseInOutSine,
-		EaseInQuad, EaseOutQuad, EaseInOutQuad,
-		EaseInCubic, EaseOutCubic, EaseInOutCubic,
-		EaseInQuart, EaseOutQuart, EaseInOutQuart,
+		EaseInSine,
+		EaseOutQuad,
+		EaseInQuart,
 		EaseInQuint, EaseOutQuint, EaseInOutQuint,
-		EaseInExpo, EaseOutExpo, EaseInOutExpo,
-		EaseInCirc, EaseOutCirc, EaseInOutCirc,
-		EaseInElastic, EaseOutElastic, EaseInOutElastic,
-		EaseInBack, EaseOutBack, EaseInOutBack,
-		EaseInBounce, EaseOutBounce, EaseInOutBounce
+		EaseOutElastic,
+		EaseInBack, EaseOutBack, EaseInOutBack
 	}
 
-	/// <summary>Restart jumps back to the start, Yoyo plays every other loop backwards, Incremental
-	/// starts each loop where the last one ended.</summary>
-	public enum LoopType { Restart, Yoyo, Incremental }
+	/// <summary>Restart jumps back to the start, Yoyo plays every other loop backwards.</summary>
+	public enum LoopType { Restart, Yoyo }
 
-	/// <summary>Update, LateUpdate and FixedUpdate tweens run on scaled time (Time.deltaTime);
+	/// <summary>Update and FixedUpdate tweens run on scaled time (Time.deltaTime);
 	/// TimeScaleIndependentUpdate ones on real time (Time.unscaledDeltaTime), so they move while
 	/// Time.timeScale is 0.</summary>
-	public enum UpdateType { Update, LateUpdate, FixedUpdate, TimeScaleIndependentUpdate }
+	public enum UpdateType { Update, FixedUpdate, TimeScaleIndependentUpdate }
 }

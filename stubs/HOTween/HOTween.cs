@@ -76,8 +76,8 @@ namespace Holoville.HOTween
 		}
 	}
 
-	/// <summary>Ticks the tweens: Update and TimeScaleIndependentUpdate ones in Update, the others in
-	/// LateUpdate and FixedUpdate.</summary>
+	/// <summary>Ticks the tweens: Update and TimeScaleIndependentUpdate ones in Update, FixedUpdate
+	/// ones in FixedUpdate.</summary>
 	internal sealed class HOTweenRunner : MonoBehaviour
 	{
 		void Update()
@@ -85,8 +85,6 @@ namespace Holoville.HOTween
 			HOTween.Tick(UpdateType.Update, Time.deltaTime);
 			HOTween.Tick(UpdateType.TimeScaleIndependentUpdate, Time.unscaledDeltaTime);
 		}
-
-		void LateUpdate() { HOTween.Tick(UpdateType.LateUpdate, Time.deltaTime); }
 
 		void FixedUpdate() { HOTween.Tick(UpdateType.FixedUpdate, Time.deltaTime); }
 	}

@@ -1,7 +1,6 @@
 // Stand-in for HOTween (Holoville.HOTween): a small working tween engine with the members the game calls.
 // This file: TweenParms, the fluent description of a tween handed to HOTween.To / From.
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using Holoville.HOTween.Core;
 
 namespace Holoville.HOTween
@@ -12,7 +11,6 @@ namespace Holoville.HOTween
 		{
 			internal string name;
 			internal object value;
-			internal bool isRelative;
 		}
 
 		internal class Callback
@@ -33,18 +31,14 @@ namespace Holoville.HOTween
 		internal Callback onComplete;
 
 		/// <summary>Tweens the public field or property p_propName of the target to p_endVal.</summary>
-		public TweenParms Prop(string p_propName, object p_endVal) { return Prop(p_propName, p_endVal, false); }
-
-		/// <summary>With p_isRelative the end value is the start value plus p_endVal.</summary>
-		public TweenParms Prop(string p_propName, object p_endVal, bool p_isRelative)
+		public TweenParms Prop(string p_propName, object p_endVal)
 		{
-			props.Add(new PropSpec { name = p_propName, value = p_endVal, isRelative = p_isRelative });
+			props.Add(new PropSpec { name = p_propName, value = p_endVal });
 			return this;
 		}
 
 		public TweenParms Ease(EaseType p_easeType) { ease = p_easeType; return this; }
 		public TweenParms Delay(float p_delay) { delay = p_delay; return this; }
-		public TweenParms Loops(int p_loops) { return Loops(p_loops, loopType); }
 
 		/// <summary>p_loops -1 loops forever.</summary>
 		public TweenParms Loops(int p_loops, LoopType p_loopType)
@@ -56,17 +50,11 @@ namespace Holoville.HOTween
 
 		public TweenParms UpdateType(UpdateType p_updateType) { updateType = p_updateType; return this; }
 
-		// `delegate { ... }` (no parameter list) fits both the plain and the TweenEvent callback;
-		// the priority lets it mean the plain one, as it did for Unity's compiler.
-		[OverloadResolutionPriority(1)]
 		public TweenParms OnStart(TweenDelegate.TweenCallback p_function) { onStart = Plain(p_function); return this; }
 		public TweenParms OnStart(TweenDelegate.TweenCallbackWParms p_function, params object[] p_funcParms) { onStart = WithParms(p_function, p_funcParms); return this; }
-		[OverloadResolutionPriority(1)]
 		public TweenParms OnUpdate(TweenDelegate.TweenCallback p_function) { onUpdate = Plain(p_function); return this; }
 		public TweenParms OnUpdate(TweenDelegate.TweenCallbackWParms p_function, params object[] p_funcParms) { onUpdate = WithParms(p_function, p_funcParms); return this; }
-		[OverloadResolutionPriority(1)]
 		public TweenParms OnComplete(TweenDelegate.TweenCallback p_function) { onComplete = Plain(p_function); return this; }
-		public TweenParms OnComplete(TweenDelegate.TweenCallbackWParms p_function, params object[] p_funcParms) { onComplete = WithParms(p_function, p_funcParms); return this; }
 
 		static Callback Plain(TweenDelegate.TweenCallback f) { return f == null ? null : new Callback { plain = f }; }
 

@@ -17,9 +17,7 @@ namespace Holoville.HOTween
 		readonly List<PropTween> _props = new List<PropTween>();
 		double _delayLeft;
 		double _elapsed;
-		int _loopIndex;
 		bool _started;
-		bool _complete;
 		internal bool dead;
 
 		internal Tweener(object target, float duration, TweenParms p, bool isFrom)
@@ -47,20 +45,7 @@ namespace Holoville.HOTween
 		}
 
 		public object target { get { return _target; } }
-		public float duration { get { return _duration; } }
-		public bool isComplete { get { return _complete; } }
 		public UpdateType updateType { get { return _p.updateType; } }
-
-		/// <summary>Stops the tween where it is, without OnComplete.</summary>
-		public void Kill() { HOTween.Remove(this); }
-
-		/// <summary>Jumps to the end (after all loops) and fires OnComplete; does nothing for infinite loops.</summary>
-		public void Complete()
-		{
-			if (dead || _p.loops < 0) return;
-			_delayLeft = 0;
-			Step(double.MaxValue);
-		}
 
 		int LoopCount { get { return _p.loops == 0 ? 1 : _p.loops; } }
 
@@ -92,15 +77,11 @@ namespace Holoville.HOTween
 			}
 			bool infinite = _p.loops < 0;
 			double total = infinite ? double.MaxValue : (double)_duration * LoopCount;
-			if (dt == double.MaxValue) _elapsed = total;
-			else _elapsed += dt;
+			_elapsed += dt;
 			bool finished = !infinite && _elapsed >= total - 1e-5;
 			if (finished) _elapsed = total;
 
 			int loop = finished ? LoopCount - 1 : (_duration > 0 ? (int)Math.Floor(_elapsed / _duration) : 0);
-			for (; _loopIndex < loop; _loopIndex++) {
-				if (_p.loopType == LoopType.Incremental) foreach (PropTween pt in _props) pt.Shift();
-			}
 			double t = finished || _duration <= 0 ? 1 : (_elapsed - (double)loop * _duration) / _duration;
 			if (_p.loopType == LoopType.Yoyo && loop % 2 == 1) t = 1 - t;
 			try {
@@ -112,7 +93,6 @@ namespace Holoville.HOTween
 			}
 			Fire(_p.onUpdate);
 			if (finished && !dead) {
-				_complete = true;
 				HOTween.Remove(this);
 				Fire(_p.onComplete);
 			}
@@ -128,7 +108,7 @@ namespace Holoville.HOTween
 			if (cb == null) return;
 			try {
 				if (cb.plain != null) cb.plain();
-				else cb.withParms(new TweenEvent(this, cb.parms));
+				else cb.withParms(new TweenEvent(cb.parms));
 			} catch (Exception e) {
 				Debug.LogError("HOTween: a tween callback threw " + e);
 			}
@@ -183,7 +163,6 @@ namespace Holoville.HOTween
 				} else {
 					given = Values.Convert(spec.value, member.type, current);
 				}
-				if (spec.isRelative) given = Values.Add(current, given);
 				_from = isFrom ? given : current;
 				_to = isFrom ? current : given;
 			}
@@ -193,15 +172,6 @@ namespace Holoville.HOTween
 				object v = Values.Lerp(_from, _to, t);
 				if (_euler) v = Quaternion.Euler((Vector3)v);
 				member.Set(target, v);
-			}
-
-			// Incremental loops: the next loop starts where this one ended.
-			internal void Shift()
-			{
-				if (_from is Quaternion) return;
-				object d = Values.Sub(_to, _from);
-				_from = _to;
-				_to = Values.Add(_to, d);
 			}
 		}
 	}
@@ -236,27 +206,6 @@ namespace Holoville.HOTween
 			if (a is Color) return (Color)a + ((Color)b - (Color)a) * t;
 			if (a is Quaternion) return Quaternion.Slerp((Quaternion)a, (Quaternion)b, t);
 			throw new ArgumentException("HOTween: cannot tween a " + a.GetType().Name);
-		}
-
-		internal static object Add(object a, object b)
-		{
-			if (a is float) return (float)a + (float)b;
-			if (a is int) return (int)a + (int)b;
-			if (a is Vector2) return (Vector2)a + (Vector2)b;
-			if (a is Vector3) return (Vector3)a + (Vector3)b;
-			if (a is Color) return (Color)a + (Color)b;
-			if (a is Quaternion) return (Quaternion)a * (Quaternion)b;
-			throw new ArgumentException("HOTween: cannot add to a " + a.GetType().Name);
-		}
-
-		internal static object Sub(object a, object b)
-		{
-			if (a is float) return (float)a - (float)b;
-			if (a is int) return (int)a - (int)b;
-			if (a is Vector2) return (Vector2)a - (Vector2)b;
-			if (a is Vector3) return (Vector3)a - (Vector3)b;
-			if (a is Color) return (Color)a - (Color)b;
-			throw new ArgumentException("HOTween: cannot subtract from a " + a.GetType().Name);
 		}
 	}
 }

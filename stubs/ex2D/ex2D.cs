@@ -5,14 +5,11 @@ using UnityEngine;
 
 namespace ex2D
 {
-	public enum Anchor { TopLeft, TopCenter, TopRight, MidLeft, MidCenter, MidRight, BotLeft, BotCenter, BotRight }
-
 	// Like ex2D's planes, a sprite draws through a MeshRenderer of its own.
 	[RequireComponent(typeof(MeshRenderer))]
 	public class exPlane : MonoBehaviour
 	{
 		public Camera renderCamera;
-		public Anchor anchor = Anchor.MidCenter;
 		public Vector2 offset = Vector2.zero;
 		public float width;
 		public float height;
@@ -28,7 +25,6 @@ namespace ex2D
 
 		// Mirrors the sprite horizontally by negating its x scale.
 		public void HFlip() { scale.x = -scale.x; }
-		public void VFlip() { scale.y = -scale.y; }
 	}
 
 	public class exAtlas : Object
@@ -53,7 +49,6 @@ namespace ex2D
 	{
 		public exAtlas atlas;
 		public int index = -1;
-		public bool useAtlas = true;
 
 		public exSpriteAnimation spanim { get { return GetComponent<exSpriteAnimation>(); } }
 
@@ -69,8 +64,6 @@ namespace ex2D
 	public class exSpriteFont : exSpriteBase
 	{
 		public string text = string.Empty;
-		public int fontSize = 16;
-		public TextAlignment textAlign;
 		public bool useMultiline;
 		public bool useOutline;
 		public Color topColor = Color.white;
@@ -84,26 +77,18 @@ namespace ex2D
 		[System.Serializable]
 		public class FrameInfo
 		{
-			public string textureGUID;
-			public float length;
-			public exAtlas atlas;
-			public int index;
 		}
 
-		public WrapMode wrapMode = WrapMode.Once;
 		public List<FrameInfo> frameInfos = new List<FrameInfo>();
 		public float speed = 1f;
 	}
 
 	public class exSpriteAnimState
 	{
-		public string name;
-		public exSpriteAnimClip clip;
 		public float speed = 1f;
 		public int frame;
-		public float time;
 
-		public exSpriteAnimState(exSpriteAnimClip clip) { this.clip = clip; name = clip.name; speed = clip.speed; }
+		public exSpriteAnimState(exSpriteAnimClip clip) { speed = clip.speed; }
 	}
 
 	public class exSpriteAnimation : MonoBehaviour
@@ -125,11 +110,7 @@ namespace ex2D
 			return state;
 		}
 
-		public exSpriteAnimState GetAnimation(string name) { return GetState(name); }
 		public exSpriteAnimState GetCurrentAnimation() { return _current; }
-
-		public bool IsPlaying() { return _current != null; }
-		public bool IsPlaying(string name) { return _current != null && _current.name == name; }
 
 		public void Play(string name) { Play(name, 0); }
 
@@ -151,6 +132,5 @@ namespace ex2D
 
 		public void Stop() { _current = null; }
 		public void Pause() { }
-		public void Resume() { }
 	}
 }
