@@ -5,15 +5,12 @@ namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
+	public enum KeyCode { Escape = 27, RightArrow = 275 }
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
-		public float deltaTime;
-		public int tapCount;
 		public TouchPhase phase;
 	}
 
@@ -28,16 +25,13 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition;
 		public static Vector3 acceleration = new Vector3(0, 0, -1);
-		public static bool multiTouchEnabled = true;
 
 		public static Touch[] touches { get { return _touches.ToArray(); } }
 		public static int touchCount { get { return _touches.Count; } }
 		public static Touch GetTouch(int index) { return _touches[index]; }
 
 		public static bool anyKey { get { return _keysHeld.Count > 0 || _keysDown.Count > 0 || _mouse[0] || _mouse[1] || _mouse[2]; } }
-		public static bool anyKeyDown { get { return _keysDown.Count > 0 || _mouseDown[0] || _mouseDown[1] || _mouseDown[2]; } }
 		public static bool GetKeyDown(KeyCode key) { return _keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return _keysHeld.Contains(key) || _keysDown.Contains(key); }
 		public static bool GetMouseButton(int button) { return _mouse[button]; }
 		public static bool GetMouseButtonDown(int button) { return _mouseDown[button]; }
 		public static float GetAxis(string axisName) { float v; return _axes.TryGetValue(axisName, out v) ? v : 0f; }
@@ -52,7 +46,7 @@ namespace UnityEngine
 
 		public static void SetTouch(Vector2 position, Vector2 deltaPosition, TouchPhase phase)
 		{
-			SetTouches(new Touch { position = position, deltaPosition = deltaPosition, phase = phase, tapCount = 1, deltaTime = Time.unscaledDeltaTime });
+			SetTouches(new Touch { position = position, deltaPosition = deltaPosition, phase = phase });
 		}
 
 		/// <summary>The key is down for the next frame only.</summary>

@@ -4,31 +4,22 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Impulse }
 
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezePositionZ = 8, FreezeRotationX = 16
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public Vector3 normal;
-		public float distance;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.rigidbody : null; } }
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
-
-		public Bounds bounds { get { return new Bounds(transform.position, WorldExtents() * 2f); } }
 
 		internal virtual Vector3 WorldExtents() { return Vector3.zero; }
 
@@ -44,8 +35,6 @@ namespace UnityEngine
 			float d = Cast(ray, 0);
 			if (d < 0 || d > distance) return false;
 			hitInfo.collider = this;
-			hitInfo.distance = d;
-			hitInfo.point = ray.GetPoint(d);
 			return true;
 		}
 	}
@@ -57,7 +46,6 @@ namespace UnityEngine
 
 		float WorldRadius() { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
 		Vector3 WorldCenter() { return transform.TransformPoint(center); }
-		internal override Vector3 WorldExtents() { float r = WorldRadius(); return new Vector3(r, r, r); }
 
 		internal override float Cast(Ray ray, float extraRadius)
 		{
@@ -122,36 +110,20 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshCollider : Collider { }
-
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
 		public bool useGravity = true;
-		public float mass = 1;
-		public float drag;
-		public Vector3 velocity;
-		public Vector3 angularVelocity;
 		public RigidbodyConstraints constraints;
-		bool _sleeping;
 
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+		public Vector3 position { get { return transform.position; } }
 
 		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode) { if (!isKinematic) velocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? force / (mode == ForceMode.Impulse ? mass : 1) : force * Time.fixedDeltaTime / mass; }
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force); }
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) { AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force); }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
 		{
-			Vector3 d = transform.position - explosionPosition;
-			float falloff = explosionRadius > 0 ? Mathf.Clamp01(1f - d.magnitude / explosionRadius) : 1f;
-			AddForce(d.normalized * explosionForce * falloff, mode);
 		}
-		public void Sleep() { _sleeping = true; }
-		public void WakeUp() { _sleeping = false; }
-		public bool IsSleeping() { return _sleeping; }
+		public void Sleep() { }
+		public void WakeUp() { }
 	}
 
 	public class Joint : Component
@@ -159,7 +131,6 @@ namespace UnityEngine
 		public Rigidbody connectedBody;
 		public Vector3 anchor;
 		public Vector3 axis = Vector3.right;
-		public float breakForce = float.PositiveInfinity;
 	}
 
 	public class HingeJoint : Joint
@@ -171,22 +142,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~4;
-		static readonly HashSet<long> _ignored = new HashSet<long>();
-
-		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
-
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
-		{
-			long key = Key(layer1, layer2);
-			if (ignore) _ignored.Add(key); else _ignored.Remove(key);
-		}
-
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return _ignored.Contains(Key(layer1, layer2)); }
-
-		static long Key(int a, int b) { return a < b ? ((long)a << 32) | (uint)b : ((long)b << 32) | (uint)a; }
-
-		internal static void Reset() { _ignored.Clear(); }
+		public static void IgnoreLayerCollision(int layer1, int layer2) { }
 
 		static IEnumerable<Collider> Colliders(int layerMask)
 		{
@@ -204,27 +160,13 @@ namespace UnityEngine
 			foreach (Collider c in Colliders(layerMask)) {
 				float d = c.Cast(ray, radius);
 				if (d < 0 || d > distance) continue;
-				hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) });
+				hits.Add(new RaycastHit { collider = c });
 			}
 			return hits.ToArray();
 		}
 
-		public static RaycastHit[] RaycastAll(Ray ray) { return Cast(ray, 0, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance) { return Cast(ray, 0, distance, DefaultRaycastLayers); }
 		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return Cast(ray, 0, distance, layerMask); }
 		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float distance, int layerMask) { return Cast(ray, radius, distance, layerMask); }
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
-		{
-			hitInfo = new RaycastHit();
-			RaycastHit[] hits = Cast(ray, 0, distance, layerMask);
-			if (hits.Length == 0) return false;
-			hitInfo = hits[0];
-			foreach (RaycastHit h in hits) if (h.distance < hitInfo.distance) hitInfo = h;
-			return true;
-		}
-
-		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, DefaultRaycastLayers); }
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{

@@ -11,15 +11,12 @@ namespace UnityEngine
 		internal static float _deltaTime;
 		internal static float _unscaledDeltaTime;
 		internal static float _realtime;
-		internal static int _frameCount;
 		static float _timeScale = 1f;
 
 		public static float time { get { return _time; } }
 		public static float deltaTime { get { return _deltaTime; } }
 		public static float unscaledDeltaTime { get { return _unscaledDeltaTime; } }
 		public static float realtimeSinceStartup { get { return _realtime; } }
-		public static float fixedDeltaTime = 0.02f;
-		public static int frameCount { get { return _frameCount; } }
 		public static float timeScale { get { return _timeScale; } set { _timeScale = value < 0 ? 0 : value; } }
 	}
 
@@ -73,7 +70,6 @@ namespace UnityEngine
 
 		public static void Step(float realDelta)
 		{
-			Time._frameCount++;
 			Time._unscaledDeltaTime = realDelta;
 			Time._realtime += realDelta;
 			Time._deltaTime = realDelta * Time.timeScale;
@@ -187,12 +183,10 @@ namespace UnityEngine
 			_toDestroy.Clear();
 			Exceptions.Clear();
 			Time._time = Time._deltaTime = Time._unscaledDeltaTime = Time._realtime = 0;
-			Time._frameCount = 0;
 			Time.timeScale = 1f;
 			Resources.Reset();
 			Application.Reset();
 			Input.Reset();
-			Physics.Reset();
 			Debug.Reset();
 		}
 	}
