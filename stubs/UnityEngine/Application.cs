@@ -5,7 +5,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, BB10Player }
+	public enum RuntimePlatform { IPhonePlayer, Android, BB10Player }
 
 	public static class Application
 	{
@@ -64,15 +64,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Not part of Unity: sends OnApplicationPause to every behaviour, as a device does.</summary>
-		public static void Pause(bool paused)
-		{
-			foreach (Object o in Object.All.ToArray()) {
-				MonoBehaviour mb = o as MonoBehaviour;
-				if (mb != null && !mb.destroyed && mb.awoken) mb.Message("OnApplicationPause", paused);
-			}
-		}
-
 		internal static void Reset()
 		{
 			quitRequested = false;
@@ -86,7 +77,6 @@ namespace UnityEngine
 	{
 		public static int width = 768;
 		public static int height = 1024;
-		public static float dpi = 132;
 	}
 
 	public static class Debug
@@ -106,14 +96,12 @@ namespace UnityEngine
 		public static void Log(object message) { Write(string.Empty, message); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
-		public static void LogException(Exception exception) { Write("Exception: ", exception); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 
 		internal static void Reset() { Messages.Clear(); }
 	}
 
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
+	public enum DeviceType { Handheld }
 
 	public static class SystemInfo
 	{
@@ -147,8 +135,8 @@ namespace UnityEngine
 		public static int systemMemorySize = 1024;
 	}
 
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
-	public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+	public enum FullScreenMovieControlMode { CancelOnInput }
+	public enum FullScreenMovieScalingMode { None }
 
 	public static class Handheld
 	{
@@ -164,7 +152,6 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute

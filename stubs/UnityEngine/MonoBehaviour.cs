@@ -15,7 +15,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -99,10 +98,7 @@ namespace UnityEngine
 			PlayerLoop.Track(this);
 		}
 
-		public void CancelInvoke() { invocations.Clear(); }
 		public void CancelInvoke(string methodName) { invocations.RemoveAll(i => i.methodName == methodName); }
-		public bool IsInvoking() { return invocations.Count > 0; }
-		public bool IsInvoking(string methodName) { return invocations.Exists(i => i.methodName == methodName); }
 
 		#endregion
 
@@ -122,8 +118,6 @@ namespace UnityEngine
 			IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
 			return StartCoroutine(routine, methodName);
 		}
-
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 
 		Coroutine StartCoroutine(IEnumerator routine, string methodName)
 		{
@@ -154,7 +148,5 @@ namespace UnityEngine
 		}
 
 		#endregion
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

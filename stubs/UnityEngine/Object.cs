@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
+	public enum HideFlags { HideInHierarchy = 1 }
 
 	public class Object
 	{
@@ -28,8 +28,6 @@ namespace UnityEngine
 		}
 
 		public virtual string name { get; set; }
-
-		public int GetInstanceID() { return _id; }
 
 		public override string ToString() { return (name ?? string.Empty) + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && destroyed); }
@@ -118,8 +116,6 @@ namespace UnityEngine
 			}
 			return result.ToArray();
 		}
-
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
 		#endregion
 	}

@@ -24,8 +24,6 @@ namespace UnityEngine
 
 		class LocalUser : ILocalUser
 		{
-			public bool authenticated { get { return false; } }
-
 			public void Authenticate(Action<bool> callback)
 			{
 				Debug.Log("Social.localUser.Authenticate");
@@ -39,7 +37,6 @@ namespace UnityEngine.SocialPlatforms
 {
 	public interface ILocalUser
 	{
-		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
 	{
 		internal readonly MultipartFormDataContent content = new MultipartFormDataContent();
 
-		public void AddField(string fieldName, string value) { content.Add(new StringContent(value), fieldName); }
-
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
 		{
 			ByteArrayContent part = new ByteArrayContent(contents ?? new byte[0]);
@@ -21,20 +19,17 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WWW : IDisposable
+	public sealed class WWW
 	{
 		static readonly HttpClient _client = new HttpClient();
 		readonly Task _task;
 		byte[] _bytes = new byte[0];
 		string _error;
 
-		public string url { get; private set; }
-
 		public WWW(string url) : this(url, (WWWForm)null) { }
 
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			if (url.StartsWith("file://")) {
 				string path = Uri.UnescapeDataString(url.Substring("file://".Length));
 				try { _bytes = File.ReadAllBytes(path); } catch (Exception e) { _error = e.Message; }
@@ -60,13 +55,10 @@ namespace UnityEngine
 		public string error { get { return isDone ? _error : null; } }
 		public byte[] bytes { get { return isDone ? _bytes : new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-		public Texture2D texture { get { return new Texture2D(); } }
 
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? string.Empty).Replace("%20", "+"); }
 		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? string.Empty).Replace("+", " ")); }
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
-
-		public void Dispose() { }
 	}
 }
