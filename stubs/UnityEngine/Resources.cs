@@ -12,12 +12,10 @@ namespace UnityEngine
 	{
 		byte[] _bytes = new byte[0];
 
-		public TextAsset() { }
 		public TextAsset(string name, byte[] bytes) { this.name = name; _bytes = bytes; }
 
 		public byte[] bytes { get { return _bytes; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(_bytes); } }
-		public override string ToString() { return text; }
 	}
 
 	public static class Resources
