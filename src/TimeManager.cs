@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Pauses and resumes game time. A pause stops Time.timeScale, so tweens that must run while paused
-/// use TimeScaleIndependentUpdate, and whatever sets it back to 1 ends the pause. A change asked for with a time takes effect after that many
-/// real seconds; until a pause is in force WillPause is true.
+/// use TimeScaleIndependentUpdate, and whatever sets it back to 1 ends the pause. A change asked for
+/// with a time takes effect after that many real seconds; until a pause is in force WillPause is true.
 /// </summary>
 public static class TimeManager
 {

@@ -12,7 +12,6 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		Transform _transform;
 		bool _activeSelf = true;
-		internal bool awakened;
 		internal bool dontDestroyOnLoad;
 		// A prefab (registered with Resources) is outside the scene: no messages, not found.
 		internal bool isPrefab;
@@ -22,15 +21,12 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 
-		public GameObject(string name) : this(name, true) { }
-
-		internal GameObject(string name, bool awake)
+		public GameObject(string name)
 		{
 			this.name = name;
 			_transform = new Transform();
 			_transform.Attach(this);
 			components.Add(_transform);
-			awakened = awake;
 		}
 
 		public GameObject gameObject { get { return this; } }

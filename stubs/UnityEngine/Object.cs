@@ -154,7 +154,7 @@ namespace UnityEngine
 
 		static GameObject CreateShells(GameObject source, Dictionary<object, object> map)
 		{
-			GameObject copy = new GameObject(source.name, false);
+			GameObject copy = new GameObject(source.name);
 			copy.tag = source.tag;
 			copy.layer = source.layer;
 			copy.SetActiveSilently(source.activeSelf);

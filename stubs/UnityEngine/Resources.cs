@@ -129,7 +129,7 @@ namespace UnityEngine
 
 		static GameObject BlankGameObject(string name, Type component, int depth)
 		{
-			GameObject go = new GameObject(name, false);
+			GameObject go = new GameObject(name);
 			go.isPrefab = true;
 			if (component != null && !component.IsAbstract) {
 				Component c = go.AddComponentSilently(component, true);
