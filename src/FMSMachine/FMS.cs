@@ -328,18 +328,20 @@ namespace FMSMachine
         {
             if(activedModal != null)
             {
+                FMSState modal = activedModal;
                 activedModal.Exit(() =>
                 {
-                    DestroyModal(activedModal);
+                    DestroyModal(modal);
                 });
             }
-            // Cleared at once, while the modal's exit may still be running.
+            // Cleared at once, while the modal's exit may still be running; the callback keeps its own
+            // reference.
             activedModal = null;
         }
 
         void DestroyModal(FMSState modal)
         {
-            if(modal.isDisposed)
+            if(!modal.isDisposed)
                 modal.Dispose();
 
             modal = null;

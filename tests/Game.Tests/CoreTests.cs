@@ -72,6 +72,22 @@ namespace Game.Tests
 			Assert.True(fms.GetActiveState().IsReloaded);
 		}
 
+		[Fact]
+		public void AModalIsDisposedWhenItsExitAnimationEnds()
+		{
+			Prefab("Game/States/HomeState", typeof(FMSState));
+			GameObject layout = Prefab("Game/Modal/AndroidIntroState", typeof(AndroidIntroState));
+			layout.GetComponent<AndroidIntroState>().logo = layout.AddComponent<exSprite>();
+			FMS fms = new GameObject("Game").AddComponent<FMS>();
+			fms.Init("HomeState");
+
+			FMSState modal = fms.ActiveModal("AndroidIntroState");
+			fms.DeactivedModal();
+			Seconds(7f);
+			Assert.True(modal == null);
+			Assert.Empty(PlayerLoop.Exceptions);
+		}
+
 		static BaseButton Button(string id, Vector3 position)
 		{
 			GameObject go = new GameObject(id);
