@@ -19,6 +19,7 @@ public class HelpManager : BaseMonoBehaviour
 	
 	private Vector3 _op;
 	private int _atlasesAmount;
+	private bool _exiting;
 	
 	public override void Awake()
 	{
@@ -91,6 +92,10 @@ public class HelpManager : BaseMonoBehaviour
 	
 	private void DoTransitionOut()
 	{		
+		if(_exiting)
+			return;
+		_exiting = true;
+		
 		TweenParms parms = new TweenParms().Prop("position", new Vector3(_op.x, _op.y + 900, _op.z)).Ease(EaseType.EaseInQuint).UpdateType(UpdateType.Update).OnComplete(() => {
 			Destroy();
 		}).UpdateType(UpdateType.TimeScaleIndependentUpdate);		
@@ -143,8 +148,8 @@ public class HelpManager : BaseMonoBehaviour
 		
 	private void Update () 
 	{		
-		// The back key dismisses the panel as well as the button.
-		if(Input.GetKeyDown(KeyCode.Escape))
+		// The back key dismisses the panel as well as the button, once the slide-in has ended.
+		if(Input.GetKeyDown(KeyCode.Escape) && !TouchManager.IsPaused)
 		{
 			DoTransitionOut();
 		}

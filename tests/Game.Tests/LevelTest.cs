@@ -36,7 +36,10 @@ namespace Game.Tests
 			Progress.SetLevel(world, level);
 			Global.RootFMS.ChangeState("GameState");
 			Frames(2);
-			if (Object.FindObjectOfType(typeof(HelpManager)) != null) Input.PressKey(KeyCode.Escape);
+			if (Object.FindObjectOfType(typeof(HelpManager)) != null) {
+				Seconds(1.5f);
+				Input.PressKey(KeyCode.Escape);
+			}
 			Seconds(3f);
 		}
 

@@ -231,6 +231,9 @@ namespace Game.Tests
 			new SerializeHelper<LevelData>().Serialize(SaveFolder + "/Levels/0/0.gdf", data);
 			Progress.SetLevel(0, 0);
 			Global.RootFMS.ChangeState("GameState");
+			Frames(2);
+			// The back key does nothing while the popup slides in.
+			Input.PressKey(KeyCode.Escape);
 			Seconds(2f);
 
 			HelpManager help = Find<HelpManager>();
