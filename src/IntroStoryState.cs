@@ -36,12 +36,11 @@ public class IntroStoryState : FMSState {
 
 		Invoke ("StartAnim", _timeBeforeStartAnim);
 		
-		// Both timers use the clip length from Init, not from when playback starts two seconds
-		// later.
-		Invoke ("EndAnimation", historyAnim.GetClip("Default Take").length);
-		// The skip button leaves six seconds before the timed end; a clip shorter than six seconds
+		// Both timers count the clip length from when playback starts, two seconds after Init.
+		Invoke ("EndAnimation", _timeBeforeStartAnim + historyAnim.GetClip("Default Take").length);
+		// The skip button leaves six seconds before the timed end; a clip shorter than four seconds
 		// hides it at once.
-		Invoke ("HideSkipButton", historyAnim.GetClip("Default Take").length - 6f);
+		Invoke ("HideSkipButton", _timeBeforeStartAnim + historyAnim.GetClip("Default Take").length - 6f);
 
 		skipButton.OnTouch += HandleTouch;
 

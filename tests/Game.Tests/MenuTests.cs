@@ -435,7 +435,7 @@ namespace Game.Tests
 			Assert.Equal("LevelSelectorState", State);
 
 			Go("IntroStoryState");
-			Seconds(11.5f);
+			Seconds(13.5f);
 			Assert.Equal("IntroStoryState", State);
 			Seconds(1f);
 			Assert.Equal("LevelSelectorState", State);
