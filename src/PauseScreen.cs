@@ -118,10 +118,9 @@ public class PauseScreen : AbstractScreen
 
                 button.gameObject.SetActive(false);
 
-                // A bonus world can still be locked with zero fruits missing; then the missing
-                // count switches to best-path badges. This only checks for exactly zero, so
-                // surplus fruits fall to the fruit message.
-                if( amountStarsMissing == 0 && levelManager.GetNextWorld().isBonus )
+                // A bonus world can still be locked with no fruits missing, or surplus ones; then
+                // the missing count switches to best-path badges.
+                if( amountStarsMissing <= 0 && levelManager.GetNextWorld().isBonus )
                 {                    
                     int badges = levelManager.GetNextWorld().amountBadgeNecessary;
                     int badgesCaptured = levelManager.GetAmountBadgeCaptured();

@@ -181,7 +181,7 @@ public class ScoreScreen : AbstractScreen {
                     button.gameObject.SetActive(false);
                     // The world is a bonus world and the stars are complete, so the missing items
                     // are best-path badges, not stars.
-                    if (wr == 0 && _lm.GetNextWorld().isBonus) {
+                    if (wr <= 0 && _lm.GetNextWorld().isBonus) {
 
                         int wBp = _lm.GetNextWorld().amountBadgeNecessary;
                         int gbs = _lm.GetAmountBadgeCaptured();

@@ -205,6 +205,10 @@ namespace Game.Tests
 			Assert.Equal("best path\nneeded", pause.instructionsField.text);
 			Assert.Equal(1, pause.missingItemSprite.index);
 			Tap(TopBar.Instance.pauseButton);
+			// More fruits than needed: still the badges.
+			Progress.GetLevel(2, 2).score.SetPercentFruitCaptured(1f);
+			Assert.Equal("29", OpenPause().necesssaryItemsField.text);
+			Tap(TopBar.Instance.pauseButton);
 
 			Progress.SetLevel(0, 0);
 			Progress.GetLevel(0, 1).locked = false;
@@ -356,9 +360,13 @@ namespace Game.Tests
 
 			Tap(Button(score.buttons, "Restart"));
 			Seconds(3f);
+			// Played as the last level before a locked bonus world, with more fruits than it needs.
+			for (int i = 0; i < 51; i++) Progress.GetLevel(i / 24, i % 24).score.SetPercentFruitCaptured(1f);
+			Progress.SetLevel(2, 23);
 			Drag(0, FourFruits[1].Pos, FourFruits[3].Pos, FourFruits[2].Pos);
 			Seconds(4f);
 			score = Find<ScoreScreen>();
+			Assert.Equal("best path\nneeded", score.instructionsField.text);
 			Assert.Contains(score.LevelStatusField.text, new[] { "NO FRUITS FOR YOU", "THAT'S ... EMPTY!" });
 			Assert.False(score.InkBar.gameObject.activeSelf);
 			Assert.False(Button(score.buttons, "Twitter").gameObject.activeSelf);
