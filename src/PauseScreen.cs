@@ -335,7 +335,11 @@ public class PauseScreen : AbstractScreen
         TweenParms tweenParms = new TweenParms()
             .Prop("localPosition", Vector3.zero)
             .UpdateType(UpdateType.TimeScaleIndependentUpdate)
-            .Ease(EaseType.EaseOutQuad);
+            .Ease(EaseType.EaseOutQuad)
+            .OnComplete(() =>
+            {
+                base.OnTransitionInComplete();
+            });
         HOTween.To(container.transform, 0.5f, tweenParms);
     }
 

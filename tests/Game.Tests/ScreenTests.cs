@@ -137,6 +137,11 @@ namespace Game.Tests
 			Assert.Equal(0f, Time.timeScale);
 			Assert.Equal(0.3f, music.Volume, 2);
 			Assert.Equal("Chapter: 1 - Level: 1", pause.levelField.text);
+			// Slid aside and back, it still answers touch.
+			pause.HideScreen(delegate { });
+			Seconds(1f);
+			pause.ShowScreen();
+			Seconds(1f);
 			Tap(TopBar.Instance.pauseButton);
 			Seconds(2f);
 			Assert.Equal(1f, Time.timeScale);
