@@ -40,7 +40,7 @@ public class ScreensManager : MonoBehaviour {
             }
             else
             {
-                ChangeScreen(screenType);
+                ShowScreen(screenType);
             }
         }
         else
@@ -54,13 +54,15 @@ public class ScreensManager : MonoBehaviour {
     {
         ChangeScreen(screenType);
 
-        // The score screen leaves game time running and music at full volume; other screens pause
-        // time and lower the main track to half volume.
+        // The score screen runs on game time, resumed if another screen had paused it; other
+        // screens pause time and lower the main track to half volume.
         if (screenType != ScreenType.ScoreScreen)
         {
             TimeManager.Pause(0);
             Global.SoundTrackAudioManager.FadeVolume("MainSoundTrack", GamePlayController.Instance.MainTrackVolume * 0.5f, .05f, false);
         }
+        else
+            TimeManager.Play(0, 1);
     }
 
     public void HideActiveScreen()

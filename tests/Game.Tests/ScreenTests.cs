@@ -105,6 +105,14 @@ namespace Game.Tests
 			Seconds(1f);
 			Assert.True(ScreensManager.Instance.scoreIsActive);
 			Assert.Null(Find<PauseScreen>());
+
+			// Switching straight between the score and pause screens stops time, then runs it again.
+			ScreensManager.Instance.ToggleScreen(ScreenType.PauseScreen);
+			Seconds(1f);
+			Assert.True(TimeManager.IsPaused);
+			ScreensManager.Instance.ToggleScreen(ScreenType.ScoreScreen);
+			Seconds(1f);
+			Assert.False(TimeManager.IsPaused);
 			Assert.Empty(PlayerLoop.Exceptions);
 		}
 		static BaseButton Button(BaseButton[] buttons, string id)
