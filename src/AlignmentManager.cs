@@ -39,7 +39,9 @@ public class AlignmentManager : MonoBehaviour {
 	}
 	
 	private void OnDestroy() {
-		_instance = null;
+		if (_instance == this) {
+			_instance = null;
+		}
 	}
 	
 	/// <summary>

@@ -13,10 +13,10 @@ public class LevelsController : MonoBehaviour {
 	private float distanceY = -252;
 
 	/// <summary>
-	/// Close to Scrollable.pageSizeW (698); a gap between them makes later pages drift when
+	/// Equal to Scrollable.pageSizeW (698); a gap between them makes later pages drift when
 	/// snapped.
 	/// </summary>
-	private float pageDistance = 697;
+	private float pageDistance = 698;
 
 	public LevelItemController levelInstance;
 

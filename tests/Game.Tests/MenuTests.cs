@@ -487,7 +487,7 @@ namespace Game.Tests
 			Assert.Equal("004", third.labelNecessary.text);
 
 			Vector3 seventh = levels.Find("Level - 7").localPosition;
-			Assert.Equal(697f, seventh.x - levels.Find("Level - 1").localPosition.x, 1);
+			Assert.Equal(698f, seventh.x - levels.Find("Level - 1").localPosition.x, 1);
 			Assert.Equal(levels.Find("Level - 1").localPosition.y, seventh.y, 1);
 			Assert.Equal(4, Dots(((LevelSelectorState)Active).controller.scroll).Length);
 		}
