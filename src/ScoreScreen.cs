@@ -363,10 +363,13 @@ public class ScoreScreen : AbstractScreen {
         InkBar.ResetBar();
         Global.SoundTrackAudioManager.FadeVolume("MainSoundTrack", 0f, 0.06f, false);
         // Below the first star the counting is skipped entirely. The final score is shown and the
-        // failure is signalled at once; _asp is still NaN here, so the non-zero failure text is
-        // picked.
+        // failure is signalled at once; _asp is 0 when some fruit was collected, which picks the
+        // partial-progress failure text, and stays NaN when none was.
         if (_crp < _fsp) {
-            ScoreField.text = ScoreManager.Instance.GetScore().ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
+            ScoreField.text = ScoreManager.Instance.GetScore().ToString("##,0", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
+            if (_crp > 0f) {
+                _asp = 0f;
+            }
             NotifyLevelFailed();
             // Passing true also stops the Next button's oscillator, which is the only case where
             // it stops.
