@@ -76,6 +76,7 @@ public class ScreensManager : MonoBehaviour {
                 HudManager.Instance.PauseBtn.GetComponent<PauseButton>().SetSprite("pauseButton");
 
             DeactiveScreen(_activeScreen);
+            _activeScreen = null;
         }    
     }
 
