@@ -103,7 +103,7 @@ public class LevelManager<T> where T : BaseLevelScoreData, new()
 	{
 		if (!isInstalled)
 			Install ();
-		else {
+		if (isInstalled) {
 			serializer = new SerializeHelper<LevelManagerData<T>> ();
 			levelManagerData = serializer.Deserialize (CoreLevelDef.PERSISTENT_DATA_PATH);
 		}
@@ -258,11 +258,11 @@ public class LevelManager<T> where T : BaseLevelScoreData, new()
 	/// <param name="worldIndex">World index.</param>
 	public BaseWorld<T> GetWorld (int worldIndex)
 	{
-		if (worldIndex >= GetAllWorlds ().Length)
+		if (worldIndex < 0 || worldIndex >= GetAllWorlds ().Length)
 			return null;
 
 		// The lookup is by the stored index field, not by array position, so GenerateFile's
-		// renumbering keeps the two in step. Negative indices pass the bound check and then throw.
+		// renumbering keeps the two in step.
 		return GetAllWorlds ().Where (world => world.index == worldIndex).ElementAt (0);
 	}
 	
@@ -458,8 +458,8 @@ public class LevelManager<T> where T : BaseLevelScoreData, new()
 	public bool UnlockNextLevel ()
 	{
 		// This checks only whether some level of the world is still locked, not the next one
-		// itself; out of range it throws instead of returning false.
-		if (HasLevelLockedAtWorld (currentWorldIndex)) {
+		// itself; past the world's last level it returns false.
+		if (HasNextLevel () && HasLevelLockedAtWorld (currentWorldIndex)) {
 			if (UnlockLevelAtWorld (currentWorldIndex, currentLevelLindex + 1)) {
 				return true;
 			}

@@ -36,6 +36,14 @@ namespace Game.Tests
 			Assert.True(loaded.GetLevel(1, 0).IsLocked);
 			Assert.Equal(120, loaded.GetLevel(0, 0).score.bestScore);
 			Assert.True(File.Exists(Path.Combine(SaveFolder, "LevelManager", "LevelManager.gdf")));
+
+			// A manager initialised with no progress file installs the bundled one and reads it.
+			string saved = Path.Combine(SaveFolder, "LevelManager", "LevelManager.gdf");
+			Resources.Register(CoreLevelDef.RESOURCE_INSTALL_PATH, new TextAsset("LevelManager", File.ReadAllBytes(saved)));
+			File.Delete(saved);
+			LevelManager<InkMonkeyLevelScoreData> installed = new LevelManager<InkMonkeyLevelScoreData>();
+			installed.Init();
+			Assert.Equal(120, installed.GetLevel(0, 0).score.bestScore);
 		}
 
 		[Fact]
@@ -51,6 +59,11 @@ namespace Game.Tests
 			Assert.True(manager.GetLevel(0, 2).IsLocked);
 			Assert.True(manager.GetLevel(1, 1).IsLocked);
 			Assert.False(manager.UnlockLevelAtWorld(1, 1));
+
+			// On the last level of a world with an earlier level still locked there is no next one.
+			manager.UnlockWorldByIndex(1, false);
+			manager.SetLevel(1, 2);
+			Assert.False(manager.UnlockNextLevel());
 		}
 
 		[Fact]
@@ -76,6 +89,11 @@ namespace Game.Tests
 			Assert.True(manager.HasUnlockedNewWorld);
 			// Worlds are visited in order, so the next one follows in the same pass.
 			Assert.False(manager.GetWorld(2).IsLocked);
+
+			// A locked world 0 has no world before it, so the pass leaves it locked.
+			manager.LockAllWorlds();
+			manager.UnlockAllByStarsAndBadge();
+			Assert.True(manager.GetWorld(0).IsLocked);
 		}
 
 		[Fact]
