@@ -21,11 +21,12 @@ public class SoundManager : MonoBehaviour
 	private static SoundManager _instance = null;
 
 	/// <summary>
-	/// Runs once per process; later scenes reuse the cached instance and dictionaries.
+	/// Runs once per process, and again once the instance's object was destroyed; later scenes
+	/// reuse the cached instance and dictionaries.
 	/// </summary>
 	public static void Init ()
 	{
-		if (!inited) {
+		if (!inited || _instance == null) {
 
 			_instance = FindObjectOfType(typeof(SoundManager)) as SoundManager;
 
@@ -41,6 +42,7 @@ public class SoundManager : MonoBehaviour
 
 	public static void Mute ()
 	{
+		Init ();
 		MUTED = true;
 
 		foreach (AudioSource source in _instance.sources) {
@@ -68,6 +70,7 @@ public class SoundManager : MonoBehaviour
 
 	public static void UnMute ()
 	{
+		Init ();
 		MUTED = false;
 
 		foreach (AudioSource source in _instance.sources) {
@@ -92,7 +95,7 @@ public class SoundManager : MonoBehaviour
 
 	public static AudioSource PlaySound (GameObject target, string soundName, float volume, bool loop, float pitch)
 	{
-		if (!inited) {
+		if (!inited || _instance == null) {
 			Init ();
 		}
 
@@ -142,6 +145,7 @@ public class SoundManager : MonoBehaviour
 
 	public static void PlayMainSound (string soundName, float volume, bool loop, float pich)
 	{
+		Init ();
 		if (_mainSound == null) {
 			// The manager's own object holds the music and survives scene loads.
 			_mainSound = _instance.gameObject;

@@ -75,13 +75,24 @@ namespace Game.Tests
 			Assert.Null(GameObject.Find("Audio_Coin_1"));
 		}
 
+		/// <summary>SoundManager's statics as on a fresh start of the application.</summary>
+		static void FreshSoundManager()
+		{
+			foreach (string field in new[] { "inited", "_instance", "_mainSound" })
+				typeof(SoundManager).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, field == "inited" ? (object)false : null);
+		}
+
 		[Fact]
 		public void SoundManagerKeepsItsLibraryPlaysTheMainSoundAndMutesAll()
 		{
-			typeof(SoundManager).GetField("inited", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+			FreshSoundManager();
 			AudioClip tap = Clip("Sounds/Tap", 1f);
 			Clip("Sounds/Music", 10f);
+			// Settings may unmute before any sound; a scene load then takes the manager's object.
+			SoundManager.Mute(false);
 			SoundManager.Init();
+			Application.RegisterLevel("Menu", delegate { });
+			Application.LoadLevel("Menu");
 			GameObject button = new GameObject("Button");
 
 			SoundManager.PlaySound(button, "Tap", 0.5f, false);
@@ -100,6 +111,11 @@ namespace Game.Tests
 			Assert.False(button.audio.mute || other.audio.mute || main.mute);
 			SoundManager.StopMainSound();
 			Assert.False(SoundManager.isPlaySoundOnMain());
+
+			// The main sound may be the first call.
+			FreshSoundManager();
+			SoundManager.PlayMainSound("Music", 1f, true, 1f);
+			Assert.True(SoundManager.isPlaySoundOnMain());
 		}
 	}
 }
