@@ -101,9 +101,9 @@ public class AudioItem : MonoBehaviour
 			CheckAndLoadAudioClip();
 			source.PlayDelayed(delay);
 			source.mute = isMuted;
-			// The stop timer runs clip.length seconds from now and does not include the delay.
+			// The stop timer runs the delay plus clip.length seconds from now.
 			if(!Loop) 
-				Invoke( "ChangeStateToStopped", clip.length );
+				Invoke( "ChangeStateToStopped", clip.length + delay );
 		}
 	}
 	

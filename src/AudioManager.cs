@@ -154,13 +154,13 @@ public class AudioManager : MonoBehaviour
 	{
 		// An unknown name gives -1, and indexing _oneShotAudios with it throws.
 		int i = GetAudioIndexByName(audioName);
-		// With <= and the default of 6, counts 0 to 6 pass, so up to seven copies can be alive.
-		if(_oneShotAudios[i] <= MaxOneShotAudiosPerTime)
+		// With the default of 6, counts 0 to 5 pass, so up to six copies can be alive.
+		if(_oneShotAudios[i] < MaxOneShotAudiosPerTime)
 		{
 			AudioItem ai = GetAudioItemByName(audioName);
 			ai.Mute(type == AudioManagerType.SoundFx ? isSoundFxMuted : isSoundTrackMuted);
-			// This checks the SoundFx flag whatever this manager's type.
-			if(!isSoundFxMuted)
+			// This checks the mute flag of this manager's type, just given to the item.
+			if(!ai.isMuted)
 			{
 				_oneShotAudios[i] ++;
 				var gmAU = new GameObject(CUSTOM_ONE_SHOT_AUDIO_TAG);

@@ -44,6 +44,10 @@ namespace Game.Tests
 			Assert.True(music.IsStopped("MainSoundTrack"));
 			Assert.False(music.GetAudioItemByName("MainSoundTrack").source.isPlaying);
 
+			fx.PlayAudiosInQueue("Coin", "Go");
+			Seconds(2.5f);
+			Assert.True(fx.IsPlaying("Go"));
+			Seconds(1f);
 			fx.PlayAudiosInQueue("Coin", "Go", 0.7f, true);
 			AudioSource go = fx.GetAudioItemByName("Go").source;
 			Seconds(1.5f);

@@ -264,7 +264,7 @@ namespace Game.Tests
 			Assert.False(music.GetAudioItemByName("MainSoundTrack").source.isPlaying);
 
 			for (int i = 0; i < 9; i++) fx.PlayOneShotAudio("Coin");
-			Assert.Equal(7, GameObject.FindGameObjectsWithTag(AudioManager.CUSTOM_ONE_SHOT_AUDIO_TAG).Length);
+			Assert.Equal(6, GameObject.FindGameObjectsWithTag(AudioManager.CUSTOM_ONE_SHOT_AUDIO_TAG).Length);
 			Seconds(5.1f);
 			Assert.Empty(GameObject.FindGameObjectsWithTag(AudioManager.CUSTOM_ONE_SHOT_AUDIO_TAG));
 
