@@ -18,7 +18,7 @@ public class SerializeHelper<T>
         //Create Directory 
         string[] folderPath = path.Split(new char[] { '/' });
         folderPath[folderPath.Length - 1] = string.Empty;
-        Directory.CreateDirectory(string.Join("/", folderPath));
+        if (folderPath.Length > 1) Directory.CreateDirectory(string.Join("/", folderPath));
 
         using (TextWriter writter = new StreamWriter(path))
         {

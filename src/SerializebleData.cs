@@ -38,7 +38,8 @@ public class SerializebleData
 
         string[] splited = path.Split('/');
         splited[splited.Length-1] = string.Empty;
-        Directory.CreateDirectory(string.Join("/", splited));
+        if (splited.Length > 1)
+            Directory.CreateDirectory(string.Join("/", splited));
 
         using (TextWriter textWriter = new StreamWriter(path))
         {

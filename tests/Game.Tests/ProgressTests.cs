@@ -133,6 +133,15 @@ namespace Game.Tests
 			Assert.NotSame(preference, read);
 			Assert.True(read.isSoundFxMute);
 			Assert.Equal(3, read.VisualizedIntro);
+
+			// A plain file name saves beside the working folder.
+			string working = Directory.GetCurrentDirectory();
+			Directory.SetCurrentDirectory(SaveFolder);
+			try {
+				new SerializeHelper<LevelData>().Serialize("level.gdf", new LevelData());
+				new SerializebleData().Save("data.xml");
+			} finally { Directory.SetCurrentDirectory(working); }
+			Assert.True(File.Exists(Path.Combine(SaveFolder, "level.gdf")) && File.Exists(Path.Combine(SaveFolder, "data.xml")));
 		}
 
 		[Fact]
