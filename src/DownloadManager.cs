@@ -20,10 +20,12 @@ public class DownloadManager : MonoBehaviour {
 	}
 	
 	private IEnumerator WaitForDownload(DownloadManager.DownloadCallback fn) {
-		yield return wwwData;
+		// Kept here, as a later download replaces wwwData before this one finishes.
+		WWW download = wwwData;
+		yield return download;
 		// Runs after the request finishes. The callback receives the bytes and error as WWW
 		// reports them, and error is null on success.
-		fn(wwwData.bytes, wwwData.error);
+		fn(download.bytes, download.error);
 	}
 	
 	private void StartDownload(string sURL, DownloadManager.DownloadCallback fn) {

@@ -19,10 +19,11 @@ public class FileUploader : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Sends a fixed local image to the given URL as a multipart form field named "file".
+	/// Sends background.jpg from the persistent data folder to the given URL as a multipart form
+	/// field named "file".
 	/// </summary>
 	private IEnumerator UploadFileCo(string uploadURL) {
-		WWW localFile = new WWW("file:///background.jpg");
+		WWW localFile = new WWW("file://" + Application.persistentDataPath + "/background.jpg");
 		// The local read must finish before its bytes can go into the form.
 		yield return localFile;
 		WWWForm postForm = new WWWForm();

@@ -22,6 +22,7 @@ public class ObbDownloader : MonoBehaviour {
 	string logtxt;
     bool loadFileBlock;
     bool downloadStarted;
+    bool downloadRequested;
     bool fileExists = false;
     bool isStorageAvailable = false;
     
@@ -88,7 +89,7 @@ public class ObbDownloader : MonoBehaviour {
 			}
 
 			if( !fileExists ){
-				if( !downloadStarted ){
+				if( !downloadStarted && !downloadRequested ){
 					// OBB file doesn't exist; we need to download
 	                
 					downloadButton.gameObject.SetActive( true );
@@ -102,6 +103,7 @@ public class ObbDownloader : MonoBehaviour {
 					// download.
 					if( GUI.Button(rectScreen,"",GUIStyle.none)){
 						log("download OBB button was pressed");
+						downloadRequested = true;
 						downloadButton.gameObject.SetActive( false );
 						loaderField.text = "Downloading";
 						loaderField.Commit();
@@ -141,6 +143,7 @@ public class ObbDownloader : MonoBehaviour {
 				
 				if ( !string.IsNullOrEmpty( download.error ) ) {
 					log("download error "+download.error);
+					Application.LoadLevel( nextScene );
 				}else{
 					log("download sucess! let's test if the scene is really available and then load it");
 					loaderField.useMultiline = true;

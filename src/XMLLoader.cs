@@ -29,7 +29,7 @@ public class XMLLoader : MonoBehaviour {
 		_data = string.Empty;
 		_xmlRequest = new WWW (url);
 		yield return _xmlRequest;
-		// Converting to ASCII replaces every non-ASCII character with '?'.
-		_data = Encoding.ASCII.GetString(Encoding.Convert(Encoding.UTF8,Encoding.ASCII, _xmlRequest.bytes));
+		// The downloaded bytes are read as UTF-8, so non-ASCII characters are kept.
+		_data = Encoding.UTF8.GetString(_xmlRequest.bytes);
 	}
 }

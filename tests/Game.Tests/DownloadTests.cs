@@ -55,26 +55,30 @@ namespace Game.Tests
 				Assert.Equal("level data", got);
 				Assert.Null(error);
 			}
-			string missing = null;
+			string missing = null, first = null;
+			File.WriteAllText(Path.Combine(SaveFolder, "first.xml"), "first");
+			DownloadManager.Download("file://" + Path.Combine(SaveFolder, "first.xml"), delegate(byte[] data, string e) { first = e ?? Encoding.UTF8.GetString(data); });
 			DownloadManager.Download("file://" + Path.Combine(SaveFolder, "none.xml"), delegate(byte[] data, string e) { missing = e; });
 			Frames(2);
 			Assert.NotNull(missing);
+			Assert.Equal("first", first);
 		}
 
 		[Fact]
-		public void XMLLoaderReadsAsASCII()
+		public void XMLLoaderReadsTheTextAsUTF8()
 		{
 			string file = Path.Combine(SaveFolder, "news.xml");
 			File.WriteAllText(file, "<news>Olá</news>");
 			XMLLoader loader = new GameObject("Xml").AddComponent<XMLLoader>();
 			loader.Load("file://" + file);
 			Frames(2);
-			Assert.Equal("<news>Ol?</news>", loader.Data);
+			Assert.Equal("<news>Olá</news>", loader.Data);
 		}
 
 		[Fact]
 		public void FileUploaderPostsTheImageAsFileAndLogsTheAnswer()
 		{
+			File.WriteAllText(Path.Combine(SaveFolder, "background.jpg"), "jpeg data");
 			FileUploader uploader = new GameObject("Uploader").AddComponent<FileUploader>();
 			GUI.Drawn.Clear();
 			Frames(1);
@@ -84,6 +88,7 @@ namespace Game.Tests
 				Until(delegate { return Debug.Messages.Exists(delegate(string m) { return m.Contains("stored"); }); });
 				Assert.StartsWith("POST ", server.Received);
 				Assert.Contains("name=file; filename=background.jpg", server.Received);
+				Assert.Contains("jpeg data", server.Received);
 			}
 		}
 
@@ -120,6 +125,16 @@ namespace Game.Tests
 			Seconds(3f);
 			Assert.Equal(obb.nextScene, Application.loadedLevelName);
 			Assert.NotNull(GameObject.Find("Next scene"));
+
+			// A file that fails to read loads the next scene all the same.
+			File.Delete(Path.Combine(SaveFolder, "obb", "main.1.game.obb"));
+			Obb();
+			Frames(1);
+			GUI.Click(new Vector2(Screen.width / 2, Screen.height / 2));
+			Frames(1);
+			File.CreateSymbolicLink(Path.Combine(SaveFolder, "obb", "main.1.game.obb"), Path.Combine(SaveFolder, "gone"));
+			Seconds(3f);
+			Assert.Null(GameObject.Find("Loader"));
 		}
 
 		[Fact]
