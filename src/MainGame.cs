@@ -89,7 +89,7 @@ public class MainGame : FMSMachine.FMS
 	void Start () {
 
         if (!isFreeVersion) {
-            InstallLevels(fullVersionAmountLevels);
+            InstallLevels(fullVersionAmountWorlds);
             levelManager = LevelManager<InkMonkeyLevelScoreData>.Create(fullVersionAmountWorlds, fullVersionAmountLevels);
         } else {
             InstallLevels(freeVersionAmountWorlds);
