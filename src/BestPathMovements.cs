@@ -221,8 +221,8 @@ public class BestPathMovements : MonoBehaviour
 		_totalBestPathPoints = (50 - _screenRatioPointsCompensation) * (_totalFrames - _totalBar.Frame);
 		_computedBestPathPoints = 0;
 		
-		// Tweening Frame to full while AddPoint runs each update. The number of updates depends on
-		// frame rate, so OnComputingComplete pays any remainder.
+		// Tweening Frame to full while AddPoint pays each update for the frames filled since the
+		// last one, so the number of updates does not change the total.
 		HOTween.To(_totalBar, 1, new TweenParms()
 							.Prop("Frame", _totalFrames)
 						    .OnUpdate(() => { AddPoint(); })
@@ -232,14 +232,15 @@ public class BestPathMovements : MonoBehaviour
 	
 	private void AddPoint()
 	{
-		_computedBestPathPoints += (50 - _screenRatioPointsCompensation);
+		int points = _totalBestPathPoints - (50 - _screenRatioPointsCompensation) * (_totalFrames - _totalBar.Frame) - _computedBestPathPoints;
+		_computedBestPathPoints += points;
 		
-		ScoreManager.Instance.AddPoints(50 - _screenRatioPointsCompensation);
+		ScoreManager.Instance.AddPoints(points);
 	}
 	
 	private void OnComputingComplete()
 	{
-		// Only tops up. If the updates overshoot the total, the extra points are not taken back.
+		// Only tops up whatever the updates left unpaid.
 		if(_computedBestPathPoints < _totalBestPathPoints)
 		{
 			int extraPoints = _totalBestPathPoints - _computedBestPathPoints;

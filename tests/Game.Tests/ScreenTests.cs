@@ -300,8 +300,8 @@ namespace Game.Tests
 			Assert.Equal(1f, score.InkBar.Percent);
 			Assert.Equal(new[] { 1f, 1f, 1f }, Stars(score));
 			Assert.Equal("CONGRATULATIONS!", score.LevelStatusField.text);
-			Assert.Equal("11,000", score.ScoreField.text);
-			Assert.Equal("Chapter: 1 - Level: 1 - HIGH SCORE: 11,000", score.LastScoreField.text);
+			Assert.Equal("10,500", score.ScoreField.text);
+			Assert.Equal("Chapter: 1 - Level: 1 - HIGH SCORE: 10,500", score.LastScoreField.text);
 			Assert.Equal(Vector3.one, score.highScoreBadge.transform.localScale);
 			Assert.Equal(Vector3.one, score.bestPathBadge.transform.localScale);
 			Assert.Equal(1, Clones(score, "NewLevelBadge"));
@@ -311,7 +311,7 @@ namespace Game.Tests
 			Assert.Equal(1, Clones(score, "NewLevelBadge"));
 
 			Tap(Button(score.buttons, "Twitter"));
-			Assert.Contains("I just made 11,000 points on chapter: 1 - level: 1!", WWW.UnEscapeURL(Application.OpenedURLs[0]));
+			Assert.Contains("I just made 10,500 points on chapter: 1 - level: 1!", WWW.UnEscapeURL(Application.OpenedURLs[0]));
 			Tap(Button(score.buttons, "Next"));
 			Seconds(2f);
 			Assert.Equal(1, LevelsManager.Instance.ActiveLevelIndex);
