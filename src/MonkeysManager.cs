@@ -205,7 +205,7 @@ public class MonkeysManager : MonoBehaviour {
 		int index = megaChainColorIds.IndexOf( primaryColorId );
 
 		if( index > 0 ) {
-			megaChainColorIds.RemoveRange(index, 2);
+			RemoveFromMegaChainColorIds( primaryColorId, secondaryColorId );
 			megaChainColorIds.Insert(0, primaryColorId);
 			megaChainColorIds.Insert(1, secondaryColorId);
 		}

@@ -44,6 +44,12 @@ namespace Game.Tests
 			Assert.Single(Alive<MegaChain>());
 			Seconds(3f);
 			Assert.Equal(110000, ScoreManager.Instance.GetScore());
+
+			// A second mix of the same colour, led by blue, moves to the front.
+			MonkeysManager.Instance.AddToMegaChainColorIds(0, 4);
+			MonkeysManager.Instance.AddToMegaChainColorIds(2, 4);
+			MonkeysManager.Instance.PrioritizeMegaChainColorIds(2, 4);
+			Assert.Equal(new[] { 2, 4, 0 }, MonkeysManager.Instance.megaChainColorIds);
 			Assert.Empty(PlayerLoop.Exceptions);
 		}
 
