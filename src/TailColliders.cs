@@ -99,13 +99,13 @@ public class TailColliders : MonoBehaviour {
 		
 		tbc.enabled = true;
 
-		_lpi = ci;
+		_lpi = ci + 1;
 		
 	}
 
 	public void Reset() {
 		_lcp = Vector3.zero;
-		// Stops before _lpi, so the collider at the last used index stays enabled.
+		// _lpi is one past the last used index, so every collider used so far is disabled.
 		for( int i = 0; i < _lpi; i++ ) {
 			if( pool[i] != null ) {
 				pool[i].collider.enabled = false;

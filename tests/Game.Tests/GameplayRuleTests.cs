@@ -91,6 +91,12 @@ namespace Game.Tests
 			foreach (Nut nut in LevelContainer.Instance.GetComponentsInChildren<Nut>()) if (nut.transform.position.x == 0) painted = nut;
 			Assert.Equal(0, painted.Data.ColorId);
 			Assert.Equal(1, ItemsManager.Instance.GetCollectableAmountPerColor(0));
+
+			// A restart while a tail is out leaves none of its colliders on.
+			Press(2);
+			MoveThrough(new Vector3(-200, 100, 0));
+			LevelsManager.Instance.RestartLevel();
+			Assert.DoesNotContain(Alive<BoxCollider>(), c => c.enabled && c.CompareTag(TailColliders.TAG));
 			Assert.Empty(PlayerLoop.Exceptions);
 		}
 
