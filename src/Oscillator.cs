@@ -229,7 +229,7 @@ public class Oscillator : MonoBehaviour
 						PosLocked = _plp <= _sqrtLimit;
 					}
 					
-					if(_p != SettedPosition){
+					if(_p != SettedPosition || PosOscillationX != 0 || PosOscillationY != 0){
 						if(SpeedRadiansPX != 0){
 							_rpx += SpeedRadiansPX * _sf * TimeManager.Scale;
 							_spy = Mathf.Sin(_rpx + DelayX);

@@ -101,6 +101,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ACreatureSwaysAboutItsPlace()
+		{
+			StartGame();
+			ItemData moloch = Item("Moloch", "Red", 0, 100);
+			moloch.OscX = 30;
+			moloch.OscSpeedPX = 0.2f;
+			OpenLevelWith(1600, 4, moloch, FarBlue);
+			Transform creature = Alive<Moloch>()[0].transform;
+			float x = creature.position.x;
+			Frames(3);
+			Assert.NotEqual(x, creature.position.x);
+			Assert.InRange(creature.position.x, -30f, 30f);
+			Assert.Empty(PlayerLoop.Exceptions);
+		}
+
+		[Fact]
 		public void AChameleonFruitCyclesItsColours()
 		{
 			StartGame();
