@@ -87,7 +87,9 @@ public class AbstractNotification : MonoBehaviour
 			if(_my != 0f)
 			{
 				// Movement and oscillation are scaled by TimeManager.Scale, so they freeze while
-				// the game is paused.
+				// the game is paused. The drift starts from where the transform is now, so a
+				// position tween still shows.
+				_pos = transform.localPosition;
 				_pos.y += _my * TimeManager.Scale;
 				transform.localPosition = _pos;
 			}

@@ -44,6 +44,14 @@ namespace Game.Tests
 			Assert.Equal(1, MovementCounter.Instance.Count);
 			Assert.True(MonkeysManager.Instance.GetTotalTailsLength() > 200);
 			Assert.Equal(3, LevelContainer.Instance.GetComponentsInChildren<Nut>().Length);
+
+			// An adder drifting up still flies to the top bar.
+			Adder adder = new GameObject("Adder").AddComponent<exSpriteFont>().gameObject.AddComponent<Adder>();
+			adder.transform.localPosition = new Vector3(200, -300, 0);
+			adder.Animate();
+			float x = 200;
+			for (int i = 0; i < 150 && adder; i++, Frames(1)) x = adder.transform.localPosition.x;
+			Assert.InRange(x, -50f, 50f);
 		}
 	
 
