@@ -49,6 +49,7 @@ public class NutGenerator : MonoBehaviour
         
         _limitAchieved = false;
         _running = true;
+        _c = 0;
 
         // Stopping by name first means two spawn loops never run at once; the string form only
         // stops coroutines started by name.
@@ -83,8 +84,7 @@ public class NutGenerator : MonoBehaviour
         GameObject[] particlesObjects = GameObject.FindGameObjectsWithTag("NutParticle");
         // Removes nuts at once and resets the count, unlike StopGenerator without clearing.
         Tools.DestroyItemsIn(particlesObjects);
-        // This is the only reset of the count; after Amount is reached, each restart still spawns
-        // one nut before the check ends the loop.
+        // StartGenerator resets the count too, so each start spawns Amount nuts again.
         _c = 0;
     }
     

@@ -463,6 +463,9 @@ namespace Game.Tests
 			generator.StopGenerator();
 			Seconds(3f);
 			Assert.Empty(generator.GetComponentsInChildren<NutParticle>());
+			generator.StartGenerator();
+			Seconds(1f);
+			Assert.Equal(2, generator.GetComponentsInChildren<NutParticle>().Length);
 			Assert.Empty(PlayerLoop.Exceptions);
 		}
 	}
