@@ -182,9 +182,9 @@ public class PercentBar : MonoBehaviour
                     _barBubbleSprite.spanim.GetCurrentAnimation().speed = speed;
                 }
 
-                // The loop stops once Percent reaches the maximum, even while the bar size is
-                // still lerping toward it.
-                if (Mathf.Approximately(Percent, MaxPercent))
+                // The loop stops once Percent reaches the maximum and the top cap, which follows
+                // the bar size, has reached its place.
+                if (Mathf.Approximately(Percent, MaxPercent) && Mathf.Approximately(BarTop.localPosition.y, _barTopPosition.y))
                 {
                     StopBarUpdate();
                     Percent = MaxPercent;

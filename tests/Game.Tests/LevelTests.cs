@@ -79,6 +79,12 @@ namespace Game.Tests
 			Assert.True(saved.score.badge);
 			Assert.Equal(3, saved.score.GetAmountBestCapturedStars());
 			Assert.False(LevelManager<InkMonkeyLevelScoreData>.Load().GetLevel(0, 1).locked);
+
+			// All the fruit: the ink bar counts up to full.
+			Seconds(10f);
+			PercentBar ink = ((ScoreScreen)Object.FindObjectOfType(typeof(ScoreScreen))).InkBar;
+			Assert.Equal(1f, ink.Percent);
+			Assert.InRange(ink.Bar.GetComponent<exSprite>().height, 399.9f, 400f);
 		}
 	
 
