@@ -61,7 +61,7 @@ public class Colors : MonoBehaviour {
 	}
 	public int ColorIdFrom(int colorId1, int colorId2) {
 		// The +4 turns a _mixedColors index into an id in the full palette.
-		if(colorId1 > 3 || colorId2 > 3) return 3;
+		if(colorId1 > 3 || colorId2 > 3) return 7;
 		else return _mixColorList[colorId1.ToString()+colorId2.ToString()]+4;
 	}
 	public bool IsMixedColor(int colorId) {

@@ -200,7 +200,7 @@ namespace Game.Tests
 			Assert.Equal(4, colors.ColorIdFrom(0, 2));
 			Assert.Equal(6, colors.ColorIdFrom(2, 1));
 			Assert.Equal(7, colors.ColorIdFrom(0, 3));
-			Assert.Equal(3, colors.ColorIdFrom(6, 0));
+			Assert.Equal(7, colors.ColorIdFrom(6, 0));
 			Assert.True(colors.IsMixedColor(5));
 			Assert.False(colors.IsMixedColor(3));
 		}
