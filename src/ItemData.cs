@@ -485,11 +485,13 @@ public class ItemData {
 		if (attributes["OscSclY"] != null) {
 			float.TryParse(attributes["OscSclY"].Value, out OscSclY);
 		}
+		if (attributes["Delay"] != null) {
+			float.TryParse(attributes["Delay"].Value, out Delay);
+		}
 		if (attributes["OscDelayX"] != null) {
 			float.TryParse(attributes["OscDelayX"].Value, out OscDelayX);
 		} else {
-			// Delay has not been read from the file here, so the fallback uses whatever value
-			// Delay already holds.
+			// Without their own delays, the oscillations take the item's Delay.
 			OscDelayX = Delay;
 		}
 		if (attributes["OscDelayY"] != null) {

@@ -228,6 +228,8 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(0.8f, 0.8f, 1f), item.Scl);
 			Assert.Equal(new Vector3(-120f, 40.5f, 15f), item.Pos);
 			Assert.Equal(new Vector3(2f, 3f, 1f), Parse("Category=\"Good\" Type=\"Nut\" SubType=\"Red\" SclX=\"2\" SclY=\"3\"").Scl);
+			ItemData late = Parse("Category=\"Good\" Type=\"Nut\" SubType=\"Red\" Delay=\"0.5\" OscDelayY=\"2\"");
+			Assert.Equal(new[] { 0.5f, 2f, 0.5f }, new[] { late.OscDelayX, late.OscDelayY, late.OscDelayRot });
 
 			ItemData chameleon = Parse("Category=\"Good\" Type=\"ChameleonNut\" SubType=\"Red-Blue\" ChameleonChangeDelay=\"1.5\"");
 			Assert.True(chameleon.IsChameleon);
