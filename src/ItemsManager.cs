@@ -231,6 +231,7 @@ public class ItemsManager:MonoBehaviour {
 		
 		_crpi = 0;
 		_crapi = 0f;
+		CollectedPerInteraction = 0;
 	}
 	
 	public void ResetAllItemsGrabbedPerInteraction() {

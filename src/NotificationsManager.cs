@@ -96,9 +96,9 @@ public class NotificationsManager : MonoBehaviour
 		}
 		notificationGameObject.transform.parent = Container;
 		
-		// Counted before this pop-up is placed; it is already tagged in the scene, so it may count
-		// itself.
-		int sna = GetStandardNotificationsAmount();
+		// Counted before this pop-up is placed; it is already tagged in the scene, so a standard
+		// one takes itself off the count.
+		int sna = GetStandardNotificationsAmount() - 1;
 		
 		if(sna > 0 && notification.StandardNotification)
 		{

@@ -34,6 +34,7 @@ public class RenderQueueSetter : MonoBehaviour
                 }
             }
             
+            queuesSet = true;
             Destroy(this);
         }
     }
