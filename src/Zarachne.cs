@@ -194,6 +194,11 @@ public class Zarachne : AbstractNeutralItem {
             return;
         }
         if (Data == null || Data.IsDead || _willDie) return;
+        // Back from a pause, the loop returns to the volume of the current walk or stop.
+        if (_onPauseBlock) {
+            _onPauseBlock = false;
+            Global.SoundFxAudioManager.FadeVolume("SpiderLoop", _stoppingAnimBlock ? 0f : 0.3f, 0.05f, false);
+        }
         _sr = transform.localRotation.eulerAngles;
         web.transform.localEulerAngles = -_sr;
         if (!Data.IsReady) return;
