@@ -44,6 +44,12 @@ namespace Game.Tests
 			Assert.Single(Alive<MegaChain>());
 			Seconds(3f);
 			Assert.Equal(110000, ScoreManager.Instance.GetScore());
+
+			// A second mix of the same colour, led by blue, moves to the front.
+			MonkeysManager.Instance.AddToMegaChainColorIds(0, 4);
+			MonkeysManager.Instance.AddToMegaChainColorIds(2, 4);
+			MonkeysManager.Instance.PrioritizeMegaChainColorIds(2, 4);
+			Assert.Equal(new[] { 2, 4, 0 }, MonkeysManager.Instance.megaChainColorIds);
 			Assert.Empty(PlayerLoop.Exceptions);
 		}
 
@@ -85,6 +91,28 @@ namespace Game.Tests
 			foreach (Nut nut in LevelContainer.Instance.GetComponentsInChildren<Nut>()) if (nut.transform.position.x == 0) painted = nut;
 			Assert.Equal(0, painted.Data.ColorId);
 			Assert.Equal(1, ItemsManager.Instance.GetCollectableAmountPerColor(0));
+
+			// A restart while a tail is out leaves none of its colliders on.
+			Press(2);
+			MoveThrough(new Vector3(-200, 100, 0));
+			LevelsManager.Instance.RestartLevel();
+			Assert.DoesNotContain(Alive<BoxCollider>(), c => c.enabled && c.CompareTag(TailColliders.TAG));
+			Assert.Empty(PlayerLoop.Exceptions);
+		}
+
+		[Fact]
+		public void ACreatureSwaysAboutItsPlace()
+		{
+			StartGame();
+			ItemData moloch = Item("Moloch", "Red", 0, 100);
+			moloch.OscX = 30;
+			moloch.OscSpeedPX = 0.2f;
+			OpenLevelWith(1600, 4, moloch, FarBlue);
+			Transform creature = Alive<Moloch>()[0].transform;
+			float x = creature.position.x;
+			Frames(3);
+			Assert.NotEqual(x, creature.position.x);
+			Assert.InRange(creature.position.x, -30f, 30f);
 			Assert.Empty(PlayerLoop.Exceptions);
 		}
 

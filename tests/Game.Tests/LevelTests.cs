@@ -44,6 +44,14 @@ namespace Game.Tests
 			Assert.Equal(1, MovementCounter.Instance.Count);
 			Assert.True(MonkeysManager.Instance.GetTotalTailsLength() > 200);
 			Assert.Equal(3, LevelContainer.Instance.GetComponentsInChildren<Nut>().Length);
+
+			// An adder drifting up still flies to the top bar.
+			Adder adder = new GameObject("Adder").AddComponent<exSpriteFont>().gameObject.AddComponent<Adder>();
+			adder.transform.localPosition = new Vector3(200, -300, 0);
+			adder.Animate();
+			float x = 200;
+			for (int i = 0; i < 150 && adder; i++, Frames(1)) x = adder.transform.localPosition.x;
+			Assert.InRange(x, -50f, 50f);
 		}
 	
 
@@ -71,6 +79,12 @@ namespace Game.Tests
 			Assert.True(saved.score.badge);
 			Assert.Equal(3, saved.score.GetAmountBestCapturedStars());
 			Assert.False(LevelManager<InkMonkeyLevelScoreData>.Load().GetLevel(0, 1).locked);
+
+			// All the fruit: the ink bar counts up to full.
+			Seconds(10f);
+			PercentBar ink = ((ScoreScreen)Object.FindObjectOfType(typeof(ScoreScreen))).InkBar;
+			Assert.Equal(1f, ink.Percent);
+			Assert.InRange(ink.Bar.GetComponent<exSprite>().height, 399.9f, 400f);
 		}
 	
 
