@@ -29,11 +29,11 @@ public class FinalState : FMSMachine.FMSState {
             Global.SoundTrackAudioManager.PlayAudio("SoftSoundTrack", true, 0.5f, 0f);
         }
         // Timings count from Init. The clip starts at 2 s, the button appears at 3 s, it hides 6 s
-        // before the clip length, and the state exits at the clip length. For example, a 30 s clip
-        // hides the button at 24 s and exits at 30 s, which is 2 s before the clip itself ends.
+        // before the clip ends, and the state exits when the clip ends. For example, a 30 s clip
+        // hides the button at 26 s and exits at 32 s.
         base.Invoke("StartAnim", _timeBeforeStartAnim);
-        base.Invoke("EndAnimation", historyAnim.GetClip("Default Take").length);
-        base.Invoke("HideSkipButton", historyAnim.GetClip("Default Take").length - 6f);
+        base.Invoke("EndAnimation", _timeBeforeStartAnim + historyAnim.GetClip("Default Take").length);
+        base.Invoke("HideSkipButton", _timeBeforeStartAnim + historyAnim.GetClip("Default Take").length - 6f);
         skipButton.OnTouch += HandleTouch;
 
         TweenParms parms = new TweenParms().Prop("color", Color.white).Prop("scale", Vector2.one).Ease(EaseType.EaseOutBack)

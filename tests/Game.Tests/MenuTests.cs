@@ -570,6 +570,12 @@ namespace Game.Tests
 			Assert.Equal("CreditsState", State);
 			Assert.Equal(new[] { "FinalState", "CreditsState" }, entered);
 			Assert.Contains("Appirater.ShowRatingAlert", Debug.Messages);
+
+			Go("FinalState");
+			Seconds(13.5f);
+			Assert.Equal("FinalState", State);
+			Seconds(1f);
+			Assert.Equal("CreditsState", State);
 		}
 
 		[Fact]
