@@ -95,9 +95,7 @@ public class SoundManager : MonoBehaviour
 
 	public static AudioSource PlaySound (GameObject target, string soundName, float volume, bool loop, float pitch)
 	{
-		if (!inited || _instance == null) {
-			Init ();
-		}
+		Init ();
 
 		if (target.audio == null) {
 			target.AddComponent (typeof(AudioSource));
