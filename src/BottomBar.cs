@@ -7,14 +7,14 @@ public class BottomBar : MonoBehaviour
     //exSprite component
     public exSpriteFont levelTitle;
 	
-    private Vector3 _vs = new Vector3(1.0f, 1f, 1f);
+    private Vector3 _visibleScale = new Vector3(1.0f, 1f, 1f);
     /// <summary>
     /// The hidden pose is stretched 20% vertically, and the show tween settles it back to normal
     /// scale.
     /// </summary>
-    private Vector3 _hs = new Vector3(1.0f, 1.2f, 1f);
-    private Vector3 _vp;
-    private Vector3 _hp;
+    private Vector3 _hiddenScale = new Vector3(1.0f, 1.2f, 1f);
+    private Vector3 _visiblePosition;
+    private Vector3 _hiddenPosition;
 	
     private bool _visible;
 	
@@ -37,13 +37,13 @@ public class BottomBar : MonoBehaviour
         levelTitle.useMultiline = true;
         
         //initial positioning
-        this._vp = this.transform.position;
-        this._hp = this._vp;
+        this._visiblePosition = this.transform.position;
+        this._hiddenPosition = this._visiblePosition;
         // The hidden spot is 150 units below the position the bar has in the scene.
-        this._hp.y -= 150;
+        this._hiddenPosition.y -= 150;
 		
         //keep it hidden
-        this.transform.position = this._hp;
+        this.transform.position = this._hiddenPosition;
         this._visible = false;
         
         _instance = this;
@@ -59,15 +59,15 @@ public class BottomBar : MonoBehaviour
         //tween it
         HOTween.Kill(transform);
         
-        this.transform.localScale = _hs;
-        this.transform.position = _hp;
+        this.transform.localScale = _hiddenScale;
+        this.transform.position = _hiddenPosition;
 		
         //show level title
         this._visible = true;
 		
         TweenParms parms = new TweenParms().
-            Prop("localScale", _vs).
-            Prop("position", _vp).
+            Prop("localScale", _visibleScale).
+            Prop("position", _visiblePosition).
             Ease(EaseType.EaseOutElastic);
         
         HOTween.To(this.transform,1.0f,parms);
@@ -82,9 +82,9 @@ public class BottomBar : MonoBehaviour
             
             //hide bottom bar with a tween
             TweenParms parms = new TweenParms().
-                Prop("localScale", _hs).
+                Prop("localScale", _hiddenScale).
                 Delay(3.0f).
-                Prop("position", _hp).
+                Prop("position", _hiddenPosition).
                 Ease(EaseType.EaseInBack);
             
             HOTween.To(this.transform,1.0f,parms);
