@@ -13,10 +13,10 @@ public class HudManager : MonoBehaviour
 
 	private static HudManager _instance;
 	
-	private bool _tza;
-	private bool _enb;
+	private bool _tailZoomShown;
+	private bool _tailZoomEnabled;
 
-	private Vector3 _tzp = new Vector3(0.0f, 0.0f, -100.0f);
+	private Vector3 _tailZoomPosition = new Vector3(0.0f, 0.0f, -100.0f);
 
 	public static HudManager Instance
 	{
@@ -30,7 +30,7 @@ public class HudManager : MonoBehaviour
 	{
 		_instance = this;
 		
-		_tza = false;
+		_tailZoomShown = false;
 
 		if(TailZoom != null)
 		{
@@ -40,11 +40,11 @@ public class HudManager : MonoBehaviour
 		// Tail zoom starts disabled on tablets and enabled on other devices.
 		if(Global.IS_TABLET)
 		{
-			_enb = false;
+			_tailZoomEnabled = false;
 		}
 		else
 		{
-			_enb = true;
+			_tailZoomEnabled = true;
 		}
 	}
 	
@@ -64,11 +64,11 @@ public class HudManager : MonoBehaviour
 	
 	public void ShowTailZoom()
 	{
-		if(!_enb || TailZoom == null)
+		if(!_tailZoomEnabled || TailZoom == null)
 			return;
 		
 		// Tweens only on a state change, so repeated calls don't restart the animation.
-		if(!_tza)
+		if(!_tailZoomShown)
 		{
 			HOTween.Kill(TailZoom.transform);
 
@@ -78,7 +78,7 @@ public class HudManager : MonoBehaviour
 						 .Ease(EaseType.EaseOutBack));
 		}
 
-		_tza = true;
+		_tailZoomShown = true;
 	}
 	
 	public void HideTailZoom()
@@ -86,7 +86,7 @@ public class HudManager : MonoBehaviour
 		if(TailZoom == null)
 			return;
 		
-		if(_tza)
+		if(_tailZoomShown)
 		{
 			HOTween.Kill(TailZoom.transform);
 
@@ -96,7 +96,7 @@ public class HudManager : MonoBehaviour
 						 .Ease(EaseType.EaseInBack));
 		}
 		
-		_tza = false;
+		_tailZoomShown = false;
 	}
 
 	public void SetTailZoomPosition(Vector3 pos)
@@ -104,11 +104,11 @@ public class HudManager : MonoBehaviour
 		if(TailZoom == null)
 			return;
 		
-		_tzp.x = pos.x;
-		_tzp.y = pos.y;
+		_tailZoomPosition.x = pos.x;
+		_tailZoomPosition.y = pos.y;
 		
 		// Keeps the zoom panel at its fixed z of -100 and takes only x and y from pos.
-		TailZoom.transform.position = _tzp;
+		TailZoom.transform.position = _tailZoomPosition;
 		
 		Global.TailZoomCamera.transform.position = pos;
 	}
@@ -119,6 +119,6 @@ public class HudManager : MonoBehaviour
 			return;
 		
 		// Toggles availability only. A zoom panel that is already showing stays open.
-		_enb = !_enb;
+		_tailZoomEnabled = !_tailZoomEnabled;
 	}
 }
