@@ -17,7 +17,7 @@ public class HelpManager : BaseMonoBehaviour
 	public Action callBack;
 	public exAtlas[] Atlases;
 	
-	private Vector3 _op;
+	private Vector3 _originalPosition;
 	private int _atlasesAmount;
 	private bool _exiting;
 	
@@ -32,7 +32,7 @@ public class HelpManager : BaseMonoBehaviour
 		shadow.renderCamera = Global.OrthographicCamera;
 		shadow.Commit();
 		
-		_op = container.gameObject.transform.position;
+		_originalPosition = container.gameObject.transform.position;
 		target.renderCamera = Global.OrthographicCamera;
 	}
 	
@@ -70,9 +70,9 @@ public class HelpManager : BaseMonoBehaviour
 		
 		HOTween.Kill(container.transform);
 		
-		container.transform.position = new Vector3(_op.x, _op.y + 900, _op.z);
+		container.transform.position = new Vector3(_originalPosition.x, _originalPosition.y + 900, _originalPosition.z);
 		
-		TweenParms parms = new TweenParms().Prop("position", _op).Ease(EaseType.EaseOutQuint).UpdateType(UpdateType.Update).Delay(0.8f).OnComplete(() => {
+		TweenParms parms = new TweenParms().Prop("position", _originalPosition).Ease(EaseType.EaseOutQuint).UpdateType(UpdateType.Update).Delay(0.8f).OnComplete(() => {
 			TouchManager.Resume();
 		}).UpdateType(UpdateType.TimeScaleIndependentUpdate);		
 
@@ -96,7 +96,7 @@ public class HelpManager : BaseMonoBehaviour
 			return;
 		_exiting = true;
 		
-		TweenParms parms = new TweenParms().Prop("position", new Vector3(_op.x, _op.y + 900, _op.z)).Ease(EaseType.EaseInQuint).UpdateType(UpdateType.Update).OnComplete(() => {
+		TweenParms parms = new TweenParms().Prop("position", new Vector3(_originalPosition.x, _originalPosition.y + 900, _originalPosition.z)).Ease(EaseType.EaseInQuint).UpdateType(UpdateType.Update).OnComplete(() => {
 			Destroy();
 		}).UpdateType(UpdateType.TimeScaleIndependentUpdate);		
 
