@@ -17,7 +17,7 @@ public class HelpScreen : AbstractScreen {
 	private Action backCallback;
 	public exAtlas[] Atlases;
 	private HelpScreenImage[] _imgs;
-	private int _amt;
+	private int _imageCount;
 	
 	public HelpScreen () : base ()
 	{
@@ -41,7 +41,7 @@ public class HelpScreen : AbstractScreen {
 		originalPosition.z = -170;
 		container.transform.position = new Vector3(originalPosition.x + 900, originalPosition.y, originalPosition.z);
 		_imgs = container.GetComponentsInChildren<HelpScreenImage>();
-		_amt = _imgs.Length;
+		_imageCount = _imgs.Length;
 		
 	}
 	
@@ -52,7 +52,7 @@ public class HelpScreen : AbstractScreen {
 	
 	protected override void OnTransitionIn()
 	{
-		for(int i = 0; i < _amt; i++)
+		for(int i = 0; i < _imageCount; i++)
 		{
 			// Pages with an index greater than LastTutorialViewed are replaced by the "hidden"
 			// image; the viewed page and earlier ones keep their art.
@@ -80,7 +80,7 @@ public class HelpScreen : AbstractScreen {
 						
 						});
 		HOTween.To(container.transform, 0.5f, tweenParams);
-		TweenParms tweenParams2 = new TweenParms()
+		TweenParms shadowParams = new TweenParms()
 		.Prop("color", Color.white)
 		.Ease(EaseType.EaseOutQuint)
 		.UpdateType(UpdateType.TimeScaleIndependentUpdate)
@@ -92,14 +92,14 @@ public class HelpScreen : AbstractScreen {
 				shadow.Commit();
 				});
 		
-		HOTween.To(shadow, 0.4f, tweenParams2);
+		HOTween.To(shadow, 0.4f, shadowParams);
 		base.OnTransitionIn();
 	}
 	
 	protected override void OnTransitionOut(Action callback)
 	{
 		scroll.Destroy();
-		TweenParms tweenParams2 = new TweenParms()
+		TweenParms shadowParams = new TweenParms()
 		.Prop("color", Color.clear)
 		.Ease(EaseType.EaseInQuint)
 		.UpdateType(UpdateType.TimeScaleIndependentUpdate)
@@ -110,9 +110,9 @@ public class HelpScreen : AbstractScreen {
 		// Killing the tweens that are still running stops the in-transition fighting the
 		// out-transition.
 		HOTween.Kill(shadow);
-		HOTween.To(shadow, 0.5f, tweenParams2);
+		HOTween.To(shadow, 0.5f, shadowParams);
 		
-		TweenParms tweenParams1 = new TweenParms()
+		TweenParms positionParams = new TweenParms()
 		.Prop("localPosition", new Vector3(0, 978, 0))
 		.UpdateType(UpdateType.TimeScaleIndependentUpdate)
 		.Ease(EaseType.EaseInQuint)
@@ -122,7 +122,7 @@ public class HelpScreen : AbstractScreen {
 								if(callback!=null)callback(); 
 								});
 		HOTween.Kill(container.transform);
-		HOTween.To(container.transform, 0.5f, tweenParams1);
+		HOTween.To(container.transform, 0.5f, positionParams);
 		
 		// Called with no callback, so the base does not run it early.
 		base.OnTransitionOut();
