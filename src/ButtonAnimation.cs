@@ -53,11 +53,11 @@ public class ButtonAnimation : MonoBehaviour {
 			TweenParms parms = new TweenParms().Prop("scale", _exScaleToAnimate).Ease(EaseType.EaseOutBack).UpdateType(UpdateType.TimeScaleIndependentUpdate);
 			// From animates from 90% back to the current scale, overshooting with EaseOutBack. It
 			// runs even while timeScale is 0.
-			HOTween.From(_sprite, 0.3f, parms);
+			HOTween.From(_sprite, _animationTime, parms);
 		} else {
 			transform.localScale = _scale;
 			TweenParms parms = new TweenParms().Prop("localScale", _scaleToAnimate).Ease(EaseType.EaseOutBack).UpdateType(UpdateType.TimeScaleIndependentUpdate);
-			HOTween.From(transform, 0.3f, parms);
+			HOTween.From(transform, _animationTime, parms);
 		}
 	}
 }
