@@ -16,10 +16,10 @@ public class FinalBonusState : FMSMachine.FMS {
         skipButton.Sprite.color = new Color(0, 0, 0, 0);
         skipButton.Sprite.scale = Vector2.zero;
         // Puts TL at the top-left anchor, with x reduced and y raised by the interface margin.
-        Vector3 vec3 = AlignmentManager.TL;
-        vec3.x -= AlignmentManager.Instance.interfaceMargin;
-        vec3.y += AlignmentManager.Instance.interfaceMargin;
-        TL.transform.position = vec3;
+        Vector3 pos = AlignmentManager.TL;
+        pos.x -= AlignmentManager.Instance.interfaceMargin;
+        pos.y += AlignmentManager.Instance.interfaceMargin;
+        TL.transform.position = pos;
     }
 
     public override void Init() {
