@@ -152,7 +152,7 @@ public class HomeState : FMSState {
 		// Escape toggles the prompt: the first press creates it, the next press hides it.
 		if (Input.GetKeyDown(KeyCode.Escape)) {
 			if (box == null) {
-				box = (GameObject.Instantiate(Resources.Load("Prefabs/Interface/ConfirmationBox", typeof(GameObject)) as GameObject)) as GameObject;
+				box = GameObject.Instantiate(Resources.Load("Prefabs/Interface/ConfirmationBox", typeof(GameObject))) as GameObject;
 
 				// z of -220 keeps the box in front of the button groups, which sit at -200.
 				box.transform.position = new Vector3 (0, 0, -220f);
