@@ -69,22 +69,22 @@ public class ScoreScreen : AbstractScreen {
     public GUIText DebugWorldField;
     public GUIText DebugLevelField;
 
-    private float _fsp = 0.3333333f;
-    private float _ssp = 0.6666666f;
-    private float _tsp = 1f;
-    private float _atsp = 0.83f;
-    private float _gwsa = 0.86f;
+    private float _firstStarPercent = 0.3333333f;
+    private float _secondStarPercent = 0.6666666f;
+    private float _thirdStarPercent = 1f;
+    private float _almostThirdStarPercent = 0.83f;
+    private float _generatorStopProgress = 0.86f;
     private float _BPS;
     private float _spb;
     private float _sbt;
     private float _ppb;
-    private float _asp = float.NaN;
-    private float _pa;
+    private float _reachedThreshold = float.NaN;
+    private float _countedPercent;
     private float _or;
-    private bool _gs;
-    private float _as;
+    private bool _generatorStopped;
+    private float _shownScore;
     private int _ls;
-    private float _crp;
+    private float _collectedPercent;
     private string _aal = "NONE";
     private GameObject _nwb;
     private GameObject _nlb;
@@ -274,24 +274,24 @@ public class ScoreScreen : AbstractScreen {
     }
 
     /// <summary>
-    /// Jumps straight to the final state of the count-up. It returns early once _pa has reached
-    /// _crp, so repeated skips and skips after the count has finished do nothing.
+    /// Jumps straight to the final state of the count-up. It returns early once _countedPercent has
+    /// reached _collectedPercent, so repeated skips and skips after the count has finished do nothing.
     /// </summary>
     public void SkipAnimations() {
 
-        if (_pa >= _crp) {
+        if (_countedPercent >= _collectedPercent) {
             return;
         }
-        // The pending invokes and the coroutine are cancelled before _pa is set, so no late tick
-        // can run the star effects a second time.
+        // The pending invokes and the coroutine are cancelled before _countedPercent is set, so no
+        // late tick can run the star effects a second time.
         CancelInvoke("StartCounting");
         CancelInvoke("NutProcessor");
         CancelInvoke("NotifyLevelFailed");
         StopCoroutine("UpdateScoreField");
-        _pa = _crp;
+        _countedPercent = _collectedPercent;
 
-        InkBar.SkipTo(_crp);
-        _bfo.y = _pa * _bfmo;
+        InkBar.SkipTo(_collectedPercent);
+        _bfo.y = _countedPercent * _bfmo;
         basketNuts.offset = _bfo;
 
         Global.SoundFxAudioManager.StopAudio("ScoreStep1");
@@ -305,13 +305,13 @@ public class ScoreScreen : AbstractScreen {
         // These checks use the exact thresholds, not the beat-adjusted ones, and they are not
         // exclusive. Every star earned is added, and the last one that matches sets the final
         // sprite and status.
-        if (_pa >= _fsp) {
+        if (_countedPercent >= _firstStarPercent) {
             ChangeStatusField("KEEP'EM COMING!", Vector2.zero);
             AddStarNut(starNut1);
             ChangeMonkeySprite(MonkeysStat.Win1);
         }
-        if (_pa >= _ssp) {
-            if (_pa >= _atsp) {
+        if (_countedPercent >= _secondStarPercent) {
+            if (_countedPercent >= _almostThirdStarPercent) {
                 ChangeStatusField("ALMOST THERE!", Vector2.zero);
             } else {
                 ChangeStatusField("AWESOME!", Vector2.zero);
@@ -319,14 +319,14 @@ public class ScoreScreen : AbstractScreen {
             AddStarNut(starNut2);
             ChangeMonkeySprite(MonkeysStat.Win2);
         }
-        if (_pa >= _tsp) {
+        if (_countedPercent >= _thirdStarPercent) {
             ChangeStatusField("CONGRATULATIONS!", new Vector2(1.3f, 1.3f));
             AddStarNut(starNut3);
             ChangeMonkeySprite(MonkeysStat.Win3);
         }
 
-        _as = ScoreManager.Instance.GetScore();
-        ScoreField.text = Mathf.RoundToInt(_as).ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
+        _shownScore = ScoreManager.Instance.GetScore();
+        ScoreField.text = Mathf.RoundToInt(_shownScore).ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
         StopOscillators();
         // Badges show with no delay, since nothing plays ahead of them.
         CheckHighScore(true);
@@ -349,26 +349,26 @@ public class ScoreScreen : AbstractScreen {
         _ln = "Chapter: " + wwi.ToString() + " - Level: " + _ln;
         HudManager.Instance.Hide();
 
-        _gs = false;
+        _generatorStopped = false;
         _bfo = Vector2.zero;
         basketNuts.offset = _bfo;
         LastScoreField.text = _ln + " - HIGH SCORE: " + (ScoreManager.Instance.LastScore == 0 ? "0" : ScoreManager.Instance.LastScore.ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US")));
         ScoreField.text = string.Empty;
         LevelStatusField.text = string.Empty;
         _aal = string.Empty;
-        _asp = float.NaN;
-        _pa = 0f;
-        _as = 0f;
-        _crp = ItemsManager.Instance.GetPercentCollectedRightPerLevel();
+        _reachedThreshold = float.NaN;
+        _countedPercent = 0f;
+        _shownScore = 0f;
+        _collectedPercent = ItemsManager.Instance.GetPercentCollectedRightPerLevel();
         InkBar.ResetBar();
         Global.SoundTrackAudioManager.FadeVolume("MainSoundTrack", 0f, 0.06f, false);
         // Below the first star the counting is skipped entirely. The final score is shown and the
-        // failure is signalled at once; _asp is 0 when some fruit was collected, which picks the
-        // partial-progress failure text, and stays NaN when none was.
-        if (_crp < _fsp) {
+        // failure is signalled at once; _reachedThreshold is 0 when some fruit was collected, which
+        // picks the partial-progress failure text, and stays NaN when none was.
+        if (_collectedPercent < _firstStarPercent) {
             ScoreField.text = ScoreManager.Instance.GetScore().ToString("##,0", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
-            if (_crp > 0f) {
-                _asp = 0f;
+            if (_collectedPercent > 0f) {
+                _reachedThreshold = 0f;
             }
             NotifyLevelFailed();
             // Passing true also stops the Next button's oscillator, which is the only case where
@@ -419,9 +419,9 @@ public class ScoreScreen : AbstractScreen {
         }
 
         // This check always passes when reached, because OnTransitionIn only schedules
-        // StartCounting when _crp is at least _fsp. The loop is started delayed by the length of
-        // the intro clip so it follows straight after.
-        if (_crp >= _fsp) {
+        // StartCounting when _collectedPercent is at least _firstStarPercent. The loop is started
+        // delayed by the length of the intro clip so it follows straight after.
+        if (_collectedPercent >= _firstStarPercent) {
             Global.SoundFxAudioManager.PlayAudio("ScoreStep1", false, 1f, 0f);
             Global.SoundFxAudioManager.PlayAudio("ScoreStep1Loop", true, 1f, Global.SoundFxAudioManager.GetAudioItemByName("ScoreStep1").clip.length);
             _aal = "ScoreStep1Loop";
@@ -450,56 +450,58 @@ public class ScoreScreen : AbstractScreen {
     }
 
     /// <summary>
-    /// Called repeatedly at nutProcessorUpdateStep while counting. Each tick raises _pa by
-    /// PercentIncrement toward _crp, and the counting ends on the first tick where _pa passes _crp.
-    /// At 0.01 per tick, a _crp of 0.7 takes about 71 ticks.
+    /// Called repeatedly at nutProcessorUpdateStep while counting. Each tick raises _countedPercent
+    /// by PercentIncrement toward _collectedPercent, and the counting ends on the first tick where
+    /// _countedPercent passes _collectedPercent. At 0.01 per tick, a _collectedPercent of 0.7 takes
+    /// about 71 ticks.
     /// </summary>
     private void NutProcessor() {
         CheckStarsPercent();
 
-        // This uses a strict greater-than, so the tick that reaches _crp exactly still draws the
-        // bar and stars before the counting stops.
-        if (_pa > _crp) {
+        // This uses a strict greater-than, so the tick that reaches _collectedPercent exactly still
+        // draws the bar and stars before the counting stops.
+        if (_countedPercent > _collectedPercent) {
             StopCoroutine("UpdateScoreField");
             CancelInvoke("NutProcessor");
-            // _asp holds the threshold that CheckStarsPercent last reached. A value of 0 means no
-            // star was won, so the level is shown as failed instead of badges.
-            if (_asp == 0f) {
+            // _reachedThreshold holds the threshold that CheckStarsPercent last reached. A value of 0
+            // means no star was won, so the level is shown as failed instead of badges.
+            if (_reachedThreshold == 0f) {
                 Invoke("NotifyLevelFailed", 1f);
             } else {
-                // When all three stars were won (_asp == 1), the badges appear after a beat delay.
-                // Otherwise they appear at once, since no star fanfare needs to finish first.
-                CheckHighScore(_asp < 1f);
-                CheckBestPath(_asp < 1f);
-                CheckUnlockedWorld(_asp < 1f);
-                CheckUnlockedLevel(_asp < 1f);
+                // When all three stars were won (_reachedThreshold == 1), the badges appear after a
+                // beat delay. Otherwise they appear at once, since no star fanfare needs to finish first.
+                CheckHighScore(_reachedThreshold < 1f);
+                CheckBestPath(_reachedThreshold < 1f);
+                CheckUnlockedWorld(_reachedThreshold < 1f);
+                CheckUnlockedLevel(_reachedThreshold < 1f);
             }
             if (_aal != string.Empty) {
                 Global.SoundFxAudioManager.FadeVolume(_aal, 0f, .005f, true);
             }
 
             StopOscillators();
-            _as = ScoreManager.Instance.GetScore();
-            ScoreField.text = Mathf.RoundToInt(_as).ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
+            _shownScore = ScoreManager.Instance.GetScore();
+            ScoreField.text = Mathf.RoundToInt(_shownScore).ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
             Global.SoundTrackAudioManager.FadeVolume("MainSoundTrack", GamePlayController.Instance.MainTrackVolume, .03f, false);
             return;
         }
 
-        // op is the fraction of the counting done so far, from 0 to 1. The nut generator is
-        // stopped gently once when op reaches _gwsa (0.86), so falling nuts can land before the
-        // count ends; _gs keeps that from repeating.
-        float op = _pa / _crp;
-        if (op >= _gwsa && !_gs) {
-            _gs = true;
+        // progress is the fraction of the counting done so far, from 0 to 1. The nut generator is
+        // stopped gently once when progress reaches _generatorStopProgress (0.86), so falling nuts
+        // can land before the count ends; _generatorStopped keeps that from repeating.
+        float progress = _countedPercent / _collectedPercent;
+        if (progress >= _generatorStopProgress && !_generatorStopped) {
+            _generatorStopped = true;
             Generator.StopGenerator(false);
         }
 
-        // The bar tracks op mapped into the range 0 to _crp, while the basket scrolls by _pa times
-        // _bfmo. For example, _pa of 0.5 gives a y offset of 30.
-        InkBar.Percent = Tools.GetFloatInRange(0f, _crp, op);
-        _bfo.y = _pa * _bfmo;
+        // The bar tracks progress mapped into the range 0 to _collectedPercent, while the basket
+        // scrolls by _countedPercent times _bfmo. For example, _countedPercent of 0.5 gives a y
+        // offset of 30.
+        InkBar.Percent = Tools.GetFloatInRange(0f, _collectedPercent, progress);
+        _bfo.y = _countedPercent * _bfmo;
         basketNuts.offset = _bfo;
-        _pa += PercentIncrement;
+        _countedPercent += PercentIncrement;
     }
 
     private void StopOscillators(bool stopNextButton = false) {
@@ -521,7 +523,7 @@ public class ScoreScreen : AbstractScreen {
         }
         InkBar.gameObject.SetActive(false);
         ChangeMonkeySprite(MonkeysStat.LooseVinci);
-        if (_asp == 0f) {
+        if (_reachedThreshold == 0f) {
             if (UnityEngine.Random.Range(1, 3) == 1) {
                 ChangeStatusField("WELL ... IT'S A START", Vector2.zero);
             } else {
@@ -541,8 +543,8 @@ public class ScoreScreen : AbstractScreen {
         while (true) {
             // The displayed score eases each frame toward the final score multiplied by the bar's
             // current percent, so it rises along with the bar.
-            _as = Mathf.Lerp(_as, ScoreManager.Instance.GetScore() * InkBar.Percent, 0.7f);
-            ScoreField.text = Mathf.RoundToInt(_as).ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
+            _shownScore = Mathf.Lerp(_shownScore, ScoreManager.Instance.GetScore() * InkBar.Percent, 0.7f);
+            ScoreField.text = Mathf.RoundToInt(_shownScore).ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
             yield return null;
         }
     }
@@ -589,50 +591,50 @@ public class ScoreScreen : AbstractScreen {
 
     /// <summary>
     /// The thresholds are checked from the highest down, so a skipped tick still lands on the
-    /// highest star reached. Each branch runs its effects only once, guarded by _asp. The third
-    /// star triggers _ppb early, and the second triggers a quarter of _ppb early, so each star
+    /// highest star reached. Each branch runs its effects only once, guarded by _reachedThreshold.
+    /// The third star triggers _ppb early, and the second triggers a quarter of _ppb early, so each star
     /// lands on the music beat.
     /// </summary>
     private void CheckStarsPercent() {
-        if (_pa >= _tsp - _ppb) {
-            if (_asp != _tsp) {
+        if (_countedPercent >= _thirdStarPercent - _ppb) {
+            if (_reachedThreshold != _thirdStarPercent) {
                 ChangeStatusField("CONGRATULATIONS!", new Vector2(1.3f, 1.3f));
                 Emmiter.Emit(30);
                 AddStarNut(starNut3);
                 ChangeMonkeySprite(MonkeysStat.Win3);
-                _asp = _tsp;
+                _reachedThreshold = _thirdStarPercent;
                 Global.SoundFxAudioManager.StopAudio("ScoreStep2Loop");
                 Global.SoundFxAudioManager.PlayAudio("ScoreStep3", false, 1f, 0f);
             }
-        } else if (_pa >= _atsp) {
-            if (_asp != _atsp) {
+        } else if (_countedPercent >= _almostThirdStarPercent) {
+            if (_reachedThreshold != _almostThirdStarPercent) {
                 ChangeStatusField("ALMOST THERE!", Vector2.zero);
-                _asp = _atsp;
+                _reachedThreshold = _almostThirdStarPercent;
             }
-        } else if (_pa >= _ssp - _ppb * 0.25f) {
-            if (_asp != _ssp) {
+        } else if (_countedPercent >= _secondStarPercent - _ppb * 0.25f) {
+            if (_reachedThreshold != _secondStarPercent) {
                 ChangeStatusField("AWESOME!", Vector2.zero);
                 Emmiter.Emit(20);
                 AddStarNut(starNut2);
                 ChangeMonkeySprite(MonkeysStat.Win2);
-                _asp = _ssp;
+                _reachedThreshold = _secondStarPercent;
                 Global.SoundFxAudioManager.StopAudio("ScoreStep1Loop");
                 Global.SoundFxAudioManager.PlayAudio("ScoreStep2", false, 1f, 0f);
                 Global.SoundFxAudioManager.PlayAudio("ScoreStep2Loop", true, 1f, Global.SoundFxAudioManager.GetAudioItemByName("ScoreStep2").clip.length);
                 _aal = "ScoreStep2Loop";
             }
-        } else if (_pa >= _fsp) {
-            if (_asp != _fsp) {
+        } else if (_countedPercent >= _firstStarPercent) {
+            if (_reachedThreshold != _firstStarPercent) {
                 Emmiter.Emit(10);
                 ChangeStatusField("KEEP'EM COMMING!", Vector2.zero);
                 AddStarNut(starNut1);
                 ChangeMonkeySprite(MonkeysStat.Win1);
-                _asp = _fsp;
+                _reachedThreshold = _firstStarPercent;
             }
         } else {
-            // Below the first star, _asp is set to 0, which NutProcessor and NotifyLevelFailed
+            // Below the first star, _reachedThreshold is set to 0, which NutProcessor and NotifyLevelFailed
             // read as no star won.
-            _asp = 0f;
+            _reachedThreshold = 0f;
         }
     }
 
