@@ -74,10 +74,10 @@ public class ScoreScreen : AbstractScreen {
     private float _thirdStarPercent = 1f;
     private float _almostThirdStarPercent = 0.83f;
     private float _generatorStopProgress = 0.86f;
-    private float _BPS;
-    private float _spb;
-    private float _sbt;
-    private float _ppb;
+    private float _beatsPerSecond;
+    private float _beatLength;
+    private float _countUpTime;
+    private float _percentPerBeat;
     private float _reachedThreshold = float.NaN;
     private float _countedPercent;
     private float _or;
@@ -125,15 +125,16 @@ public class ScoreScreen : AbstractScreen {
         // speed is always 0.01 per tick.
         PercentIncrement = 0.01f;
         InkBar.LerpFactor = 0.2f;
-        // The timing values come from the music tempo. At 135 BPM and a Compass of 4, _BPS = 2.25,
-        // _spb = 0.5625, _sbt = 5 / 2.25 ≈ 2.22 s and _ppb ≈ 0.0833.
-        _BPS = BPM / 60f;
-        _spb = _BPS / Compass;
-        _sbt = (Compass + 1f) / _BPS;
-        _ppb = 0.333333f / Compass;
-        // This spreads the count-up over about _sbt seconds. At 135 BPM the step is about 0.067 s,
-        // so roughly 33 ticks pass per _sbt window.
-        nutProcessorUpdateStep = _sbt / 33.33333f;
+        // The timing values come from the music tempo. At 135 BPM and a Compass of 4,
+        // _beatsPerSecond = 2.25, _beatLength = 0.5625, _countUpTime = 5 / 2.25 ≈ 2.22 s and
+        // _percentPerBeat ≈ 0.0833.
+        _beatsPerSecond = BPM / 60f;
+        _beatLength = _beatsPerSecond / Compass;
+        _countUpTime = (Compass + 1f) / _beatsPerSecond;
+        _percentPerBeat = 0.333333f / Compass;
+        // This spreads the count-up over about _countUpTime seconds. At 135 BPM the step is about
+        // 0.067 s, so roughly 33 ticks pass per _countUpTime window.
+        nutProcessorUpdateStep = _countUpTime / 33.33333f;
 
         Type = ScreenType.ScoreScreen;
 
@@ -592,11 +593,11 @@ public class ScoreScreen : AbstractScreen {
     /// <summary>
     /// The thresholds are checked from the highest down, so a skipped tick still lands on the
     /// highest star reached. Each branch runs its effects only once, guarded by _reachedThreshold.
-    /// The third star triggers _ppb early, and the second triggers a quarter of _ppb early, so each star
-    /// lands on the music beat.
+    /// The third star triggers _percentPerBeat early, and the second triggers a quarter of
+    /// _percentPerBeat early, so each star lands on the music beat.
     /// </summary>
     private void CheckStarsPercent() {
-        if (_countedPercent >= _thirdStarPercent - _ppb) {
+        if (_countedPercent >= _thirdStarPercent - _percentPerBeat) {
             if (_reachedThreshold != _thirdStarPercent) {
                 ChangeStatusField("CONGRATULATIONS!", new Vector2(1.3f, 1.3f));
                 Emmiter.Emit(30);
@@ -611,7 +612,7 @@ public class ScoreScreen : AbstractScreen {
                 ChangeStatusField("ALMOST THERE!", Vector2.zero);
                 _reachedThreshold = _almostThirdStarPercent;
             }
-        } else if (_countedPercent >= _secondStarPercent - _ppb * 0.25f) {
+        } else if (_countedPercent >= _secondStarPercent - _percentPerBeat * 0.25f) {
             if (_reachedThreshold != _secondStarPercent) {
                 ChangeStatusField("AWESOME!", Vector2.zero);
                 Emmiter.Emit(20);
@@ -649,7 +650,7 @@ public class ScoreScreen : AbstractScreen {
             // one is unlocked, it takes the middle position _nlwbmp.
             _nwb.transform.localPosition = LevelsManager.Instance.HasLevelUnlocked ? _nwbp : _nlwbmp;
             _nwb.transform.localScale = new Vector3(3f, 3f, 3f);
-            HOTween.To(_nwb.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _spb * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, _nwb));
+            HOTween.To(_nwb.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _beatLength * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, _nwb));
         }
     }
 
@@ -661,7 +662,7 @@ public class ScoreScreen : AbstractScreen {
             _nlb.transform.localPosition = LevelsManager.Instance.HasWorldUnlocked ? _nlbp : _nlwbmp;
             _nlb.transform.localScale = new Vector3(3f, 3f, 3f);
 
-            HOTween.To(_nlb.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _spb * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, _nlb));
+            HOTween.To(_nlb.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _beatLength * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, _nlb));
         }
     }
 
@@ -669,7 +670,7 @@ public class ScoreScreen : AbstractScreen {
         if (ScoreManager.Instance.DidBestPath) {
             bestPathBadge.SetActive(false);
             bestPathBadge.transform.localScale = new Vector3(3f, 3f, 3f);
-            HOTween.To(bestPathBadge.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _spb * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, bestPathBadge));
+            HOTween.To(bestPathBadge.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _beatLength * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, bestPathBadge));
         }
     }
 
@@ -706,7 +707,7 @@ public class ScoreScreen : AbstractScreen {
         if (ScoreManager.Instance.IsBestScore) {
             highScoreBadge.SetActive(false);
             highScoreBadge.transform.localScale = new Vector3(3f, 3f, 3f);
-            HOTween.To(highScoreBadge.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _spb * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, highScoreBadge));
+            HOTween.To(highScoreBadge.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _beatLength * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, highScoreBadge));
         }
     }
 
@@ -732,6 +733,6 @@ public class ScoreScreen : AbstractScreen {
         sprite.renderCamera = Global.OrthographicCamera;
         HOTween.To(starNut.transform, 0.2f, new TweenParms().Prop("localScale", new Vector3(0.5f, 0.5f, 1f)).Ease(EaseType.EaseOutBack));
         // The star grows to half size, then, after three quarters of a beat, to full size.
-        HOTween.To(starNut.transform, 0.3f, new TweenParms().Delay(_spb * 0.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack));
+        HOTween.To(starNut.transform, 0.3f, new TweenParms().Delay(_beatLength * 0.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack));
     }
 }
