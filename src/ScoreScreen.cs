@@ -86,16 +86,16 @@ public class ScoreScreen : AbstractScreen {
     private int _ls;
     private float _collectedPercent;
     private string _aal = "NONE";
-    private GameObject _nwb;
-    private GameObject _nlb;
-    private Vector3 _nwbp = new Vector3(134f, -147f, -12f);
-    private Vector3 _nlbp = new Vector3(134f, -75f, -12f);
-    private Vector3 _nlwbmp = new Vector3(134f, -103f, -12f);
-    private Vector3 _lbcp = new Vector3(-16f, 0f, 0f);
+    private GameObject _newWorldBadge;
+    private GameObject _newLevelBadge;
+    private Vector3 _newWorldBadgePos = new Vector3(134f, -147f, -12f);
+    private Vector3 _newLevelBadgePos = new Vector3(134f, -75f, -12f);
+    private Vector3 _middleBadgePos = new Vector3(134f, -103f, -12f);
+    private Vector3 _lockedButtonsOffset = new Vector3(-16f, 0f, 0f);
     private string _ln;
-    private float _bfmo = 60f;
+    private float _basketFullOffset = 60f;
     private LevelManager<InkMonkeyLevelScoreData> _lm;
-    private Vector2 _bfo = Vector2.zero;
+    private Vector2 _basketOffset = Vector2.zero;
     private static Dictionary<string, int> dw;
 
     // Use this for initialization
@@ -143,7 +143,7 @@ public class ScoreScreen : AbstractScreen {
 
     /// <summary>
     /// Sets the Next button to one of two states. If the next level or world is open, the button is
-    /// enabled. If not, the button is hidden, the row is shifted by _lbcp, and the count of missing
+    /// enabled. If not, it is hidden, the row is shifted by _lockedButtonsOffset, and the count of missing
     /// items is shown.
     /// </summary>
     private void SetupNextLevelButton(BaseButton button) {
@@ -153,7 +153,7 @@ public class ScoreScreen : AbstractScreen {
 
             // if next level is locked...
             if (_lm.GetNextLevel().locked) {
-                ButtonsContainer.transform.Translate(_lbcp);
+                ButtonsContainer.transform.Translate(_lockedButtonsOffset);
                 int l = _lm.GetNextLevel().amountStarsNecessary;
                 int s = _lm.GetAmountStarsCaptured();
 
@@ -174,7 +174,7 @@ public class ScoreScreen : AbstractScreen {
             // check if we have another world unlocked
             if (_lm.HasNextWorld()) {
                 if (_lm.GetNextWorld().locked) {
-                    ButtonsContainer.transform.Translate(_lbcp);
+                    ButtonsContainer.transform.Translate(_lockedButtonsOffset);
                     int ws = _lm.GetNextWorld().amountStarsNecessary;
                     int gss = _lm.GetAmountStarsCaptured();
                     int wr = ws - gss;
@@ -207,7 +207,7 @@ public class ScoreScreen : AbstractScreen {
                     button.gameObject.SetActive(true);
                 }
             } else {
-                ButtonsContainer.transform.Translate(_lbcp);
+                ButtonsContainer.transform.Translate(_lockedButtonsOffset);
                 // end of game...
                 int worlds = MainGame.instance.fullVersionAmountLevels * MainGame.instance.fullVersionAmountWorlds;
                 int tsc = worlds * 3;
@@ -292,8 +292,8 @@ public class ScoreScreen : AbstractScreen {
         _countedPercent = _collectedPercent;
 
         InkBar.SkipTo(_collectedPercent);
-        _bfo.y = _countedPercent * _bfmo;
-        basketNuts.offset = _bfo;
+        _basketOffset.y = _countedPercent * _basketFullOffset;
+        basketNuts.offset = _basketOffset;
 
         Global.SoundFxAudioManager.StopAudio("ScoreStep1");
         Global.SoundFxAudioManager.StopAudio("ScoreStep1Loop");
@@ -351,8 +351,8 @@ public class ScoreScreen : AbstractScreen {
         HudManager.Instance.Hide();
 
         _generatorStopped = false;
-        _bfo = Vector2.zero;
-        basketNuts.offset = _bfo;
+        _basketOffset = Vector2.zero;
+        basketNuts.offset = _basketOffset;
         LastScoreField.text = _ln + " - HIGH SCORE: " + (ScoreManager.Instance.LastScore == 0 ? "0" : ScoreManager.Instance.LastScore.ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US")));
         ScoreField.text = string.Empty;
         LevelStatusField.text = string.Empty;
@@ -497,11 +497,11 @@ public class ScoreScreen : AbstractScreen {
         }
 
         // The bar tracks progress mapped into the range 0 to _collectedPercent, while the basket
-        // scrolls by _countedPercent times _bfmo. For example, _countedPercent of 0.5 gives a y
-        // offset of 30.
+        // scrolls by _countedPercent times _basketFullOffset. For example, _countedPercent of 0.5
+        // gives a y offset of 30.
         InkBar.Percent = Tools.GetFloatInRange(0f, _collectedPercent, progress);
-        _bfo.y = _countedPercent * _bfmo;
-        basketNuts.offset = _bfo;
+        _basketOffset.y = _countedPercent * _basketFullOffset;
+        basketNuts.offset = _basketOffset;
         _countedPercent += PercentIncrement;
     }
 
@@ -643,26 +643,26 @@ public class ScoreScreen : AbstractScreen {
         if (LevelsManager.Instance.HasWorldUnlocked) {
             // A new badge is created on each call. A skip after the counting has ended returns
             // early, so this is not reached twice that way.
-            _nwb = (GameObject)Instantiate(NewWorldUnlockedBadgePrefab);
-            _nwb.SetActive(false);
-            _nwb.transform.parent = transform;
+            _newWorldBadge = (GameObject)Instantiate(NewWorldUnlockedBadgePrefab);
+            _newWorldBadge.SetActive(false);
+            _newWorldBadge.transform.parent = transform;
             // When both a world and a level are unlocked, each badge takes its own slot. When only
-            // one is unlocked, it takes the middle position _nlwbmp.
-            _nwb.transform.localPosition = LevelsManager.Instance.HasLevelUnlocked ? _nwbp : _nlwbmp;
-            _nwb.transform.localScale = new Vector3(3f, 3f, 3f);
-            HOTween.To(_nwb.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _beatLength * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, _nwb));
+            // one is unlocked, it takes the middle position _middleBadgePos.
+            _newWorldBadge.transform.localPosition = LevelsManager.Instance.HasLevelUnlocked ? _newWorldBadgePos : _middleBadgePos;
+            _newWorldBadge.transform.localScale = new Vector3(3f, 3f, 3f);
+            HOTween.To(_newWorldBadge.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _beatLength * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, _newWorldBadge));
         }
     }
 
     private void CheckUnlockedLevel(bool noDelay = false) {
         if (LevelsManager.Instance.HasLevelUnlocked) {
-            _nlb = (GameObject)Instantiate(NewLevelUnlockedBadgePrefab);
-            _nlb.SetActive(false);
-            _nlb.transform.parent = transform;
-            _nlb.transform.localPosition = LevelsManager.Instance.HasWorldUnlocked ? _nlbp : _nlwbmp;
-            _nlb.transform.localScale = new Vector3(3f, 3f, 3f);
+            _newLevelBadge = (GameObject)Instantiate(NewLevelUnlockedBadgePrefab);
+            _newLevelBadge.SetActive(false);
+            _newLevelBadge.transform.parent = transform;
+            _newLevelBadge.transform.localPosition = LevelsManager.Instance.HasWorldUnlocked ? _newLevelBadgePos : _middleBadgePos;
+            _newLevelBadge.transform.localScale = new Vector3(3f, 3f, 3f);
 
-            HOTween.To(_nlb.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _beatLength * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, _nlb));
+            HOTween.To(_newLevelBadge.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _beatLength * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, _newLevelBadge));
         }
     }
 
