@@ -85,16 +85,16 @@ public class ScoreScreen : AbstractScreen {
     private float _shownScore;
     private int _ls;
     private float _collectedPercent;
-    private string _aal = "NONE";
+    private string _activeLoop = "NONE";
     private GameObject _newWorldBadge;
     private GameObject _newLevelBadge;
     private Vector3 _newWorldBadgePos = new Vector3(134f, -147f, -12f);
     private Vector3 _newLevelBadgePos = new Vector3(134f, -75f, -12f);
     private Vector3 _middleBadgePos = new Vector3(134f, -103f, -12f);
     private Vector3 _lockedButtonsOffset = new Vector3(-16f, 0f, 0f);
-    private string _ln;
+    private string _levelName;
     private float _basketFullOffset = 60f;
-    private LevelManager<InkMonkeyLevelScoreData> _lm;
+    private LevelManager<InkMonkeyLevelScoreData> _levelManager;
     private Vector2 _basketOffset = Vector2.zero;
     private static Dictionary<string, int> dw;
 
@@ -107,7 +107,7 @@ public class ScoreScreen : AbstractScreen {
 
         starNut1.transform.localScale = highScoreBadge.transform.localScale = bestPathBadge.transform.localScale = starNut3.transform.localScale = starNut2.transform.localScale = Vector3.zero;
 
-        _lm = LevelManager<InkMonkeyLevelScoreData>.Get();
+        _levelManager = LevelManager<InkMonkeyLevelScoreData>.Get();
 
         if (Global.LOW_PERFORMANCE) {
             StopOscillators();
@@ -149,13 +149,13 @@ public class ScoreScreen : AbstractScreen {
     private void SetupNextLevelButton(BaseButton button) {
 
         // there is next level available?
-        if (_lm.HasNextLevel()) {
+        if (_levelManager.HasNextLevel()) {
 
             // if next level is locked...
-            if (_lm.GetNextLevel().locked) {
+            if (_levelManager.GetNextLevel().locked) {
                 ButtonsContainer.transform.Translate(_lockedButtonsOffset);
-                int l = _lm.GetNextLevel().amountStarsNecessary;
-                int s = _lm.GetAmountStarsCaptured();
+                int l = _levelManager.GetNextLevel().amountStarsNecessary;
+                int s = _levelManager.GetAmountStarsCaptured();
 
                 // The number of stars still needed may be zero or negative if the level stays
                 // locked for other reasons. Counts below 10 are padded with a zero, so 7 becomes
@@ -172,20 +172,20 @@ public class ScoreScreen : AbstractScreen {
             }
         } else {
             // check if we have another world unlocked
-            if (_lm.HasNextWorld()) {
-                if (_lm.GetNextWorld().locked) {
+            if (_levelManager.HasNextWorld()) {
+                if (_levelManager.GetNextWorld().locked) {
                     ButtonsContainer.transform.Translate(_lockedButtonsOffset);
-                    int ws = _lm.GetNextWorld().amountStarsNecessary;
-                    int gss = _lm.GetAmountStarsCaptured();
+                    int ws = _levelManager.GetNextWorld().amountStarsNecessary;
+                    int gss = _levelManager.GetAmountStarsCaptured();
                     int wr = ws - gss;
 
                     button.gameObject.SetActive(false);
                     // The world is a bonus world and the stars are complete, so the missing items
                     // are best-path badges, not stars.
-                    if (wr <= 0 && _lm.GetNextWorld().isBonus) {
+                    if (wr <= 0 && _levelManager.GetNextWorld().isBonus) {
 
-                        int wBp = _lm.GetNextWorld().amountBadgeNecessary;
-                        int gbs = _lm.GetAmountBadgeCaptured();
+                        int wBp = _levelManager.GetNextWorld().amountBadgeNecessary;
+                        int gbs = _levelManager.GetAmountBadgeCaptured();
                         int wbr = wBp - gbs;
 
                         necesssaryItemsField.text = wbr < 10 ? "0" + wbr.ToString() : wbr.ToString();
@@ -211,11 +211,11 @@ public class ScoreScreen : AbstractScreen {
                 // end of game...
                 int worlds = MainGame.instance.fullVersionAmountLevels * MainGame.instance.fullVersionAmountWorlds;
                 int tsc = worlds * 3;
-                int sc = _lm.GetAmountStarsCaptured();
+                int sc = _levelManager.GetAmountStarsCaptured();
                 int r = tsc - sc;
 
                 int badges = worlds;
-                int bc = _lm.GetAmountBadgeCaptured();
+                int bc = _levelManager.GetAmountBadgeCaptured();
                 int br = badges - bc;
 
 
@@ -266,10 +266,10 @@ public class ScoreScreen : AbstractScreen {
             case "Twitter":
                 // The score uses en-US grouping so that shared text looks the same on every
                 // device. The format "##,#" gives an empty string for 0.
-                Twitter.Share("http://www.fruitsntails.example", "fruitsntails", "I just made " + ScoreManager.Instance.GetScore().ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US")) + " points on " + _ln.ToLower() + "! Can you beat my score? #fruitsntails", "en");
+                Twitter.Share("http://www.fruitsntails.example", "fruitsntails", "I just made " + ScoreManager.Instance.GetScore().ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US")) + " points on " + _levelName.ToLower() + "! Can you beat my score? #fruitsntails", "en");
                 break;
             case "Facebook":
-                Facebook.Share("http://www.fruitsntails.example", "http://www.fruitsntails.example/fruitsntailslogo.jpg", "Fruits'n Tails", "A innovative action puzzle game by Lanledor", "I just made " + ScoreManager.Instance.GetScore().ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US")) + " points on " + _ln.ToLower() + "! Can you beat my score?", "http://www.fruitsntails.example");
+                Facebook.Share("http://www.fruitsntails.example", "http://www.fruitsntails.example/fruitsntailslogo.jpg", "Fruits'n Tails", "A innovative action puzzle game by Lanledor", "I just made " + ScoreManager.Instance.GetScore().ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US")) + " points on " + _levelName.ToLower() + "! Can you beat my score?", "http://www.fruitsntails.example");
                 break;
         }
     }
@@ -346,17 +346,17 @@ public class ScoreScreen : AbstractScreen {
         ShowDebugData();
         int lwi = LevelManager<InkMonkeyLevelScoreData>.Get().GetCurrentLevel().index + 1;
         int wwi = LevelManager<InkMonkeyLevelScoreData>.Get().GetCurrentLevel().worldIndex + 1;
-        _ln = lwi.ToString();
-        _ln = "Chapter: " + wwi.ToString() + " - Level: " + _ln;
+        _levelName = lwi.ToString();
+        _levelName = "Chapter: " + wwi.ToString() + " - Level: " + _levelName;
         HudManager.Instance.Hide();
 
         _generatorStopped = false;
         _basketOffset = Vector2.zero;
         basketNuts.offset = _basketOffset;
-        LastScoreField.text = _ln + " - HIGH SCORE: " + (ScoreManager.Instance.LastScore == 0 ? "0" : ScoreManager.Instance.LastScore.ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US")));
+        LastScoreField.text = _levelName + " - HIGH SCORE: " + (ScoreManager.Instance.LastScore == 0 ? "0" : ScoreManager.Instance.LastScore.ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US")));
         ScoreField.text = string.Empty;
         LevelStatusField.text = string.Empty;
-        _aal = string.Empty;
+        _activeLoop = string.Empty;
         _reachedThreshold = float.NaN;
         _countedPercent = 0f;
         _shownScore = 0f;
@@ -425,7 +425,7 @@ public class ScoreScreen : AbstractScreen {
         if (_collectedPercent >= _firstStarPercent) {
             Global.SoundFxAudioManager.PlayAudio("ScoreStep1", false, 1f, 0f);
             Global.SoundFxAudioManager.PlayAudio("ScoreStep1Loop", true, 1f, Global.SoundFxAudioManager.GetAudioItemByName("ScoreStep1").clip.length);
-            _aal = "ScoreStep1Loop";
+            _activeLoop = "ScoreStep1Loop";
         }
 
     }
@@ -476,8 +476,8 @@ public class ScoreScreen : AbstractScreen {
                 CheckUnlockedWorld(_reachedThreshold < 1f);
                 CheckUnlockedLevel(_reachedThreshold < 1f);
             }
-            if (_aal != string.Empty) {
-                Global.SoundFxAudioManager.FadeVolume(_aal, 0f, .005f, true);
+            if (_activeLoop != string.Empty) {
+                Global.SoundFxAudioManager.FadeVolume(_activeLoop, 0f, .005f, true);
             }
 
             StopOscillators();
@@ -622,7 +622,7 @@ public class ScoreScreen : AbstractScreen {
                 Global.SoundFxAudioManager.StopAudio("ScoreStep1Loop");
                 Global.SoundFxAudioManager.PlayAudio("ScoreStep2", false, 1f, 0f);
                 Global.SoundFxAudioManager.PlayAudio("ScoreStep2Loop", true, 1f, Global.SoundFxAudioManager.GetAudioItemByName("ScoreStep2").clip.length);
-                _aal = "ScoreStep2Loop";
+                _activeLoop = "ScoreStep2Loop";
             }
         } else if (_countedPercent >= _firstStarPercent) {
             if (_reachedThreshold != _firstStarPercent) {
@@ -716,7 +716,7 @@ public class ScoreScreen : AbstractScreen {
         LastScoreField.transform.localScale = Vector3.one;
         // The tween runs From 1.1 back to 1, which gives a short pop.
         HOTween.From(LastScoreField.transform, 0.5f, new TweenParms().Prop("localScale", new Vector3(1.1f, 1.1f, 1.1f)).Ease(EaseType.EaseOutBack));
-        LastScoreField.text = _ln + " - HIGH SCORE: " + ScoreField.text;
+        LastScoreField.text = _levelName + " - HIGH SCORE: " + ScoreField.text;
     }
 
     private void AddStarNut(GameObject starNut) {
