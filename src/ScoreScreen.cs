@@ -96,7 +96,6 @@ public class ScoreScreen : AbstractScreen {
     private float _basketFullOffset = 60f;
     private LevelManager<InkMonkeyLevelScoreData> _levelManager;
     private Vector2 _basketOffset = Vector2.zero;
-    private static Dictionary<string, int> dw;
 
     // Use this for initialization
     protected override void OnAwake() {
