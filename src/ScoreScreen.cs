@@ -153,14 +153,14 @@ public class ScoreScreen : AbstractScreen {
             // if next level is locked...
             if (_levelManager.GetNextLevel().locked) {
                 ButtonsContainer.transform.Translate(_lockedButtonsOffset);
-                int l = _levelManager.GetNextLevel().amountStarsNecessary;
-                int s = _levelManager.GetAmountStarsCaptured();
+                int starsNeeded = _levelManager.GetNextLevel().amountStarsNecessary;
+                int starsCaptured = _levelManager.GetAmountStarsCaptured();
 
                 // The number of stars still needed may be zero or negative if the level stays
                 // locked for other reasons. Counts below 10 are padded with a zero, so 7 becomes
                 // "07".
-                int r = l - s;
-                necesssaryItemsField.text = r < 10 ? "0" + r.ToString() : r.ToString();
+                int starsMissing = starsNeeded - starsCaptured;
+                necesssaryItemsField.text = starsMissing < 10 ? "0" + starsMissing.ToString() : starsMissing.ToString();
                 necesssaryItemsField.Commit();
 
                 button.gameObject.SetActive(false);
@@ -174,24 +174,24 @@ public class ScoreScreen : AbstractScreen {
             if (_levelManager.HasNextWorld()) {
                 if (_levelManager.GetNextWorld().locked) {
                     ButtonsContainer.transform.Translate(_lockedButtonsOffset);
-                    int ws = _levelManager.GetNextWorld().amountStarsNecessary;
-                    int gss = _levelManager.GetAmountStarsCaptured();
-                    int wr = ws - gss;
+                    int starsNeeded = _levelManager.GetNextWorld().amountStarsNecessary;
+                    int starsCaptured = _levelManager.GetAmountStarsCaptured();
+                    int starsMissing = starsNeeded - starsCaptured;
 
                     button.gameObject.SetActive(false);
                     // The world is a bonus world and the stars are complete, so the missing items
                     // are best-path badges, not stars.
-                    if (wr <= 0 && _levelManager.GetNextWorld().isBonus) {
+                    if (starsMissing <= 0 && _levelManager.GetNextWorld().isBonus) {
 
-                        int wBp = _levelManager.GetNextWorld().amountBadgeNecessary;
-                        int gbs = _levelManager.GetAmountBadgeCaptured();
-                        int wbr = wBp - gbs;
+                        int badgesNeeded = _levelManager.GetNextWorld().amountBadgeNecessary;
+                        int badgesCaptured = _levelManager.GetAmountBadgeCaptured();
+                        int badgesMissing = badgesNeeded - badgesCaptured;
 
-                        necesssaryItemsField.text = wbr < 10 ? "0" + wbr.ToString() : wbr.ToString();
+                        necesssaryItemsField.text = badgesMissing < 10 ? "0" + badgesMissing.ToString() : badgesMissing.ToString();
                         instructionsField.text = System.Text.RegularExpressions.Regex.Unescape("best path\nneeded");
                         missingItemSprite.SetSprite(missingItemSprite.atlas, missingItemSprite.atlas.GetIndexByName("bestpath"), false);
                     } else {
-                        necesssaryItemsField.text = wr < 10 ? "0" + wr.ToString() : wr.ToString();
+                        necesssaryItemsField.text = starsMissing < 10 ? "0" + starsMissing.ToString() : starsMissing.ToString();
                         instructionsField.text = System.Text.RegularExpressions.Regex.Unescape("golden fruits\nneeded");
                         missingItemSprite.SetSprite(missingItemSprite.atlas, missingItemSprite.atlas.GetIndexByName("goldenfruit"), false);
                     }
@@ -208,26 +208,26 @@ public class ScoreScreen : AbstractScreen {
             } else {
                 ButtonsContainer.transform.Translate(_lockedButtonsOffset);
                 // end of game...
-                int worlds = MainGame.instance.fullVersionAmountLevels * MainGame.instance.fullVersionAmountWorlds;
-                int tsc = worlds * 3;
-                int sc = _levelManager.GetAmountStarsCaptured();
-                int r = tsc - sc;
+                int levels = MainGame.instance.fullVersionAmountLevels * MainGame.instance.fullVersionAmountWorlds;
+                int starsNeeded = levels * 3;
+                int starsCaptured = _levelManager.GetAmountStarsCaptured();
+                int starsMissing = starsNeeded - starsCaptured;
 
-                int badges = worlds;
-                int bc = _levelManager.GetAmountBadgeCaptured();
-                int br = badges - bc;
+                int badgesNeeded = levels;
+                int badgesCaptured = _levelManager.GetAmountBadgeCaptured();
+                int badgesMissing = badgesNeeded - badgesCaptured;
 
 
                 // still missing stars to end the game?
-                if (r > 0) {
-                    necesssaryItemsField.text = r < 10 ? "0" + r.ToString() : r.ToString();
+                if (starsMissing > 0) {
+                    necesssaryItemsField.text = starsMissing < 10 ? "0" + starsMissing.ToString() : starsMissing.ToString();
                     instructionsField.text = System.Text.RegularExpressions.Regex.Unescape("golden fruits\nneeded");
                     missingItemSprite.SetSprite(missingItemSprite.atlas, missingItemSprite.atlas.GetIndexByName("goldenfruit"), false);
                     button.gameObject.SetActive(false);
 
                     // still missing best paths to end the game?
-                } else if (br > 0) {
-                    necesssaryItemsField.text = br < 10 ? "0" + br.ToString() : br.ToString();
+                } else if (badgesMissing > 0) {
+                    necesssaryItemsField.text = badgesMissing < 10 ? "0" + badgesMissing.ToString() : badgesMissing.ToString();
                     instructionsField.text = System.Text.RegularExpressions.Regex.Unescape("best path\nneeded");
                     missingItemSprite.SetSprite(missingItemSprite.atlas, missingItemSprite.atlas.GetIndexByName("bestpath"), false);
                     button.gameObject.SetActive(false);
@@ -343,10 +343,10 @@ public class ScoreScreen : AbstractScreen {
     /// </summary>
     protected override void OnTransitionIn() {
         ShowDebugData();
-        int lwi = LevelManager<InkMonkeyLevelScoreData>.Get().GetCurrentLevel().index + 1;
-        int wwi = LevelManager<InkMonkeyLevelScoreData>.Get().GetCurrentLevel().worldIndex + 1;
-        _levelName = lwi.ToString();
-        _levelName = "Chapter: " + wwi.ToString() + " - Level: " + _levelName;
+        int levelNumber = LevelManager<InkMonkeyLevelScoreData>.Get().GetCurrentLevel().index + 1;
+        int worldNumber = LevelManager<InkMonkeyLevelScoreData>.Get().GetCurrentLevel().worldIndex + 1;
+        _levelName = levelNumber.ToString();
+        _levelName = "Chapter: " + worldNumber.ToString() + " - Level: " + _levelName;
         HudManager.Instance.Hide();
 
         _generatorStopped = false;
