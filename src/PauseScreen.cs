@@ -166,12 +166,12 @@ public class PauseScreen : AbstractScreen
             // 120 fruits and 40 badges.
             containerButtons.transform.Translate( lockedButtonsContainerPos );
             
-            int estrelas = MainGame.instance.fullVersionAmountLevels * MainGame.instance.fullVersionAmountWorlds;
-            stars = estrelas * 3;
+            int levels = MainGame.instance.fullVersionAmountLevels * MainGame.instance.fullVersionAmountWorlds;
+            stars = levels * 3;
             starsCaptured = levelManager.GetAmountStarsCaptured();
             amountStarsMissing = stars - starsCaptured;
 
-            int badgesNec = estrelas;
+            int badgesNec = levels;
             int badgesCpt = levelManager.GetAmountBadgeCaptured();
             int badgesMissing = badgesNec - badgesCpt;
                             
