@@ -12,7 +12,7 @@ public class ScoreButtons : MonoBehaviour {
     }
 
     void HandleButtonOnTouch (Touchable sender){
-		var LS = LevelsManager.Instance;
+		var levelsManager = LevelsManager.Instance;
 		// Home and List toggle the pause before leaving. Next does nothing when there is no next
 		// level, and other ids are ignored.
 		switch(sender.id){
@@ -25,8 +25,8 @@ public class ScoreButtons : MonoBehaviour {
 			Global.RootFMS.ChangeState("LevelSelectorState","Loader");
 			break;
 		case "Next":
-			if (LS.HasNextLevel()) {
-				LS.SetupNextLevel();
+			if (levelsManager.HasNextLevel()) {
+				levelsManager.SetupNextLevel();
 			}
 			break;
 		}
