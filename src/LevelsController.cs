@@ -37,7 +37,7 @@ public class LevelsController : MonoBehaviour {
 		int totalLevels = world.levels.Length;
 
 		// Ceiling so a partial last page counts: 13 levels give 3 pages.
-		scroll.totalPage = Mathf.CeilToInt(((float)totalLevels / (float)(totalRow* totalCollum)));
+		scroll.totalPage = Mathf.CeilToInt(((float)totalLevels / (totalRow* totalCollum)));
 
 		for (int i = 0; i <  totalLevels; i++) {
 
@@ -65,8 +65,8 @@ public class LevelsController : MonoBehaviour {
 			Vector3 pos = level.transform.position;
 
 			// pos is taken before the counters advance, so each item uses the slot it was given.
-			pos.x = this.currentPageDistance + (((float)this.currentCollum) * this.distanceX); 
-			pos.y = ((float)this.currentRow) * this.distanceY;
+			pos.x = this.currentPageDistance + (this.currentCollum * this.distanceX); 
+			pos.y = this.currentRow * this.distanceY;
 
 			level.OnSelect += HandleItemSelected;
 
