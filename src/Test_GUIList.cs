@@ -9,8 +9,8 @@ public class Test_GUIList : MonoBehaviour {
 		// rootGUI access throw. GUIManager is initialised before any window is added.
 		GUIManager.Init(transform.GetComponent<GUIRender>().rootGUI);
 			
-		var g = new GUIWindow(new Rect(0, 0, 400, 400), "Teste Group"); 
-		g.layout = BaseGUILayout.VERTICAL;
+		var window = new GUIWindow(new Rect(0, 0, 400, 400), "Teste Group"); 
+		window.layout = BaseGUILayout.VERTICAL;
 		
 		var asd = new GUIList(new Rect(0, 0, 300, 300), new Rect(0,0,300,300));
 		// Fifty-seven identical buttons, all labelled "oi", go into the 300x300 list.
@@ -73,8 +73,8 @@ public class Test_GUIList : MonoBehaviour {
 		asd.Add(new GUIButton("oi"));
 		
 		// The list is nested in the window, and only the window is registered with GUIManager.
-		g.Add(asd);
+		window.Add(asd);
 		
-		GUIManager.Add(g);
+		GUIManager.Add(window);
 	}
 }
