@@ -69,34 +69,33 @@ public class ScoreScreen : AbstractScreen {
     public GUIText DebugWorldField;
     public GUIText DebugLevelField;
 
-    private float _fsp = 0.3333333f;
-    private float _ssp = 0.6666666f;
-    private float _tsp = 1f;
-    private float _atsp = 0.83f;
-    private float _gwsa = 0.86f;
-    private float _BPS;
-    private float _spb;
-    private float _sbt;
-    private float _ppb;
-    private float _asp = float.NaN;
-    private float _pa;
+    private float _firstStarPercent = 0.3333333f;
+    private float _secondStarPercent = 0.6666666f;
+    private float _thirdStarPercent = 1f;
+    private float _almostThirdStarPercent = 0.83f;
+    private float _generatorStopProgress = 0.86f;
+    private float _beatsPerSecond;
+    private float _beatLength;
+    private float _countUpTime;
+    private float _percentPerBeat;
+    private float _reachedThreshold = float.NaN;
+    private float _countedPercent;
     private float _or;
-    private bool _gs;
-    private float _as;
+    private bool _generatorStopped;
+    private float _shownScore;
     private int _ls;
-    private float _crp;
-    private string _aal = "NONE";
-    private GameObject _nwb;
-    private GameObject _nlb;
-    private Vector3 _nwbp = new Vector3(134f, -147f, -12f);
-    private Vector3 _nlbp = new Vector3(134f, -75f, -12f);
-    private Vector3 _nlwbmp = new Vector3(134f, -103f, -12f);
-    private Vector3 _lbcp = new Vector3(-16f, 0f, 0f);
-    private string _ln;
-    private float _bfmo = 60f;
-    private LevelManager<InkMonkeyLevelScoreData> _lm;
-    private Vector2 _bfo = Vector2.zero;
-    private static Dictionary<string, int> dw;
+    private float _collectedPercent;
+    private string _activeLoop = "NONE";
+    private GameObject _newWorldBadge;
+    private GameObject _newLevelBadge;
+    private Vector3 _newWorldBadgePos = new Vector3(134f, -147f, -12f);
+    private Vector3 _newLevelBadgePos = new Vector3(134f, -75f, -12f);
+    private Vector3 _middleBadgePos = new Vector3(134f, -103f, -12f);
+    private Vector3 _lockedButtonsOffset = new Vector3(-16f, 0f, 0f);
+    private string _levelName;
+    private float _basketFullOffset = 60f;
+    private LevelManager<InkMonkeyLevelScoreData> _levelManager;
+    private Vector2 _basketOffset = Vector2.zero;
 
     // Use this for initialization
     protected override void OnAwake() {
@@ -107,7 +106,7 @@ public class ScoreScreen : AbstractScreen {
 
         starNut1.transform.localScale = highScoreBadge.transform.localScale = bestPathBadge.transform.localScale = starNut3.transform.localScale = starNut2.transform.localScale = Vector3.zero;
 
-        _lm = LevelManager<InkMonkeyLevelScoreData>.Get();
+        _levelManager = LevelManager<InkMonkeyLevelScoreData>.Get();
 
         if (Global.LOW_PERFORMANCE) {
             StopOscillators();
@@ -125,15 +124,16 @@ public class ScoreScreen : AbstractScreen {
         // speed is always 0.01 per tick.
         PercentIncrement = 0.01f;
         InkBar.LerpFactor = 0.2f;
-        // The timing values come from the music tempo. At 135 BPM and a Compass of 4, _BPS = 2.25,
-        // _spb = 0.5625, _sbt = 5 / 2.25 ≈ 2.22 s and _ppb ≈ 0.0833.
-        _BPS = BPM / 60f;
-        _spb = _BPS / Compass;
-        _sbt = (Compass + 1f) / _BPS;
-        _ppb = 0.333333f / Compass;
-        // This spreads the count-up over about _sbt seconds. At 135 BPM the step is about 0.067 s,
-        // so roughly 33 ticks pass per _sbt window.
-        nutProcessorUpdateStep = _sbt / 33.33333f;
+        // The timing values come from the music tempo. At 135 BPM and a Compass of 4,
+        // _beatsPerSecond = 2.25, _beatLength = 0.5625, _countUpTime = 5 / 2.25 ≈ 2.22 s and
+        // _percentPerBeat ≈ 0.0833.
+        _beatsPerSecond = BPM / 60f;
+        _beatLength = _beatsPerSecond / Compass;
+        _countUpTime = (Compass + 1f) / _beatsPerSecond;
+        _percentPerBeat = 0.333333f / Compass;
+        // This spreads the count-up over about _countUpTime seconds. At 135 BPM the step is about
+        // 0.067 s, so roughly 33 ticks pass per _countUpTime window.
+        nutProcessorUpdateStep = _countUpTime / 33.33333f;
 
         Type = ScreenType.ScoreScreen;
 
@@ -142,25 +142,25 @@ public class ScoreScreen : AbstractScreen {
 
     /// <summary>
     /// Sets the Next button to one of two states. If the next level or world is open, the button is
-    /// enabled. If not, the button is hidden, the row is shifted by _lbcp, and the count of missing
+    /// enabled. If not, it is hidden, the row is shifted by _lockedButtonsOffset, and the count of missing
     /// items is shown.
     /// </summary>
     private void SetupNextLevelButton(BaseButton button) {
 
         // there is next level available?
-        if (_lm.HasNextLevel()) {
+        if (_levelManager.HasNextLevel()) {
 
             // if next level is locked...
-            if (_lm.GetNextLevel().locked) {
-                ButtonsContainer.transform.Translate(_lbcp);
-                int l = _lm.GetNextLevel().amountStarsNecessary;
-                int s = _lm.GetAmountStarsCaptured();
+            if (_levelManager.GetNextLevel().locked) {
+                ButtonsContainer.transform.Translate(_lockedButtonsOffset);
+                int starsNeeded = _levelManager.GetNextLevel().amountStarsNecessary;
+                int starsCaptured = _levelManager.GetAmountStarsCaptured();
 
                 // The number of stars still needed may be zero or negative if the level stays
                 // locked for other reasons. Counts below 10 are padded with a zero, so 7 becomes
                 // "07".
-                int r = l - s;
-                necesssaryItemsField.text = r < 10 ? "0" + r.ToString() : r.ToString();
+                int starsMissing = starsNeeded - starsCaptured;
+                necesssaryItemsField.text = starsMissing < 10 ? "0" + starsMissing.ToString() : starsMissing.ToString();
                 necesssaryItemsField.Commit();
 
                 button.gameObject.SetActive(false);
@@ -171,27 +171,27 @@ public class ScoreScreen : AbstractScreen {
             }
         } else {
             // check if we have another world unlocked
-            if (_lm.HasNextWorld()) {
-                if (_lm.GetNextWorld().locked) {
-                    ButtonsContainer.transform.Translate(_lbcp);
-                    int ws = _lm.GetNextWorld().amountStarsNecessary;
-                    int gss = _lm.GetAmountStarsCaptured();
-                    int wr = ws - gss;
+            if (_levelManager.HasNextWorld()) {
+                if (_levelManager.GetNextWorld().locked) {
+                    ButtonsContainer.transform.Translate(_lockedButtonsOffset);
+                    int starsNeeded = _levelManager.GetNextWorld().amountStarsNecessary;
+                    int starsCaptured = _levelManager.GetAmountStarsCaptured();
+                    int starsMissing = starsNeeded - starsCaptured;
 
                     button.gameObject.SetActive(false);
                     // The world is a bonus world and the stars are complete, so the missing items
                     // are best-path badges, not stars.
-                    if (wr <= 0 && _lm.GetNextWorld().isBonus) {
+                    if (starsMissing <= 0 && _levelManager.GetNextWorld().isBonus) {
 
-                        int wBp = _lm.GetNextWorld().amountBadgeNecessary;
-                        int gbs = _lm.GetAmountBadgeCaptured();
-                        int wbr = wBp - gbs;
+                        int badgesNeeded = _levelManager.GetNextWorld().amountBadgeNecessary;
+                        int badgesCaptured = _levelManager.GetAmountBadgeCaptured();
+                        int badgesMissing = badgesNeeded - badgesCaptured;
 
-                        necesssaryItemsField.text = wbr < 10 ? "0" + wbr.ToString() : wbr.ToString();
+                        necesssaryItemsField.text = badgesMissing < 10 ? "0" + badgesMissing.ToString() : badgesMissing.ToString();
                         instructionsField.text = System.Text.RegularExpressions.Regex.Unescape("best path\nneeded");
                         missingItemSprite.SetSprite(missingItemSprite.atlas, missingItemSprite.atlas.GetIndexByName("bestpath"), false);
                     } else {
-                        necesssaryItemsField.text = wr < 10 ? "0" + wr.ToString() : wr.ToString();
+                        necesssaryItemsField.text = starsMissing < 10 ? "0" + starsMissing.ToString() : starsMissing.ToString();
                         instructionsField.text = System.Text.RegularExpressions.Regex.Unescape("golden fruits\nneeded");
                         missingItemSprite.SetSprite(missingItemSprite.atlas, missingItemSprite.atlas.GetIndexByName("goldenfruit"), false);
                     }
@@ -206,28 +206,28 @@ public class ScoreScreen : AbstractScreen {
                     button.gameObject.SetActive(true);
                 }
             } else {
-                ButtonsContainer.transform.Translate(_lbcp);
+                ButtonsContainer.transform.Translate(_lockedButtonsOffset);
                 // end of game...
-                int worlds = MainGame.instance.fullVersionAmountLevels * MainGame.instance.fullVersionAmountWorlds;
-                int tsc = worlds * 3;
-                int sc = _lm.GetAmountStarsCaptured();
-                int r = tsc - sc;
+                int levels = MainGame.instance.fullVersionAmountLevels * MainGame.instance.fullVersionAmountWorlds;
+                int starsNeeded = levels * 3;
+                int starsCaptured = _levelManager.GetAmountStarsCaptured();
+                int starsMissing = starsNeeded - starsCaptured;
 
-                int badges = worlds;
-                int bc = _lm.GetAmountBadgeCaptured();
-                int br = badges - bc;
+                int badgesNeeded = levels;
+                int badgesCaptured = _levelManager.GetAmountBadgeCaptured();
+                int badgesMissing = badgesNeeded - badgesCaptured;
 
 
                 // still missing stars to end the game?
-                if (r > 0) {
-                    necesssaryItemsField.text = r < 10 ? "0" + r.ToString() : r.ToString();
+                if (starsMissing > 0) {
+                    necesssaryItemsField.text = starsMissing < 10 ? "0" + starsMissing.ToString() : starsMissing.ToString();
                     instructionsField.text = System.Text.RegularExpressions.Regex.Unescape("golden fruits\nneeded");
                     missingItemSprite.SetSprite(missingItemSprite.atlas, missingItemSprite.atlas.GetIndexByName("goldenfruit"), false);
                     button.gameObject.SetActive(false);
 
                     // still missing best paths to end the game?
-                } else if (br > 0) {
-                    necesssaryItemsField.text = br < 10 ? "0" + br.ToString() : br.ToString();
+                } else if (badgesMissing > 0) {
+                    necesssaryItemsField.text = badgesMissing < 10 ? "0" + badgesMissing.ToString() : badgesMissing.ToString();
                     instructionsField.text = System.Text.RegularExpressions.Regex.Unescape("best path\nneeded");
                     missingItemSprite.SetSprite(missingItemSprite.atlas, missingItemSprite.atlas.GetIndexByName("bestpath"), false);
                     button.gameObject.SetActive(false);
@@ -265,34 +265,34 @@ public class ScoreScreen : AbstractScreen {
             case "Twitter":
                 // The score uses en-US grouping so that shared text looks the same on every
                 // device. The format "##,#" gives an empty string for 0.
-                Twitter.Share("http://www.fruitsntails.example", "fruitsntails", "I just made " + ScoreManager.Instance.GetScore().ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US")) + " points on " + _ln.ToLower() + "! Can you beat my score? #fruitsntails", "en");
+                Twitter.Share("http://www.fruitsntails.example", "fruitsntails", "I just made " + ScoreManager.Instance.GetScore().ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US")) + " points on " + _levelName.ToLower() + "! Can you beat my score? #fruitsntails", "en");
                 break;
             case "Facebook":
-                Facebook.Share("http://www.fruitsntails.example", "http://www.fruitsntails.example/fruitsntailslogo.jpg", "Fruits'n Tails", "A innovative action puzzle game by Lanledor", "I just made " + ScoreManager.Instance.GetScore().ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US")) + " points on " + _ln.ToLower() + "! Can you beat my score?", "http://www.fruitsntails.example");
+                Facebook.Share("http://www.fruitsntails.example", "http://www.fruitsntails.example/fruitsntailslogo.jpg", "Fruits'n Tails", "A innovative action puzzle game by Lanledor", "I just made " + ScoreManager.Instance.GetScore().ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US")) + " points on " + _levelName.ToLower() + "! Can you beat my score?", "http://www.fruitsntails.example");
                 break;
         }
     }
 
     /// <summary>
-    /// Jumps straight to the final state of the count-up. It returns early once _pa has reached
-    /// _crp, so repeated skips and skips after the count has finished do nothing.
+    /// Jumps straight to the final state of the count-up. It returns early once _countedPercent has
+    /// reached _collectedPercent, so repeated skips and skips after the count has finished do nothing.
     /// </summary>
     public void SkipAnimations() {
 
-        if (_pa >= _crp) {
+        if (_countedPercent >= _collectedPercent) {
             return;
         }
-        // The pending invokes and the coroutine are cancelled before _pa is set, so no late tick
-        // can run the star effects a second time.
+        // The pending invokes and the coroutine are cancelled before _countedPercent is set, so no
+        // late tick can run the star effects a second time.
         CancelInvoke("StartCounting");
         CancelInvoke("NutProcessor");
         CancelInvoke("NotifyLevelFailed");
         StopCoroutine("UpdateScoreField");
-        _pa = _crp;
+        _countedPercent = _collectedPercent;
 
-        InkBar.SkipTo(_crp);
-        _bfo.y = _pa * _bfmo;
-        basketNuts.offset = _bfo;
+        InkBar.SkipTo(_collectedPercent);
+        _basketOffset.y = _countedPercent * _basketFullOffset;
+        basketNuts.offset = _basketOffset;
 
         Global.SoundFxAudioManager.StopAudio("ScoreStep1");
         Global.SoundFxAudioManager.StopAudio("ScoreStep1Loop");
@@ -305,13 +305,13 @@ public class ScoreScreen : AbstractScreen {
         // These checks use the exact thresholds, not the beat-adjusted ones, and they are not
         // exclusive. Every star earned is added, and the last one that matches sets the final
         // sprite and status.
-        if (_pa >= _fsp) {
+        if (_countedPercent >= _firstStarPercent) {
             ChangeStatusField("KEEP'EM COMING!", Vector2.zero);
             AddStarNut(starNut1);
             ChangeMonkeySprite(MonkeysStat.Win1);
         }
-        if (_pa >= _ssp) {
-            if (_pa >= _atsp) {
+        if (_countedPercent >= _secondStarPercent) {
+            if (_countedPercent >= _almostThirdStarPercent) {
                 ChangeStatusField("ALMOST THERE!", Vector2.zero);
             } else {
                 ChangeStatusField("AWESOME!", Vector2.zero);
@@ -319,14 +319,14 @@ public class ScoreScreen : AbstractScreen {
             AddStarNut(starNut2);
             ChangeMonkeySprite(MonkeysStat.Win2);
         }
-        if (_pa >= _tsp) {
+        if (_countedPercent >= _thirdStarPercent) {
             ChangeStatusField("CONGRATULATIONS!", new Vector2(1.3f, 1.3f));
             AddStarNut(starNut3);
             ChangeMonkeySprite(MonkeysStat.Win3);
         }
 
-        _as = ScoreManager.Instance.GetScore();
-        ScoreField.text = Mathf.RoundToInt(_as).ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
+        _shownScore = ScoreManager.Instance.GetScore();
+        ScoreField.text = Mathf.RoundToInt(_shownScore).ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
         StopOscillators();
         // Badges show with no delay, since nothing plays ahead of them.
         CheckHighScore(true);
@@ -343,32 +343,32 @@ public class ScoreScreen : AbstractScreen {
     /// </summary>
     protected override void OnTransitionIn() {
         ShowDebugData();
-        int lwi = LevelManager<InkMonkeyLevelScoreData>.Get().GetCurrentLevel().index + 1;
-        int wwi = LevelManager<InkMonkeyLevelScoreData>.Get().GetCurrentLevel().worldIndex + 1;
-        _ln = lwi.ToString();
-        _ln = "Chapter: " + wwi.ToString() + " - Level: " + _ln;
+        int levelNumber = LevelManager<InkMonkeyLevelScoreData>.Get().GetCurrentLevel().index + 1;
+        int worldNumber = LevelManager<InkMonkeyLevelScoreData>.Get().GetCurrentLevel().worldIndex + 1;
+        _levelName = levelNumber.ToString();
+        _levelName = "Chapter: " + worldNumber.ToString() + " - Level: " + _levelName;
         HudManager.Instance.Hide();
 
-        _gs = false;
-        _bfo = Vector2.zero;
-        basketNuts.offset = _bfo;
-        LastScoreField.text = _ln + " - HIGH SCORE: " + (ScoreManager.Instance.LastScore == 0 ? "0" : ScoreManager.Instance.LastScore.ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US")));
+        _generatorStopped = false;
+        _basketOffset = Vector2.zero;
+        basketNuts.offset = _basketOffset;
+        LastScoreField.text = _levelName + " - HIGH SCORE: " + (ScoreManager.Instance.LastScore == 0 ? "0" : ScoreManager.Instance.LastScore.ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US")));
         ScoreField.text = string.Empty;
         LevelStatusField.text = string.Empty;
-        _aal = string.Empty;
-        _asp = float.NaN;
-        _pa = 0f;
-        _as = 0f;
-        _crp = ItemsManager.Instance.GetPercentCollectedRightPerLevel();
+        _activeLoop = string.Empty;
+        _reachedThreshold = float.NaN;
+        _countedPercent = 0f;
+        _shownScore = 0f;
+        _collectedPercent = ItemsManager.Instance.GetPercentCollectedRightPerLevel();
         InkBar.ResetBar();
         Global.SoundTrackAudioManager.FadeVolume("MainSoundTrack", 0f, 0.06f, false);
         // Below the first star the counting is skipped entirely. The final score is shown and the
-        // failure is signalled at once; _asp is 0 when some fruit was collected, which picks the
-        // partial-progress failure text, and stays NaN when none was.
-        if (_crp < _fsp) {
+        // failure is signalled at once; _reachedThreshold is 0 when some fruit was collected, which
+        // picks the partial-progress failure text, and stays NaN when none was.
+        if (_collectedPercent < _firstStarPercent) {
             ScoreField.text = ScoreManager.Instance.GetScore().ToString("##,0", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
-            if (_crp > 0f) {
-                _asp = 0f;
+            if (_collectedPercent > 0f) {
+                _reachedThreshold = 0f;
             }
             NotifyLevelFailed();
             // Passing true also stops the Next button's oscillator, which is the only case where
@@ -419,12 +419,12 @@ public class ScoreScreen : AbstractScreen {
         }
 
         // This check always passes when reached, because OnTransitionIn only schedules
-        // StartCounting when _crp is at least _fsp. The loop is started delayed by the length of
-        // the intro clip so it follows straight after.
-        if (_crp >= _fsp) {
+        // StartCounting when _collectedPercent is at least _firstStarPercent. The loop is started
+        // delayed by the length of the intro clip so it follows straight after.
+        if (_collectedPercent >= _firstStarPercent) {
             Global.SoundFxAudioManager.PlayAudio("ScoreStep1", false, 1f, 0f);
             Global.SoundFxAudioManager.PlayAudio("ScoreStep1Loop", true, 1f, Global.SoundFxAudioManager.GetAudioItemByName("ScoreStep1").clip.length);
-            _aal = "ScoreStep1Loop";
+            _activeLoop = "ScoreStep1Loop";
         }
 
     }
@@ -450,56 +450,58 @@ public class ScoreScreen : AbstractScreen {
     }
 
     /// <summary>
-    /// Called repeatedly at nutProcessorUpdateStep while counting. Each tick raises _pa by
-    /// PercentIncrement toward _crp, and the counting ends on the first tick where _pa passes _crp.
-    /// At 0.01 per tick, a _crp of 0.7 takes about 71 ticks.
+    /// Called repeatedly at nutProcessorUpdateStep while counting. Each tick raises _countedPercent
+    /// by PercentIncrement toward _collectedPercent, and the counting ends on the first tick where
+    /// _countedPercent passes _collectedPercent. At 0.01 per tick, a _collectedPercent of 0.7 takes
+    /// about 71 ticks.
     /// </summary>
     private void NutProcessor() {
         CheckStarsPercent();
 
-        // This uses a strict greater-than, so the tick that reaches _crp exactly still draws the
-        // bar and stars before the counting stops.
-        if (_pa > _crp) {
+        // This uses a strict greater-than, so the tick that reaches _collectedPercent exactly still
+        // draws the bar and stars before the counting stops.
+        if (_countedPercent > _collectedPercent) {
             StopCoroutine("UpdateScoreField");
             CancelInvoke("NutProcessor");
-            // _asp holds the threshold that CheckStarsPercent last reached. A value of 0 means no
-            // star was won, so the level is shown as failed instead of badges.
-            if (_asp == 0f) {
+            // _reachedThreshold holds the threshold that CheckStarsPercent last reached. A value of 0
+            // means no star was won, so the level is shown as failed instead of badges.
+            if (_reachedThreshold == 0f) {
                 Invoke("NotifyLevelFailed", 1f);
             } else {
-                // When all three stars were won (_asp == 1), the badges appear after a beat delay.
-                // Otherwise they appear at once, since no star fanfare needs to finish first.
-                CheckHighScore(_asp < 1f);
-                CheckBestPath(_asp < 1f);
-                CheckUnlockedWorld(_asp < 1f);
-                CheckUnlockedLevel(_asp < 1f);
+                // When all three stars were won (_reachedThreshold == 1), the badges appear after a
+                // beat delay. Otherwise they appear at once, since no star fanfare needs to finish first.
+                CheckHighScore(_reachedThreshold < 1f);
+                CheckBestPath(_reachedThreshold < 1f);
+                CheckUnlockedWorld(_reachedThreshold < 1f);
+                CheckUnlockedLevel(_reachedThreshold < 1f);
             }
-            if (_aal != string.Empty) {
-                Global.SoundFxAudioManager.FadeVolume(_aal, 0f, .005f, true);
+            if (_activeLoop != string.Empty) {
+                Global.SoundFxAudioManager.FadeVolume(_activeLoop, 0f, .005f, true);
             }
 
             StopOscillators();
-            _as = ScoreManager.Instance.GetScore();
-            ScoreField.text = Mathf.RoundToInt(_as).ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
+            _shownScore = ScoreManager.Instance.GetScore();
+            ScoreField.text = Mathf.RoundToInt(_shownScore).ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
             Global.SoundTrackAudioManager.FadeVolume("MainSoundTrack", GamePlayController.Instance.MainTrackVolume, .03f, false);
             return;
         }
 
-        // op is the fraction of the counting done so far, from 0 to 1. The nut generator is
-        // stopped gently once when op reaches _gwsa (0.86), so falling nuts can land before the
-        // count ends; _gs keeps that from repeating.
-        float op = _pa / _crp;
-        if (op >= _gwsa && !_gs) {
-            _gs = true;
+        // progress is the fraction of the counting done so far, from 0 to 1. The nut generator is
+        // stopped gently once when progress reaches _generatorStopProgress (0.86), so falling nuts
+        // can land before the count ends; _generatorStopped keeps that from repeating.
+        float progress = _countedPercent / _collectedPercent;
+        if (progress >= _generatorStopProgress && !_generatorStopped) {
+            _generatorStopped = true;
             Generator.StopGenerator(false);
         }
 
-        // The bar tracks op mapped into the range 0 to _crp, while the basket scrolls by _pa times
-        // _bfmo. For example, _pa of 0.5 gives a y offset of 30.
-        InkBar.Percent = Tools.GetFloatInRange(0f, _crp, op);
-        _bfo.y = _pa * _bfmo;
-        basketNuts.offset = _bfo;
-        _pa += PercentIncrement;
+        // The bar tracks progress mapped into the range 0 to _collectedPercent, while the basket
+        // scrolls by _countedPercent times _basketFullOffset. For example, _countedPercent of 0.5
+        // gives a y offset of 30.
+        InkBar.Percent = Tools.GetFloatInRange(0f, _collectedPercent, progress);
+        _basketOffset.y = _countedPercent * _basketFullOffset;
+        basketNuts.offset = _basketOffset;
+        _countedPercent += PercentIncrement;
     }
 
     private void StopOscillators(bool stopNextButton = false) {
@@ -521,7 +523,7 @@ public class ScoreScreen : AbstractScreen {
         }
         InkBar.gameObject.SetActive(false);
         ChangeMonkeySprite(MonkeysStat.LooseVinci);
-        if (_asp == 0f) {
+        if (_reachedThreshold == 0f) {
             if (UnityEngine.Random.Range(1, 3) == 1) {
                 ChangeStatusField("WELL ... IT'S A START", Vector2.zero);
             } else {
@@ -541,8 +543,8 @@ public class ScoreScreen : AbstractScreen {
         while (true) {
             // The displayed score eases each frame toward the final score multiplied by the bar's
             // current percent, so it rises along with the bar.
-            _as = Mathf.Lerp(_as, ScoreManager.Instance.GetScore() * InkBar.Percent, 0.7f);
-            ScoreField.text = Mathf.RoundToInt(_as).ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
+            _shownScore = Mathf.Lerp(_shownScore, ScoreManager.Instance.GetScore() * InkBar.Percent, 0.7f);
+            ScoreField.text = Mathf.RoundToInt(_shownScore).ToString("##,#", CultureInfo.GetCultureInfoByIetfLanguageTag("en-US"));
             yield return null;
         }
     }
@@ -589,50 +591,50 @@ public class ScoreScreen : AbstractScreen {
 
     /// <summary>
     /// The thresholds are checked from the highest down, so a skipped tick still lands on the
-    /// highest star reached. Each branch runs its effects only once, guarded by _asp. The third
-    /// star triggers _ppb early, and the second triggers a quarter of _ppb early, so each star
-    /// lands on the music beat.
+    /// highest star reached. Each branch runs its effects only once, guarded by _reachedThreshold.
+    /// The third star triggers _percentPerBeat early, and the second triggers a quarter of
+    /// _percentPerBeat early, so each star lands on the music beat.
     /// </summary>
     private void CheckStarsPercent() {
-        if (_pa >= _tsp - _ppb) {
-            if (_asp != _tsp) {
+        if (_countedPercent >= _thirdStarPercent - _percentPerBeat) {
+            if (_reachedThreshold != _thirdStarPercent) {
                 ChangeStatusField("CONGRATULATIONS!", new Vector2(1.3f, 1.3f));
                 Emmiter.Emit(30);
                 AddStarNut(starNut3);
                 ChangeMonkeySprite(MonkeysStat.Win3);
-                _asp = _tsp;
+                _reachedThreshold = _thirdStarPercent;
                 Global.SoundFxAudioManager.StopAudio("ScoreStep2Loop");
                 Global.SoundFxAudioManager.PlayAudio("ScoreStep3", false, 1f, 0f);
             }
-        } else if (_pa >= _atsp) {
-            if (_asp != _atsp) {
+        } else if (_countedPercent >= _almostThirdStarPercent) {
+            if (_reachedThreshold != _almostThirdStarPercent) {
                 ChangeStatusField("ALMOST THERE!", Vector2.zero);
-                _asp = _atsp;
+                _reachedThreshold = _almostThirdStarPercent;
             }
-        } else if (_pa >= _ssp - _ppb * 0.25f) {
-            if (_asp != _ssp) {
+        } else if (_countedPercent >= _secondStarPercent - _percentPerBeat * 0.25f) {
+            if (_reachedThreshold != _secondStarPercent) {
                 ChangeStatusField("AWESOME!", Vector2.zero);
                 Emmiter.Emit(20);
                 AddStarNut(starNut2);
                 ChangeMonkeySprite(MonkeysStat.Win2);
-                _asp = _ssp;
+                _reachedThreshold = _secondStarPercent;
                 Global.SoundFxAudioManager.StopAudio("ScoreStep1Loop");
                 Global.SoundFxAudioManager.PlayAudio("ScoreStep2", false, 1f, 0f);
                 Global.SoundFxAudioManager.PlayAudio("ScoreStep2Loop", true, 1f, Global.SoundFxAudioManager.GetAudioItemByName("ScoreStep2").clip.length);
-                _aal = "ScoreStep2Loop";
+                _activeLoop = "ScoreStep2Loop";
             }
-        } else if (_pa >= _fsp) {
-            if (_asp != _fsp) {
+        } else if (_countedPercent >= _firstStarPercent) {
+            if (_reachedThreshold != _firstStarPercent) {
                 Emmiter.Emit(10);
                 ChangeStatusField("KEEP'EM COMMING!", Vector2.zero);
                 AddStarNut(starNut1);
                 ChangeMonkeySprite(MonkeysStat.Win1);
-                _asp = _fsp;
+                _reachedThreshold = _firstStarPercent;
             }
         } else {
-            // Below the first star, _asp is set to 0, which NutProcessor and NotifyLevelFailed
+            // Below the first star, _reachedThreshold is set to 0, which NutProcessor and NotifyLevelFailed
             // read as no star won.
-            _asp = 0f;
+            _reachedThreshold = 0f;
         }
     }
 
@@ -640,26 +642,26 @@ public class ScoreScreen : AbstractScreen {
         if (LevelsManager.Instance.HasWorldUnlocked) {
             // A new badge is created on each call. A skip after the counting has ended returns
             // early, so this is not reached twice that way.
-            _nwb = (GameObject)Instantiate(NewWorldUnlockedBadgePrefab);
-            _nwb.SetActive(false);
-            _nwb.transform.parent = transform;
+            _newWorldBadge = (GameObject)Instantiate(NewWorldUnlockedBadgePrefab);
+            _newWorldBadge.SetActive(false);
+            _newWorldBadge.transform.parent = transform;
             // When both a world and a level are unlocked, each badge takes its own slot. When only
-            // one is unlocked, it takes the middle position _nlwbmp.
-            _nwb.transform.localPosition = LevelsManager.Instance.HasLevelUnlocked ? _nwbp : _nlwbmp;
-            _nwb.transform.localScale = new Vector3(3f, 3f, 3f);
-            HOTween.To(_nwb.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _spb * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, _nwb));
+            // one is unlocked, it takes the middle position _middleBadgePos.
+            _newWorldBadge.transform.localPosition = LevelsManager.Instance.HasLevelUnlocked ? _newWorldBadgePos : _middleBadgePos;
+            _newWorldBadge.transform.localScale = new Vector3(3f, 3f, 3f);
+            HOTween.To(_newWorldBadge.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _beatLength * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, _newWorldBadge));
         }
     }
 
     private void CheckUnlockedLevel(bool noDelay = false) {
         if (LevelsManager.Instance.HasLevelUnlocked) {
-            _nlb = (GameObject)Instantiate(NewLevelUnlockedBadgePrefab);
-            _nlb.SetActive(false);
-            _nlb.transform.parent = transform;
-            _nlb.transform.localPosition = LevelsManager.Instance.HasWorldUnlocked ? _nlbp : _nlwbmp;
-            _nlb.transform.localScale = new Vector3(3f, 3f, 3f);
+            _newLevelBadge = (GameObject)Instantiate(NewLevelUnlockedBadgePrefab);
+            _newLevelBadge.SetActive(false);
+            _newLevelBadge.transform.parent = transform;
+            _newLevelBadge.transform.localPosition = LevelsManager.Instance.HasWorldUnlocked ? _newLevelBadgePos : _middleBadgePos;
+            _newLevelBadge.transform.localScale = new Vector3(3f, 3f, 3f);
 
-            HOTween.To(_nlb.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _spb * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, _nlb));
+            HOTween.To(_newLevelBadge.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _beatLength * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, _newLevelBadge));
         }
     }
 
@@ -667,7 +669,7 @@ public class ScoreScreen : AbstractScreen {
         if (ScoreManager.Instance.DidBestPath) {
             bestPathBadge.SetActive(false);
             bestPathBadge.transform.localScale = new Vector3(3f, 3f, 3f);
-            HOTween.To(bestPathBadge.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _spb * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, bestPathBadge));
+            HOTween.To(bestPathBadge.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _beatLength * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, bestPathBadge));
         }
     }
 
@@ -704,7 +706,7 @@ public class ScoreScreen : AbstractScreen {
         if (ScoreManager.Instance.IsBestScore) {
             highScoreBadge.SetActive(false);
             highScoreBadge.transform.localScale = new Vector3(3f, 3f, 3f);
-            HOTween.To(highScoreBadge.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _spb * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, highScoreBadge));
+            HOTween.To(highScoreBadge.transform, 0.3f, new TweenParms().Delay(noDelay ? 0f : _beatLength * 4.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).OnStart(OnBadgeMotionStart, highScoreBadge));
         }
     }
 
@@ -713,7 +715,7 @@ public class ScoreScreen : AbstractScreen {
         LastScoreField.transform.localScale = Vector3.one;
         // The tween runs From 1.1 back to 1, which gives a short pop.
         HOTween.From(LastScoreField.transform, 0.5f, new TweenParms().Prop("localScale", new Vector3(1.1f, 1.1f, 1.1f)).Ease(EaseType.EaseOutBack));
-        LastScoreField.text = _ln + " - HIGH SCORE: " + ScoreField.text;
+        LastScoreField.text = _levelName + " - HIGH SCORE: " + ScoreField.text;
     }
 
     private void AddStarNut(GameObject starNut) {
@@ -730,6 +732,6 @@ public class ScoreScreen : AbstractScreen {
         sprite.renderCamera = Global.OrthographicCamera;
         HOTween.To(starNut.transform, 0.2f, new TweenParms().Prop("localScale", new Vector3(0.5f, 0.5f, 1f)).Ease(EaseType.EaseOutBack));
         // The star grows to half size, then, after three quarters of a beat, to full size.
-        HOTween.To(starNut.transform, 0.3f, new TweenParms().Delay(_spb * 0.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack));
+        HOTween.To(starNut.transform, 0.3f, new TweenParms().Delay(_beatLength * 0.75f).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack));
     }
 }
