@@ -7,17 +7,17 @@ public class AverageFloat {
 	private float _avg;
 	private float _sum;
 	
-	private float _pfa;
+	private float _persistentAverage;
 	
-	private float[] _ns;
+	private float[] _values;
 	
-	private int _ind;
-	private int _l;
-	private int _ml;
+	private int _nextIndex;
+	private int _count;
+	private int _maxLength;
 	
 	public AverageFloat(int maxLength) {
-		_ml = maxLength;
-		_ns = new float[_ml];
+		_maxLength = maxLength;
+		_values = new float[_maxLength];
 	}
 	
 	public float FinalAverage {
@@ -28,34 +28,34 @@ public class AverageFloat {
 	
 	public float PersistentFinalAverage {
 		get {
-			return _pfa;
+			return _persistentAverage;
 		}
 	}
 	
 	/// <summary>
 	/// With maxLength 3 and inputs 2,4,6,8 the fourth overwrites slot 0, giving (8+4+6)/3 = 6.
 	/// </summary>
-	public float SetAverage(float n) {
+	public float SetAverage(float value) {
 		
-		_l++;
-		if (_l >= _ml)
-			_l = _ml;
+		_count++;
+		if (_count >= _maxLength)
+			_count = _maxLength;
 		
-		if (_ind == _l)
-			_ind = 0;
+		if (_nextIndex == _count)
+			_nextIndex = 0;
 			
 		
 		
 		
-		_ns[_ind] = n;
+		_values[_nextIndex] = value;
 		
-		_ind++;
+		_nextIndex++;
 		
 		_sum = 0;
-		for (int i = 0; i < _l; i++)
-			_sum += _ns[i];
+		for (int i = 0; i < _count; i++)
+			_sum += _values[i];
 			
-		_pfa = _avg = _sum / _l;
+		_persistentAverage = _avg = _sum / _count;
 		
 		return _avg;
 		
@@ -65,11 +65,11 @@ public class AverageFloat {
 	/// PersistentFinalAverage keeps its last value because Reset does not clear it.
 	/// </summary>
 	public void Reset() {
-		for (int i = 0; i < _l; i++)
-			_ns[i] = 0;
+		for (int i = 0; i < _count; i++)
+			_values[i] = 0;
 		
-		_ind = 0;
-		_l = 0;
+		_nextIndex = 0;
+		_count = 0;
 		_avg = 0;
 	}
 }
