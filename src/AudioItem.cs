@@ -176,24 +176,24 @@ public class AudioItem : MonoBehaviour
 	IEnumerator VolumeFader(object[] parms)
 	{
 		bool ok = false;
-		float fv = (float) parms[0];
-		float lf = (float) parms[1];
-		bool st = (bool) parms[2];
+		float targetVolume = (float) parms[0];
+		float lerpFactor = (float) parms[1];
+		bool autoStop = (bool) parms[2];
 		State = AudioItemState.Fading;
 			while(!ok)
 			{
-				// Each frame covers the fraction lf of the remaining gap. The loop ends only when
-				// the rounded value equals fv, so fv should lie in [0,1] with at most two
-				// decimals.
-				float av = Mathf.Lerp(Volume, fv, lf);
-				Volume = av;
-				if (Mathf.Approximately (Tools.Round(av, 2), fv)) 
+				// Each frame covers the fraction lerpFactor of the remaining gap. The loop ends only
+				// when the rounded value equals targetVolume, so targetVolume should lie in [0,1]
+				// with at most two decimals.
+				float nextVolume = Mathf.Lerp(Volume, targetVolume, lerpFactor);
+				Volume = nextVolume;
+				if (Mathf.Approximately (Tools.Round(nextVolume, 2), targetVolume)) 
 					ok = true;
 				yield return null;
 			}
 		State = AudioItemState.Playing;
-		Volume = fv;
-		if(st) Stop();
+		Volume = targetVolume;
+		if(autoStop) Stop();
 	}
 	
 	
