@@ -163,12 +163,12 @@ public class AudioManager : MonoBehaviour
 			if(!ai.isMuted)
 			{
 				_oneShotAudios[i] ++;
-				var gmAU = new GameObject(CUSTOM_ONE_SHOT_AUDIO_TAG);
-				gmAU.name = "Audio_" + audioName + "_" + _oneShotAudios[i].ToString();
+				var oneShotObject = new GameObject(CUSTOM_ONE_SHOT_AUDIO_TAG);
+				oneShotObject.name = "Audio_" + audioName + "_" + _oneShotAudios[i].ToString();
 				// The tag must exist in the project's tag list, or assigning it throws.
-				gmAU.tag = CUSTOM_ONE_SHOT_AUDIO_TAG;
-				gmAU.transform.position = position;
-				AudioSource aS = gmAU.AddComponent<AudioSource>();
+				oneShotObject.tag = CUSTOM_ONE_SHOT_AUDIO_TAG;
+				oneShotObject.transform.position = position;
+				AudioSource aS = oneShotObject.AddComponent<AudioSource>();
 				aS.clip = ai.clip;
 				aS.volume = volume;
 				aS.pitch = pitch;
@@ -176,7 +176,7 @@ public class AudioManager : MonoBehaviour
 				aS.Play();
 				// The slot is released after clip.length seconds, and pitch is not taken into
 				// account.
-				StartCoroutine(DisposeOneShotAudio(gmAU, i, aS.clip.length));	
+				StartCoroutine(DisposeOneShotAudio(oneShotObject, i, aS.clip.length));	
 			}
 			// Runs even when the copy was skipped while muted, and destroys the pooled item's
 			// component.
@@ -199,8 +199,8 @@ public class AudioManager : MonoBehaviour
 	/// </summary>
 	public void ClearOneShotAudios()
 	{
-		GameObject[] ols = GameObject.FindGameObjectsWithTag(CUSTOM_ONE_SHOT_AUDIO_TAG);
-		Tools.DestroyItemsIn(ols, false);
+		GameObject[] oneShotObjects = GameObject.FindGameObjectsWithTag(CUSTOM_ONE_SHOT_AUDIO_TAG);
+		Tools.DestroyItemsIn(oneShotObjects, false);
 	}
 	
 	/// <summary>
