@@ -61,16 +61,16 @@ public class StarLevelScoreData : BaseLevelScoreData
 	/// <summary>
 	/// A null array counts as 0, which covers data loaded with the array missing.
 	/// </summary>
-	private int CountCapturedStars(bool[] cards)
+	private int CountCapturedStars(bool[] stars)
 	{
 		int amount = 0;
 
-		if (cards == null)
+		if (stars == null)
 			return 0;
 
-		foreach(var card in cards)
+		foreach(var star in stars)
 		{
-			if(card) amount ++;
+			if(star) amount ++;
 		}
 
 		return amount;
