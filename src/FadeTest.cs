@@ -5,7 +5,7 @@ public class FadeTest : MonoBehaviour
 {
 	private const float timeItTakesToFade = 0.5f;
 	
-	private exSprite temp;
+	private exSprite sprite;
 	private float time = 10.0f;
 	private float fadeValue = 1.0f;
 	private float currentTime;
@@ -14,7 +14,7 @@ public class FadeTest : MonoBehaviour
 
 	void Start ()
 	{
-		temp = this.gameObject.GetComponent<exSprite>();
+		sprite = this.gameObject.GetComponent<exSprite>();
 		StartFade();
 	}
 	
@@ -38,7 +38,7 @@ public class FadeTest : MonoBehaviour
 			
 				fadeValue = 1.0f - (currentTime / timeItTakesToFade);
 				// Colour is forced to white, so any tint on the sprite is lost.
-				temp.color = new Color(1.0f,1.0f,1.0f,fadeValue);		
+				sprite.color = new Color(1.0f,1.0f,1.0f,fadeValue);		
 			
 			}
 			else
@@ -61,7 +61,7 @@ public class FadeTest : MonoBehaviour
 			{
 			
 				fadeValue = currentTime / timeItTakesToFade;
-				temp.color = new Color(1.0f,1.0f,1.0f,fadeValue);		
+				sprite.color = new Color(1.0f,1.0f,1.0f,fadeValue);		
 			
 			}
 			else
