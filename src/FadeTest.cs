@@ -31,9 +31,7 @@ public class FadeTest : MonoBehaviour
 		{
 			currentTime += Time.deltaTime;
 			
-			// Compares against 0.5 directly, which matches timeItTakesToFade only while both stay
-			// equal.
-			if(currentTime <= 0.5f)
+			if(currentTime <= timeItTakesToFade)
 			{
 			
 				fadeValue = 1.0f - (currentTime / timeItTakesToFade);
@@ -57,7 +55,7 @@ public class FadeTest : MonoBehaviour
 		{
 			currentTime += Time.deltaTime;
 			
-			if(currentTime <= 0.5f)
+			if(currentTime <= timeItTakesToFade)
 			{
 			
 				fadeValue = currentTime / timeItTakesToFade;
