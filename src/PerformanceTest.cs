@@ -8,13 +8,13 @@ public class PerformanceTest : MonoBehaviour
 	{
 		const int Size = 500000;
 		ushort[] shortArray = new ushort[Size];
-		float t = Time.realtimeSinceStartup;
-		int r = 0;
+		float startTime = Time.realtimeSinceStartup;
+		int sum = 0;
 		for (int i=0; i<Size; ++i)
 		{
-			r += shortArray[i];
+			sum += shortArray[i];
 		}
-		Debug.Log("    ushort[]: " + (Time.realtimeSinceStartup-t));
+		Debug.Log("    ushort[]: " + (Time.realtimeSinceStartup-startTime));
 		
 		List<ushort> shortIntList = new List<ushort>(Size);
 		for (int i=0; i<Size; ++i)
@@ -23,12 +23,12 @@ public class PerformanceTest : MonoBehaviour
 		}
 		// The list is filled before the clock restarts, so only the indexed reads are timed, the
 		// same work as the array loop.
-		t = Time.realtimeSinceStartup;
-		r = 0;
+		startTime = Time.realtimeSinceStartup;
+		sum = 0;
 		for (int i=0; i<Size; ++i)
 		{
-			r += shortIntList[i];
+			sum += shortIntList[i];
 		}
-		Debug.Log("List<ushort>: " + (Time.realtimeSinceStartup-t));
+		Debug.Log("List<ushort>: " + (Time.realtimeSinceStartup-startTime));
 	}
 }
