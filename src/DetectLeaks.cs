@@ -10,11 +10,11 @@ public class DetectLeaks : MonoBehaviour {
 		var assets = FindObjectsOfType(typeof(Object));
 		Dictionary<string,int> countedTypes = new Dictionary<string,int>();
 		foreach(var obj in assets){
-			string type1 = obj.GetType().ToString();
-			if(countedTypes.ContainsKey(type1)){
-				countedTypes[type1]++;
+			string typeName = obj.GetType().ToString();
+			if(countedTypes.ContainsKey(typeName)){
+				countedTypes[typeName]++;
 			}else{
-				countedTypes[type1] = 1;
+				countedTypes[typeName] = 1;
 			}
 		}
 		var sortedTypes = new List<KeyValuePair<string,int>>(countedTypes);
