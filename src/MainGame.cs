@@ -115,16 +115,16 @@ public class MainGame : FMSMachine.FMS
         TouchManager.Init();
         // Runs before every state change. Input is paused and time scale is reset to 1, so a
         // paused clock never carries into the next state.
-        OnBeforeChange = delegate(FMSMachine.FMSState StateName) {
+        OnBeforeChange = delegate(FMSMachine.FMSState state) {
             TouchManager.Pause();
             Time.timeScale = 1f;
             // A null or reloaded state is not logged. "(Clone)" is stripped so instantiated states
             // log under their prefab name.
-            if(StateName != null && !StateName.IsReloaded) {
-                Flurry.LogEvent("Tela: " + StateName.name.Replace("(Clone)", string.Empty));
+            if(state != null && !state.IsReloaded) {
+                Flurry.LogEvent("Tela: " + state.name.Replace("(Clone)", string.Empty));
             }
         };
-        OnAfterChange = delegate(FMSMachine.FMSState StateName) {
+        OnAfterChange = delegate(FMSMachine.FMSState state) {
             TouchManager.Resume();
         };
         // Projectiles pass through tail colliders.
