@@ -60,7 +60,7 @@ public class MainGame : FMSMachine.FMS
 
 		// Width over height at or above 0.75 counts as a tablet. For example, 768x1024 gives 0.75
 		// (tablet) and 640x1136 gives about 0.56 (handheld).
-		Global.IS_TABLET = ((float) Screen.width / (float) Screen.height) >= 0.75f;
+		Global.IS_TABLET = ((float) Screen.width / Screen.height) >= 0.75f;
 
         // Store url for install
         Global.FULL_GOOGLE_PLAY_GAME_URL = fullGooglePlayGameURL;
