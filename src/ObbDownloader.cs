@@ -54,9 +54,9 @@ public class ObbDownloader : MonoBehaviour {
 		rectScreen.x = Screen.width * 0.5f - rectScreen.width * 0.5f;
 		rectScreen.y = Screen.height * 0.5f - rectScreen.height * 0.5f;
 	}
-	void log( string t ){
-		logtxt+=t+"\n";
-		Debug.Log("ObbDownloader "+t);
+	void log( string message ){
+		logtxt+=message+"\n";
+		Debug.Log("ObbDownloader "+message);
 	}
     /// <summary>
     /// Runs on every GUI event, so the storage and file checks repeat each frame until a download
