@@ -15,11 +15,11 @@ public class InstallManager
 
     public static void InstallFolderFromResource(string resourceFolderPath,string destinyPath,string extension)
     {
-        var jsons = Resources.LoadAll(resourceFolderPath);
+        var assets = Resources.LoadAll(resourceFolderPath);
         
-        foreach(var json in jsons)
+        foreach(var asset in assets)
         {
-            Copy(json as TextAsset, destinyPath,extension);
+            Copy(asset as TextAsset, destinyPath,extension);
         }
     }
 
