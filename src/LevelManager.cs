@@ -17,7 +17,7 @@ public class LevelManager<T> where T : BaseLevelScoreData, new()
 	private static LevelManager<T> instance;
 	
 	private int currentWorldIndex;
-	private int currentLevelLindex;
+	private int currentLevelIndex;
 	
 	private bool _hasUnlockedNewLevel = false;
 	private bool _hasUnlockedNewWorld = false;
@@ -221,7 +221,7 @@ public class LevelManager<T> where T : BaseLevelScoreData, new()
 	public BaseLevelData<T> GetCurrentLevel ()
 	{
 		// Both indices start at 0 until SetLevel or SetWorld runs.
-		return GetLevel (currentWorldIndex, currentLevelLindex);
+		return GetLevel (currentWorldIndex, currentLevelIndex);
 	}
 
 	public BaseWorld<T> GetCurrentWorld()
@@ -235,7 +235,7 @@ public class LevelManager<T> where T : BaseLevelScoreData, new()
 	public BaseLevelData<T> GetNextLevel ()
 	{
 		if (HasNextLevel ())
-			return GetLevel (currentWorldIndex, currentLevelLindex + 1);
+			return GetLevel (currentWorldIndex, currentLevelIndex + 1);
 		else
 			return null;
 	}
@@ -272,7 +272,7 @@ public class LevelManager<T> where T : BaseLevelScoreData, new()
 	/// <returns></returns>
 	public T GetCurrentScoreData ()
 	{
-		return GetWorld (currentWorldIndex).GetLevel (currentLevelLindex).score;
+		return GetWorld (currentWorldIndex).GetLevel (currentLevelIndex).score;
 	}
 	
 	/// <summary>
@@ -423,7 +423,7 @@ public class LevelManager<T> where T : BaseLevelScoreData, new()
 				UnlockLevelAtWorld (worldIndex, levelIndex);
 				
 			currentWorldIndex = worldIndex;
-			currentLevelLindex = levelIndex;
+			currentLevelIndex = levelIndex;
 			
 			return true;
 		}
@@ -460,7 +460,7 @@ public class LevelManager<T> where T : BaseLevelScoreData, new()
 		// This checks only whether some level of the world is still locked, not the next one
 		// itself; past the world's last level it returns false.
 		if (HasNextLevel () && HasLevelLockedAtWorld (currentWorldIndex)) {
-			if (UnlockLevelAtWorld (currentWorldIndex, currentLevelLindex + 1)) {
+			if (UnlockLevelAtWorld (currentWorldIndex, currentLevelIndex + 1)) {
 				return true;
 			}
 		}
@@ -556,7 +556,7 @@ public class LevelManager<T> where T : BaseLevelScoreData, new()
 	
 	public bool HasNextLevel ()
 	{
-		return HasLevel (currentWorldIndex, currentLevelLindex + 1);
+		return HasLevel (currentWorldIndex, currentLevelIndex + 1);
 	}
 	
 	public bool HasNextWorld ()
@@ -613,7 +613,7 @@ public class LevelManager<T> where T : BaseLevelScoreData, new()
 	public bool IsEndLevel ()
 	{
 		if (currentWorldIndex == levelManagerData.worlds.Length - 1
-			&& currentLevelLindex == GetWorld (currentWorldIndex).levels.Length - 1) {
+			&& currentLevelIndex == GetWorld (currentWorldIndex).levels.Length - 1) {
 			
 			return true;
 		}
