@@ -5,7 +5,7 @@ public class DeltaClock : MonoBehaviour
 {	
 	static DeltaClock _instance;
 	
-	float _t = 0;
+	float _clockTime = 0;
 	
 	void Awake ()
 	{
@@ -24,14 +24,14 @@ public class DeltaClock : MonoBehaviour
 	void Update ()
 	{
 		// Sums scaled frame time while enabled, so it stops when timeScale is zero.
-		_t += Time.deltaTime;
+		_clockTime += Time.deltaTime;
 	}
 	
 	public float ClockTime
 	{
 		get
 		{
-			return _t;
+			return _clockTime;
 		}
 	}
 }
