@@ -5,7 +5,7 @@ public class FadeTest : MonoBehaviour
 {
 	private const float timeItTakesToFade = 0.5f;
 	
-	private exSprite temp;
+	private exSprite sprite;
 	private float time = 10.0f;
 	private float fadeValue = 1.0f;
 	private float currentTime;
@@ -14,7 +14,7 @@ public class FadeTest : MonoBehaviour
 
 	void Start ()
 	{
-		temp = this.gameObject.GetComponent<exSprite>();
+		sprite = this.gameObject.GetComponent<exSprite>();
 		StartFade();
 	}
 	
@@ -31,14 +31,12 @@ public class FadeTest : MonoBehaviour
 		{
 			currentTime += Time.deltaTime;
 			
-			// Compares against 0.5 directly, which matches timeItTakesToFade only while both stay
-			// equal.
-			if(currentTime <= 0.5f)
+			if(currentTime <= timeItTakesToFade)
 			{
 			
 				fadeValue = 1.0f - (currentTime / timeItTakesToFade);
 				// Colour is forced to white, so any tint on the sprite is lost.
-				temp.color = new Color(1.0f,1.0f,1.0f,fadeValue);		
+				sprite.color = new Color(1.0f,1.0f,1.0f,fadeValue);		
 			
 			}
 			else
@@ -57,11 +55,11 @@ public class FadeTest : MonoBehaviour
 		{
 			currentTime += Time.deltaTime;
 			
-			if(currentTime <= 0.5f)
+			if(currentTime <= timeItTakesToFade)
 			{
 			
 				fadeValue = currentTime / timeItTakesToFade;
-				temp.color = new Color(1.0f,1.0f,1.0f,fadeValue);		
+				sprite.color = new Color(1.0f,1.0f,1.0f,fadeValue);		
 			
 			}
 			else

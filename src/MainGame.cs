@@ -60,7 +60,7 @@ public class MainGame : FMSMachine.FMS
 
 		// Width over height at or above 0.75 counts as a tablet. For example, 768x1024 gives 0.75
 		// (tablet) and 640x1136 gives about 0.56 (handheld).
-		Global.IS_TABLET = ((float) Screen.width / (float) Screen.height) >= 0.75f;
+		Global.IS_TABLET = ((float) Screen.width / Screen.height) >= 0.75f;
 
         // Store url for install
         Global.FULL_GOOGLE_PLAY_GAME_URL = fullGooglePlayGameURL;
@@ -115,16 +115,16 @@ public class MainGame : FMSMachine.FMS
         TouchManager.Init();
         // Runs before every state change. Input is paused and time scale is reset to 1, so a
         // paused clock never carries into the next state.
-        OnBeforeChange = delegate(FMSMachine.FMSState StateName) {
+        OnBeforeChange = delegate(FMSMachine.FMSState state) {
             TouchManager.Pause();
             Time.timeScale = 1f;
             // A null or reloaded state is not logged. "(Clone)" is stripped so instantiated states
             // log under their prefab name.
-            if(StateName != null && !StateName.IsReloaded) {
-                Flurry.LogEvent("Tela: " + StateName.name.Replace("(Clone)", string.Empty));
+            if(state != null && !state.IsReloaded) {
+                Flurry.LogEvent("Tela: " + state.name.Replace("(Clone)", string.Empty));
             }
         };
-        OnAfterChange = delegate(FMSMachine.FMSState StateName) {
+        OnAfterChange = delegate(FMSMachine.FMSState state) {
             TouchManager.Resume();
         };
         // Projectiles pass through tail colliders.
