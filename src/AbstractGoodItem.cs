@@ -13,12 +13,12 @@ public class AbstractGoodItem:AbstractItem {
 	
 	public ParticleSystem particleSystem;
 	
-	private float _sqcr;
+	private float _sqrCollectionRadius;
 	private Vector3 _locRot;
-	private Vector3 _tp;
-	private Vector3 _wzp;
-	private bool _pab;
-	private object[] _prs = new object[2];
+	private Vector3 _tailTip;
+	private Vector3 _tailOrigin;
+	private bool _paintPending;
+	private object[] _paintArgs = new object[2];
 	
 	
 	private void Awake() {
@@ -29,7 +29,7 @@ public class AbstractGoodItem:AbstractItem {
 		}
 		
 		// Compared with squared distances so that no square root is needed each frame.
-		_sqcr = COLLECTIONRADIUS * COLLECTIONRADIUS;
+		_sqrCollectionRadius = COLLECTIONRADIUS * COLLECTIONRADIUS;
 		
 		ApplyCameraToEXSprite applyCameraToEXSprite = gameObject.AddComponent<ApplyCameraToEXSprite>();
 		applyCameraToEXSprite.Recursive = true;
@@ -199,25 +199,25 @@ public class AbstractGoodItem:AbstractItem {
 			if (_collectorTail != null) {
 				
 				transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles, _locRot, 0.1f);
-				_tp = _collectorTail.TailTipPosition;
-				_wzp = _collectorTail.TailInputData.ZeroWorldPosition;
+				_tailTip = _collectorTail.TailTipPosition;
+				_tailOrigin = _collectorTail.TailInputData.ZeroWorldPosition;
 				
-				float t = _tp.y;
+				float t = _tailTip.y;
 				Vector3 _gcpp = GamePlayController.Instance.transform.position;
-				_tp.y = t - _gcpp.y;
+				_tailTip.y = t - _gcpp.y;
 				// Position and target are compared at a fixed depth of 15 so that depth does not
 				// add to the distance.
-				_tp.z = _wzp.z = 15f;
+				_tailTip.z = _tailOrigin.z = 15f;
 				
-				transform.position = Vector3.Lerp(transform.position, _tp, 0.8f);
+				transform.position = Vector3.Lerp(transform.position, _tailTip, 0.8f);
 				
 				// A fruit is collected only when the tail is nearly retracted and the fruit is
 				// within the radius of its origin.
 				if (_collectorTail.TailInputData.ActualTailLength <= COLLECTIONRADIUS) {
 					
-					if ((transform.position - _wzp).sqrMagnitude <= _sqcr) {
+					if ((transform.position - _tailOrigin).sqrMagnitude <= _sqrCollectionRadius) {
 						
-						transform.position = _tp;
+						transform.position = _tailTip;
 						
 						_itemData.IsCollected = true;
 						GameObject gameObject = _collectorTail.transform.parent.gameObject;
@@ -351,7 +351,7 @@ public class AbstractGoodItem:AbstractItem {
 		
 		// A repaint to the same colour, or one made while a previous paint has not started its
 		// coroutine, is ignored unless forced.
-		if (colorId == _itemData.ColorId || _pab) {
+		if (colorId == _itemData.ColorId || _paintPending) {
 			
 			if (!forcePaint) {
 				
@@ -359,7 +359,7 @@ public class AbstractGoodItem:AbstractItem {
 			}
 		}
 		
-		_pab = true;
+		_paintPending = true;
 		
 		// Colour totals must move before ColorId changes, because the old colour is read from it.
 		ItemsManager.Instance.UpdateItem(_itemData.ColorId, colorId);
@@ -397,8 +397,8 @@ public class AbstractGoodItem:AbstractItem {
 		}
 		
 		// Coroutines are started by name, so the arguments are passed to them through this field.
-		_prs[0] = temp;
-		_prs[1] = tempSeconds;
+		_paintArgs[0] = temp;
+		_paintArgs[1] = tempSeconds;
 		
 		StartCoroutine("ApplyPaint");
 		
@@ -408,7 +408,7 @@ public class AbstractGoodItem:AbstractItem {
 	private IEnumerator ApplyPaint() {
 		
 		// The flag clears once the coroutine runs, which allows the next repaint.
-		_pab = false;
+		_paintPending = false;
 		
 		yield return new WaitForSeconds(0.2f);
 		
@@ -417,9 +417,9 @@ public class AbstractGoodItem:AbstractItem {
 		_sprite.height = NUT_SIZE;
 		_sprite.Commit();
 		
-		if ((bool)_prs[0]) {
+		if ((bool)_paintArgs[0]) {
 			
-			yield return new WaitForSeconds((float)_prs[1]);
+			yield return new WaitForSeconds((float)_paintArgs[1]);
 			
 			Osc.StopOscillator();
 			
