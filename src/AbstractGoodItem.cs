@@ -43,7 +43,7 @@ public class AbstractGoodItem:AbstractItem {
 		
 		transform.localScale = Vector3.one;
 		
-		gameObject.layer = 8;
+		gameObject.layer = Global.ITEMS_LAYER;
 		
 		// The collider stays off until the entrance finishes, so a tail cannot catch a fruit while
 		// it is still appearing.
@@ -202,9 +202,7 @@ public class AbstractGoodItem:AbstractItem {
 				_tailTip = _collectorTail.TailTipPosition;
 				_tailOrigin = _collectorTail.TailInputData.ZeroWorldPosition;
 				
-				float t = _tailTip.y;
-				Vector3 _gcpp = GamePlayController.Instance.transform.position;
-				_tailTip.y = t - _gcpp.y;
+				_tailTip.y -= GamePlayController.Instance.transform.position.y;
 				// Position and target are compared at a fixed depth of 15 so that depth does not
 				// add to the distance.
 				_tailTip.z = _tailOrigin.z = 15f;
@@ -220,8 +218,7 @@ public class AbstractGoodItem:AbstractItem {
 						transform.position = _tailTip;
 						
 						_itemData.IsCollected = true;
-						GameObject gameObject = _collectorTail.transform.parent.gameObject;
-						Monkey monkey = gameObject.GetComponent<Monkey>();
+						Monkey monkey = _collectorTail.transform.parent.gameObject.GetComponent<Monkey>();
 						monkey.NotifyGoodItemCollected();
 						
 						ItemsManager.Instance.CollectItem(this);
