@@ -6,12 +6,12 @@ using Holoville.HOTween;
 public class AbstractNotification : MonoBehaviour
 {		
 	private Vector3 _rot = new Vector3(1, 1, 1);
-	private bool _des;
+	private bool _destroyed;
 	private Vector3 _pos;
-	private bool _an;
-	private bool _osc;
-	private float _tot = 0.5f;
-	private float _my;
+	private bool _animating;
+	private bool _oscillate;
+	private float _transitionOutDelay = 0.5f;
+	private float _movementY;
 	private float _rad;
 	private Vector3 _or;
 	private exSprite _spr;
@@ -82,19 +82,19 @@ public class AbstractNotification : MonoBehaviour
 	
 	private void LateUpdate() 
 	{
-		if(_an)
+		if(_animating)
 		{
-			if(_my != 0f)
+			if(_movementY != 0f)
 			{
 				// Movement and oscillation are scaled by TimeManager.Scale, so they freeze while
 				// the game is paused. The drift starts from where the transform is now, so a
 				// position tween still shows.
 				_pos = transform.localPosition;
-				_pos.y += _my * TimeManager.Scale;
+				_pos.y += _movementY * TimeManager.Scale;
 				transform.localPosition = _pos;
 			}
 			
-			if(_osc)
+			if(_oscillate)
 			{	
 				_rad += (Speed * TimeManager.Scale);
 				_rot = new Vector3(0, 0, Mathf.Cos(_rad) * RotationOscillation);
@@ -128,21 +128,21 @@ public class AbstractNotification : MonoBehaviour
 	{
 		if(UseExSpriteScaleOptimization)
 		{
-			TweenParms parms = new TweenParms().Delay(_tot).Prop("scale", new Vector2(0, 0)).Ease(EaseType.EaseInBack).OnComplete(DestroyNotify);
+			TweenParms parms = new TweenParms().Delay(_transitionOutDelay).Prop("scale", new Vector2(0, 0)).Ease(EaseType.EaseInBack).OnComplete(DestroyNotify);
 			HOTween.To(_spr, 0.5f, parms);
 		}
 		else
 		{
-			TweenParms parms = new TweenParms().Delay(_tot).Prop("localScale", new Vector3(0, 0, 0)).Ease(EaseType.EaseInBack).OnComplete(DestroyNotify);
+			TweenParms parms = new TweenParms().Delay(_transitionOutDelay).Prop("localScale", new Vector3(0, 0, 0)).Ease(EaseType.EaseInBack).OnComplete(DestroyNotify);
 			HOTween.To(transform, 0.5f, parms);
 		}
 	}
 	
 	public void DestroyNotify()
 	{
-		// _des guards against destroying twice, for example from both a tween completion and an
+		// _destroyed guards against destroying twice, for example from both a tween completion and an
 		// external call.
-		if(gameObject != null && !_des)
+		if(gameObject != null && !_destroyed)
 		{
 			if(UseExSpriteScaleOptimization)
 			{
@@ -153,7 +153,7 @@ public class AbstractNotification : MonoBehaviour
 				HOTween.Kill(transform);
 			}
 			
-			_an = false;
+			_animating = false;
 			
 		    // The manager is told before the object is destroyed so the slot at Index is freed.
 		    NotificationsManager.Instance.DestroyNotification(Type, Index);
@@ -161,7 +161,7 @@ public class AbstractNotification : MonoBehaviour
 			Destroy(gameObject);
 		}
 		
-		_des = true;
+		_destroyed = true;
 	}
 	
 	protected virtual void OnAnimateStart()
@@ -171,7 +171,7 @@ public class AbstractNotification : MonoBehaviour
 			Global.SoundFxAudioManager.PlayOneShotAudio(OnStartAudio, Vector3.zero, 1, false, 1);
 		}
 		
-		_an = true;
+		_animating = true;
 	}
 	
 	/// <summary>
@@ -180,9 +180,9 @@ public class AbstractNotification : MonoBehaviour
 	/// </summary>
 	public virtual void Animate(float transitionOutDelay = 0.5f, float transitionInDelay = 0.0f, float movement = 4f, bool oscillate = false)
 	{
-		_tot = transitionOutDelay;
-		_my = movement;
-		_osc = oscillate;
+		_transitionOutDelay = transitionOutDelay;
+		_movementY = movement;
+		_oscillate = oscillate;
 		
 		if(UseExSpriteScaleOptimization)
 		{
