@@ -8,33 +8,33 @@ public class CircularBar : MonoBehaviour
 	public float startingPecent;
 	public float startingLength;	
 	
-	private exSpriteAnimation _sa;
+	private exSpriteAnimation _spriteAnimation;
 	private exSprite _spr;
-	private string _an;
-	private int _frm;
+	private string _animationName;
+	private int _frame;
 	private float _alp;
-	private int _tf;
+	private int _lastFrame;
 	private bool _ini;
 	
-	private float _dbl;
-	private float _fbl;
+	private float _degreesByLength;
+	private float _framesByLength;
 	
 	private Color _c = Color.white;
 	
-	private bool _flp;
-	private int _cid = -1;
+	private bool _flipped;
+	private int _colorId = -1;
 	private int _rlp = 100;
 	
 	private void Awake()
 	{
-		_sa = gameObject.GetComponent<exSpriteAnimation>();
+		_spriteAnimation = gameObject.GetComponent<exSpriteAnimation>();
 		_spr = gameObject.GetComponent<exSprite>();
 		
-		_an = _sa.defaultAnimation.name;
+		_animationName = _spriteAnimation.defaultAnimation.name;
 		// Last frame index, which is the frame count minus one.
-		_tf = _sa.defaultAnimation.frameInfos.Count - 1;
+		_lastFrame = _spriteAnimation.defaultAnimation.frameInfos.Count - 1;
 		
-		_spr = _sa.gameObject.GetComponent<exSprite>();
+		_spr = _spriteAnimation.gameObject.GetComponent<exSprite>();
 		// Hidden until Init so a fresh instance never shows a default frame.
 		_spr.renderer.enabled = false;
 	}
@@ -43,7 +43,7 @@ public class CircularBar : MonoBehaviour
 	{
 		get
 		{ 
-			return _tf;
+			return _lastFrame;
 		}
 	}
 	
@@ -56,7 +56,7 @@ public class CircularBar : MonoBehaviour
 		
 		get
 		{
-			return _frm;
+			return _frame;
 		}
 	}
 	
@@ -70,30 +70,30 @@ public class CircularBar : MonoBehaviour
 	
 	public void SetFrame(int frame)
 	{
-		if(_flp)
+		if(_flipped)
 		{
 			// Flipped bars count their frames from the end.
-			_frm = _tf - frame;
+			_frame = _lastFrame - frame;
 		}
 		else
 		{
-			_frm = frame;
+			_frame = frame;
 		}
 		
-		_sa.SetFrame(_an, _frm);
+		_spriteAnimation.SetFrame(_animationName, _frame);
 	}
 
 	public void Init(float framesByLength, float degreesByLength, bool flip, Color color, int colorId, float length)
 	{
 		name = "CircularBar-" + colorId;
-		_cid = colorId;
+		_colorId = colorId;
 		
 		_spr.renderer.enabled = true;
 		
-		_fbl = framesByLength;
-		_dbl = degreesByLength;
+		_framesByLength = framesByLength;
+		_degreesByLength = degreesByLength;
 		
-		_flp = flip;
+		_flipped = flip;
 		
 		// Mirrors the sprite only when its current scale sign disagrees, so calling Init again
 		// does not double-flip it.
@@ -116,18 +116,18 @@ public class CircularBar : MonoBehaviour
 	
 	public void UpdateBar(float length)
 	{
-		SetFrame(Mathf.RoundToInt(length * _fbl));
+		SetFrame(Mathf.RoundToInt(length * _framesByLength));
 	}
 	
 	public bool IsIddle()
 	{
 		// Empty means the last frame when flipped and frame 0 otherwise.
-		return _flp ? (_frm >= _tf) : (_frm <= 0);
+		return _flipped ? (_frame >= _lastFrame) : (_frame <= 0);
 		
 	}
 	
 	public void ResetBar()
 	{
-		SetFrame(_tf);
+		SetFrame(_lastFrame);
 	}
 }
