@@ -51,7 +51,7 @@ public class BestPathMovements : MonoBehaviour
 	{
 		_instance = this;
 		
-		float ratio = (float) Screen.height / (float) Screen.width;
+		float ratio = (float) Screen.height / Screen.width;
 		
 		// Taller-than-standard screens earn fewer points per frame. For example, a ratio 0.2 above
 		// standard gives round(50 * 0.2 * 0.35) = 4, so each frame is worth 46 points.
