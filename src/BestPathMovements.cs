@@ -378,22 +378,22 @@ public class BestPathMovements : MonoBehaviour
 		
 		positionWarning.y -= 120;
 		
-		WarningSmall positivePopup = NotificationsManager.Instance.Notify(ComboType.WarningSmall, positionWarning, 1, 0.2f, 0.3f, -30) as WarningSmall;
+		WarningSmall warningPopup = NotificationsManager.Instance.Notify(ComboType.WarningSmall, positionWarning, 1, 0.2f, 0.3f, -30) as WarningSmall;
 		
 		if(why == LOSE_BEST_PATH__MOVES)
 		{
-			if(positivePopup)
-				positivePopup.SetValue("NO MOVES LEFT!");
+			if(warningPopup)
+				warningPopup.SetValue("NO MOVES LEFT!");
 		}
 		else if(why == LOSE_BEST_PATH__LENGTH)
 		{
-			if(positivePopup)
-				positivePopup.SetValue("NO TAIL LENGTH LEFT!");
+			if(warningPopup)
+				warningPopup.SetValue("NO TAIL LENGTH LEFT!");
 		}
 		else
 		{
-			if(positivePopup)
-				positivePopup.SetValue("WRONG FRUIT COLLECTED!");
+			if(warningPopup)
+				warningPopup.SetValue("WRONG FRUIT COLLECTED!");
 		}
 		
 		_lostBestPath = true;
