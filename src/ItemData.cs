@@ -359,7 +359,7 @@ public class ItemData {
 	public ItemData Clone() {
         // The constructor parses the raw XML again, and every field is then overwritten from this
         // instance, so edits made after parsing win over the file.
-        ItemData obj = new ItemData(Index, RawData == null ? null : RawData);
+        ItemData obj = new ItemData(Index, RawData);
         obj.Index = Index;
         obj.RawData = RawData;
         obj.Value = Value;
