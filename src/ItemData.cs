@@ -520,32 +520,32 @@ public class ItemData {
 			float.TryParse(attributes["StopAreaAngle"].Value, out SpiderStopAreaAngle);
 		}
 		
-		float nullV = 0; // default value for OscSpeedPX, OscSpeedPY, OscSpeedR, OscSpeedSX and OscSpeedSY
+		float defaultSpeed = 0; // default value for OscSpeedPX, OscSpeedPY, OscSpeedR, OscSpeedSX and OscSpeedSY
 		if (attributes["OscSpeedPX"] != null) {
 			float.TryParse(attributes["OscSpeedPX"].Value, out OscSpeedPX);
 		} else {
-			OscSpeedPX = nullV;
+			OscSpeedPX = defaultSpeed;
 		}
 		if (attributes["OscSpeedPY"] != null) {
 			float.TryParse(attributes["OscSpeedPY"].Value, out OscSpeedPY);
 		} else {
-			OscSpeedPY = nullV;
+			OscSpeedPY = defaultSpeed;
 		}
 		if (attributes["OscSpeedR"] != null) {
 			float.TryParse(attributes["OscSpeedR"].Value, out OscSpeedR);
 		} else {
 			// Both branches give 0, so a missing OscSpeedR always becomes 0.
-			OscSpeedR = OscRot <= 0.01f ? 0 : nullV;
+			OscSpeedR = OscRot <= 0.01f ? 0 : defaultSpeed;
 		}
 		if (attributes["OscSpeedSX"] != null) {
 			float.TryParse(attributes["OscSpeedSX"].Value, out OscSpeedSX);
 		} else {
-			OscSpeedSX = nullV;
+			OscSpeedSX = defaultSpeed;
 		}
 		if (attributes["OscSpeedSY"] != null) {
 			float.TryParse(attributes["OscSpeedSY"].Value, out OscSpeedSY);
 		} else {
-			OscSpeedSY = nullV;
+			OscSpeedSY = defaultSpeed;
 		}
 	}
 }
