@@ -15,35 +15,35 @@ public class ItemsManager:MonoBehaviour {
 	public int Grabbed;
 	public bool AllItemsReady;
 	
-	private int _ca;
-	private int _crpi;
-	private int _gra;
-	private int _cra;
-	private int _cwa;
-	private float _crppl;
-	private float _crapi;
-	private float _cwppl;
-	private bool _lic;
-	private bool _lf;
-	private int _aia;
-	private int _ria;
-	private List<AbstractItem> _its;
-	private List<AbstractGoodItem> _gits;
+	private int _collectableAmount;
+	private int _collectedRightPerInteraction;
+	private int _grabbedAmount;
+	private int _collectedRightAmount;
+	private int _collectedWrongAmount;
+	private float _percentCollectedRightPerLevel;
+	private float _collectedRightAveragePerInteraction;
+	private float _percentCollectedWrongPerLevel;
+	private bool _levelIsComplete;
+	private bool _levelFailed;
+	private int _allItemsAmount;
+	private int _readyItemsAmount;
+	private List<AbstractItem> _items;
+	private List<AbstractGoodItem> _grabbedItems;
 	/// <summary>
 	/// All per-colour arrays hold eight slots, so any colorId used with them must be in 0..7.
 	/// </summary>
-	private float[] _cppc = new float[8];
-	private float[] _cppm = new float[8];
-	private int[] _cpi = new int[8];
-	private int[] _gpi = new int[8];
-	private int[] _cpl = new int[8];
-	private int _cni;
-	private LevelData _lvd;
+	private float[] _percentCollectedPerColor = new float[8];
+	private float[] _percentCollectedPerMonkey = new float[8];
+	private int[] _itemsCollectedPerInteraction = new int[8];
+	private int[] _itemsGrabbedPerInteraction = new int[8];
+	private int[] _itemsCollectedPerLevel = new int[8];
+	private int _chameleonNutsAmount;
+	private LevelData _levelData;
 	/// <summary>
 	/// Fixed pool with room for 200 chameleon nuts; a level with more would overflow it in
 	/// CreateItem.
 	/// </summary>
-	private ChameleonNut[] _cnp = new ChameleonNut[200];
+	private ChameleonNut[] _chameleonNutsPool = new ChameleonNut[200];
 	
 	private static ItemsManager instance;
 	
@@ -61,8 +61,8 @@ public class ItemsManager:MonoBehaviour {
 	
 	private void Awake() {
 		
-		_its = new List<AbstractItem>();
-		_gits = new List<AbstractGoodItem>();
+		_items = new List<AbstractItem>();
+		_grabbedItems = new List<AbstractGoodItem>();
 		
 		instance = this;
 		
@@ -75,7 +75,7 @@ public class ItemsManager:MonoBehaviour {
 	public int CollectableAmount {
 		
 		get {
-			return _ca;
+			return _collectableAmount;
 		}
 	}
 	
@@ -83,7 +83,7 @@ public class ItemsManager:MonoBehaviour {
 	{
 		get
 		{
-			return _aia;
+			return _allItemsAmount;
 		}
 	}
 	
@@ -92,7 +92,7 @@ public class ItemsManager:MonoBehaviour {
 	public bool LevelFailed {
 		
 		get {
-			return _lf;
+			return _levelFailed;
 		}
 	}
 	
@@ -114,95 +114,95 @@ public class ItemsManager:MonoBehaviour {
 	public bool LevelIsComplete {
 		
 		get {
-			return _lic;
+			return _levelIsComplete;
 		}
 	}
 	
 	public bool LevelIsSuccessful {
 		
 		get {
-			// A level is successful only when every collectable was collected right, i.e. _cra
-			// equals _ca.
+			// A level is successful only when every collectable was collected right, i.e.
+			// _collectedRightAmount equals _collectableAmount.
 			return Mathf.Approximately(GetPercentCollectedRightPerLevel(), 1f);
 		}
 	}
 	
 	public int GetCollectedRightAmountPerInteraction() {
 		
-		return _crpi;
+		return _collectedRightPerInteraction;
 	}
 	
 	public int GetCollectedRightAmountPerLevel() {
 		
-		return _cra;
+		return _collectedRightAmount;
 	}
 	
 	public float CollectedRightAveragePerInteraction {
 		
 		get {
-			return _crapi;
+			return _collectedRightAveragePerInteraction;
 		}
 	}
 	
 	public int GetItemsCollectedPerColor(int colorId) {
 		
-		return _cpl[colorId];
+		return _itemsCollectedPerLevel[colorId];
 	}
 	
 	public float GetPercentCollectedRightPerLevel() {
 		
-		return _crppl;
+		return _percentCollectedRightPerLevel;
 	}
 	
 	public float GetPercentCollectedPerColor(int colorId) {
 		
-		return _cppc[colorId];
+		return _percentCollectedPerColor[colorId];
 	}
 	
 	public float GetPercentCollectedPerMonkey(int colorId) {
 		
-		return _cppm[colorId];
+		return _percentCollectedPerMonkey[colorId];
 	}
 	
 	public bool HasItemsCollectedPerLevel(int colorId) {
 		
-		return _cpl[colorId] > 0;
+		return _itemsCollectedPerLevel[colorId] > 0;
 	}
 	
 	public int[] GetItemsCollectedPerInteractionArray() {
 		
-		return _cpi;
+		return _itemsCollectedPerInteraction;
 	}
 	
 	public bool HasItemsCollectedPerInteraction(int colorId) {
 		
-		return _cpi[colorId] > 0;
+		return _itemsCollectedPerInteraction[colorId] > 0;
 	}
 	
 	public int GetGrabbedAmount() {
 		
-		return _gra;
+		return _grabbedAmount;
 	}
 	
 	public int[] GetItemsGrabbedPerInteractionArray() {
 		
-		return _gpi;
+		return _itemsGrabbedPerInteraction;
 	}
 	
 	public float GetPercentGrabbedRightPerLevel() {
 		
-		// Divides by _ca, so with no good items the result is NaN or infinity rather than zero.
-		return (float)(_cra + _gra) / (float)_ca;
+		// Divides by _collectableAmount, so with no good items the result is NaN or infinity, not zero.
+		return (float)(_collectedRightAmount + _grabbedAmount) / (float)_collectableAmount;
 	}
 	
 	public float GetPercentGrabbedRightPerInteraction() {
 		
-		return (float)_gra / (float)_ca;
+		return (float)_grabbedAmount / (float)_collectableAmount;
 	}
 	
 	public bool HasItemsGrabbed(int colorId) {
 		
-		return _gpi[colorId] > 0;
+		return _itemsGrabbedPerInteraction[colorId] > 0;
 	}
 	
 	/// <summary>
@@ -212,36 +212,36 @@ public class ItemsManager:MonoBehaviour {
 	public void ResetItemsCollectedPerInteraction(int colorId) {
 		
 		CollectedPerInteraction = 0;
-		_cpi[colorId] = 0;
-		_crpi = 0;
+		_itemsCollectedPerInteraction[colorId] = 0;
+		_collectedRightPerInteraction = 0;
 	}
 	
 	public void ResetItemsGrabbedPerInteraction(int colorId) {
 		
-		_gpi[colorId] = 0;
-		_gra = 0;
+		_itemsGrabbedPerInteraction[colorId] = 0;
+		_grabbedAmount = 0;
 	}
 	
 	public void ResetAllItemsCollectedPerInteraction() {
 		
-		for (int i = _cpi.Length, j = 0; j < i; j++) {
+		for (int i = _itemsCollectedPerInteraction.Length, j = 0; j < i; j++) {
 			
-			_cpi[j] = 0;
+			_itemsCollectedPerInteraction[j] = 0;
 		}
 		
-		_crpi = 0;
-		_crapi = 0f;
+		_collectedRightPerInteraction = 0;
+		_collectedRightAveragePerInteraction = 0f;
 		CollectedPerInteraction = 0;
 	}
 	
 	public void ResetAllItemsGrabbedPerInteraction() {
 		
-		for (int i = _gpi.Length, j = 0; j < i; j++) {
+		for (int i = _itemsGrabbedPerInteraction.Length, j = 0; j < i; j++) {
 			
-			_gpi[j] = 0;
+			_itemsGrabbedPerInteraction[j] = 0;
 		}
 		
-		_gra = 0;
+		_grabbedAmount = 0;
 	}
 	
 	public void ResetItemsAmountPerColor() {
@@ -255,10 +255,10 @@ public class ItemsManager:MonoBehaviour {
 	
 	public void ResetAllItemsCollectedPerLevel() {
 		
-		for (int l = _cpl.Length, i = 0; i < l; i++) {
+		for (int l = _itemsCollectedPerLevel.Length, i = 0; i < l; i++) {
 			
-			_cpl[i] = 0;
-			_cppc[i] = 0;
+			_itemsCollectedPerLevel[i] = 0;
+			_percentCollectedPerColor[i] = 0;
 		}
 	}
 	
@@ -266,7 +266,7 @@ public class ItemsManager:MonoBehaviour {
 		
 		Reset();
 		
-		_lvd = levelData;
+		_levelData = levelData;
 		// Started by name so that Reset can stop it with StopCoroutine using the same string.
 		StartCoroutine("CreateItemsAfterReset");
 	}
@@ -277,13 +277,13 @@ public class ItemsManager:MonoBehaviour {
 		// spawned.
 		yield return new WaitForEndOfFrame();
 		
-		_aia = _lvd.ItemsData.Count;
+		_allItemsAmount = _levelData.ItemsData.Count;
 		
 		bool tailCollidersNecessary = false;
 		
-		for (int i = 0; i < _aia; i++) {
+		for (int i = 0; i < _allItemsAmount; i++) {
 			
-			ItemData itemData = _lvd.ItemsData[i];
+			ItemData itemData = _levelData.ItemsData[i];
 			itemData.Scl = Vector3.one;
 			
 			switch (itemData.Type) {
@@ -321,7 +321,7 @@ public class ItemsManager:MonoBehaviour {
 			
 			// Staggers the entrance over one second: with 4 items the delays are 0, 0.25, 0.5 and
 			// 0.75 seconds.
-			itemData.Delay = ((i == 0) ? 0f : (((float)i) / ((float)_aia)));
+			itemData.Delay = ((i == 0) ? 0f : (((float)i) / ((float)_allItemsAmount)));
 			
 			if (Global.LOW_PERFORMANCE) {
 				
@@ -349,7 +349,7 @@ public class ItemsManager:MonoBehaviour {
 		itemData.Setup();
 		// The index is the list position at creation time; RemoveItem later shifts list positions,
 		// so Index is only a label afterwards.
-		itemData.Index = _its.Count;
+		itemData.Index = _items.Count;
 		
 		GameObject itemPrefab = null;
 		
@@ -366,9 +366,9 @@ public class ItemsManager:MonoBehaviour {
 		
 		if (itemData.IsGood) {
 			
-			_ca++;
+			_collectableAmount++;
 			
-			// Items with a negative colour still count toward _ca but are not counted in any
+			// Items with a negative colour still count toward _collectableAmount but are not counted in any
 			// colour slot.
 			if(itemData.ColorId >= 0)
 			{
@@ -377,27 +377,27 @@ public class ItemsManager:MonoBehaviour {
 			}
 			AbstractGoodItem abstractGoodItem = itemInstance.GetComponent<AbstractGoodItem>();
 			abstractGoodItem.Init(itemData);
-			_its.Add(abstractGoodItem);
+			_items.Add(abstractGoodItem);
 			
 			if (itemData.IsChameleon) {
 				
-				_cnp[_cni] = abstractGoodItem as ChameleonNut;
-				_cni += 1;
+				_chameleonNutsPool[_chameleonNutsAmount] = abstractGoodItem as ChameleonNut;
+				_chameleonNutsAmount += 1;
 			}
 		}
 		else if (itemData.IsNeutral) {
 			
 			AbstractNeutralItem abstractNeutralItem = itemInstance.GetComponent<AbstractNeutralItem>();
 			abstractNeutralItem.Init(itemData);
-			_its.Add(abstractNeutralItem);
+			_items.Add(abstractNeutralItem);
 		}
 	}
 	
 	public void RemoveItem(AbstractItem item) {
 		
-		if (_its.IndexOf(item) > -1) {
+		if (_items.IndexOf(item) > -1) {
 			
-			_its.Remove(item);
+			_items.Remove(item);
 		}
 	}
 	
@@ -416,7 +416,7 @@ public class ItemsManager:MonoBehaviour {
 	
 	public void GrabItem(AbstractGoodItem item) {
 		
-		if (_lic) {
+		if (_levelIsComplete) {
 			return;
 		}
 		
@@ -426,8 +426,8 @@ public class ItemsManager:MonoBehaviour {
 		// item; otherwise that colour's grab streak is cleared.
 		if (!item.Data.IsDead && !monkey.BadItemCollected) {
 			
-			_gra++;
-			_gpi[item.Data.ColorId]++;
+			_grabbedAmount++;
+			_itemsGrabbedPerInteraction[item.Data.ColorId]++;
 			
 			float thrust = monkey.TailScript.TailInputData.TailSpeedData.GetThrust();
 			
@@ -442,7 +442,7 @@ public class ItemsManager:MonoBehaviour {
 				}
 			}
 			
-			_gits.Add(item);
+			_grabbedItems.Add(item);
 			
 			Grabbed++;
 			
@@ -464,40 +464,40 @@ public class ItemsManager:MonoBehaviour {
 	
 	public List<AbstractItem> GetAllItems() {
 		
-		return _its;
+		return _items;
 	}
 	
 	public void CollectItem(AbstractGoodItem item) {
 		
-		if (_lic || _lf) {
+		if (_levelIsComplete || _levelFailed) {
 			
 			return;
 		}
 		
 		if (!item.Data.IsDead) {
 		
-			_cra++;
+			_collectedRightAmount++;
 			// Reaches 1 only when every good item has been collected right; LevelIsSuccessful
 			// relies on this.
-			_crppl = (float)_cra / (float)_ca;
-			_crpi++;
-			_cpi[item.Data.ColorId]++;
-			_cpl[item.Data.ColorId]++;
+			_percentCollectedRightPerLevel = (float)_collectedRightAmount / (float)_collectableAmount;
+			_collectedRightPerInteraction++;
+			_itemsCollectedPerInteraction[item.Data.ColorId]++;
+			_itemsCollectedPerLevel[item.Data.ColorId]++;
 			// The denominator is the colour's current total, which repainting can change after
 			// some items were already counted.
-			_cppc[item.Data.ColorId] = (float)_cpl[item.Data.ColorId] / (float)ItemsAmountPerColor[item.Data.ColorId];
-			_gits.Remove(item);
+			_percentCollectedPerColor[item.Data.ColorId] = (float)_itemsCollectedPerLevel[item.Data.ColorId] / (float)ItemsAmountPerColor[item.Data.ColorId];
+			_grabbedItems.Remove(item);
 			
 			// A collected item is no longer held, so it leaves the grabbed counters, which are
 			// kept from going below zero.
-			if (_gra > 0) {
+			if (_grabbedAmount > 0) {
 				
-				_gra--;
+				_grabbedAmount--;
 			}
 			
-			if (_gpi[item.Data.ColorId] > 0) {
+			if (_itemsGrabbedPerInteraction[item.Data.ColorId] > 0) {
 				
-				_gpi[item.Data.ColorId]--;
+				_itemsGrabbedPerInteraction[item.Data.ColorId]--;
 			}
 		}
 		else {
@@ -512,10 +512,10 @@ public class ItemsManager:MonoBehaviour {
 				count.SetValue(-100);
 			}
 			
-			_cwa++;
+			_collectedWrongAmount++;
 			// Wasting more than 67% of the good items ends the level as failed; e.g. 3 items fail
 			// on the third waste.
-			_cwppl = (float)_cwa / (float)_ca;
+			_percentCollectedWrongPerLevel = (float)_collectedWrongAmount / (float)_collectableAmount;
 			
 			// Items already being dropped skip this so that dropping does not trigger another
 			// drop.
@@ -528,9 +528,9 @@ public class ItemsManager:MonoBehaviour {
 		Collected++;
 		CollectedPerInteraction++;
 		// CollectedPerInteraction is at least 1 here, so this division is never by zero.
-		_crapi = (float)_crpi / (float)CollectedPerInteraction;
+		_collectedRightAveragePerInteraction = (float)_collectedRightPerInteraction / (float)CollectedPerInteraction;
 		
-		if (_cwppl > 0.67f) {
+		if (_percentCollectedWrongPerLevel > 0.67f) {
 			
 			NotificationsManager.Instance.Notify(ComboType.GameOver, Vector3.zero, 1f, 0f, 2f, -30f, false);
 			
@@ -543,19 +543,19 @@ public class ItemsManager:MonoBehaviour {
 				warningSmall.SetValue("TOO MANY FRUITS WASTED!");
 			}
 			
-			// NotifyLevelComplete must run before _lf or _lic is set, because it returns early
+			// NotifyLevelComplete must run before _levelFailed or _levelIsComplete is set, because it returns early
 			// once either flag is true.
 			NotifyLevelComplete();
-			_lf = true;
+			_levelFailed = true;
 		}
-		else if (Collected >= _ca) {
+		else if (Collected >= _collectableAmount) {
 			
 			NotifyLevelComplete();
-			_lic = true;
+			_levelIsComplete = true;
 		}
 		else {
 			
-			_lic = false;
+			_levelIsComplete = false;
 		}
 	}
 	
@@ -563,11 +563,11 @@ public class ItemsManager:MonoBehaviour {
 		
 		// Items are flagged before Collect so that the CollectItem calls it makes skip the nested
 		// drop.
-		int limit = _gits.Count;
+		int limit = _grabbedItems.Count;
 		
 		if (limit > 0) {
 			
-			WarningSmall warningSmall = NotificationsManager.Instance.Notify(ComboType.WarningSmall, _gits[0].transform.position, 0.5f, 0f, 1f, -30f, false) as WarningSmall;
+			WarningSmall warningSmall = NotificationsManager.Instance.Notify(ComboType.WarningSmall, _grabbedItems[0].transform.position, 0.5f, 0f, 1f, -30f, false) as WarningSmall;
 			
 			if (warningSmall) {
 			
@@ -576,11 +576,11 @@ public class ItemsManager:MonoBehaviour {
 				warningSmall.SetValue("DROPPED\n" + limit + " FRUIT" + (limit > 1 ? "S!" : "!"));
 			}
 			
-			ItemSplatter.Splat(_gits[0].transform.position, Quaternion.identity, Colors.Instance.GetMonkeyColors()[_gits[0].Data.CollectorMonkeyColorId]);
+			ItemSplatter.Splat(_grabbedItems[0].transform.position, Quaternion.identity, Colors.Instance.GetMonkeyColors()[_grabbedItems[0].Data.CollectorMonkeyColorId]);
 			
 			for (int j = 0; j < limit; j++) {
 				
-				AbstractGoodItem item = _gits[j];
+				AbstractGoodItem item = _grabbedItems[j];
 				
 				item.Data.IsDropped = true;
 				
@@ -592,7 +592,7 @@ public class ItemsManager:MonoBehaviour {
 			
 			// Cleared after the loop because each Collect above ends up in CollectItem while the
 			// list is still being walked.
-			_gits.Clear();
+			_grabbedItems.Clear();
 			
 			NotificationsManager.Instance.DestroyAllNotificationsOfType(ComboType.Count, false);
 			
@@ -605,38 +605,38 @@ public class ItemsManager:MonoBehaviour {
 		// Stops any spawn still pending so that it cannot add items to the level being reset.
 		StopCoroutine("CreateItemsAfterReset");
 		
-		_cni = 0;
+		_chameleonNutsAmount = 0;
 		
 		CancelInvoke("ReleaseTheMonkeys");
 		
-		_ria = 0;
+		_readyItemsAmount = 0;
 		
 		AllItemsReady = false;
 		
-		_lic = false;
-		_lf = false;
+		_levelIsComplete = false;
+		_levelFailed = false;
 		
 		ResetAllItemsCollectedPerLevel();
 		ResetAllItemsCollectedPerInteraction();
 		ResetAllItemsGrabbedPerInteraction();
 		ResetItemsAmountPerColor();
 		
-		_ca = 0;
-		_crpi = 0;
-		_crapi = 0;
-		_gra = 0;
-		_cra = 0;
-		_crppl = 0;
-		_cwa = 0;
-		_cwppl = 0;
+		_collectableAmount = 0;
+		_collectedRightPerInteraction = 0;
+		_collectedRightAveragePerInteraction = 0;
+		_grabbedAmount = 0;
+		_collectedRightAmount = 0;
+		_percentCollectedRightPerLevel = 0;
+		_collectedWrongAmount = 0;
+		_percentCollectedWrongPerLevel = 0;
 		Grabbed = 0;
 		Collected = 0;
 		
-		_gits.Clear();
+		_grabbedItems.Clear();
 		
 		DestroyItems();
 		
-		_its.Clear();
+		_items.Clear();
 	}
 	
 	public void DestroyItems() {
@@ -647,7 +647,7 @@ public class ItemsManager:MonoBehaviour {
 	private void NotifyLevelComplete() {
 		
 		// Guards against running the completion sequence twice in one level.
-		if (_lf || _lic) {
+		if (_levelFailed || _levelIsComplete) {
 			return;
 		}
 		
@@ -660,11 +660,11 @@ public class ItemsManager:MonoBehaviour {
 	
 	public void NotifyItemReady() {
 		
-		_ria++;
+		_readyItemsAmount++;
 		
 		// The level starts only when every spawned item has finished its entrance, and only once
 		// per level.
-		if (_ria >= _aia && !AllItemsReady) {
+		if (_readyItemsAmount >= _allItemsAmount && !AllItemsReady) {
 			
 			AllItemsReady = true;
 											
@@ -690,11 +690,11 @@ public class ItemsManager:MonoBehaviour {
 	
 	public void StartChameleonNuts() {
 		
-		for (int i = 0; i < _cni; i++) {
+		for (int i = 0; i < _chameleonNutsAmount; i++) {
 				
 			// Chameleon nuts start changing colour in sequence, with offsets spread from 0 up to
 			// just under 0.3 seconds.
-			_cnp[i].StartColorChanging(i, ((float)i / (float)_cni) * 0.3f);
+			_chameleonNutsPool[i].StartColorChanging(i, ((float)i / (float)_chameleonNutsAmount) * 0.3f);
 		}
 	}
 	
@@ -705,11 +705,11 @@ public class ItemsManager:MonoBehaviour {
 	public void UpdateChameleonNutsIndexes() {
 		
 		int index = 0;
-		for (int i = 0; i < _cni; i++) {
+		for (int i = 0; i < _chameleonNutsAmount; i++) {
 			
-			if(_cnp[i] != null)
+			if(_chameleonNutsPool[i] != null)
 			{
-				_cnp[i].UpdateIndex(index);
+				_chameleonNutsPool[i].UpdateIndex(index);
 				index++;
 			}
 		}
@@ -717,7 +717,7 @@ public class ItemsManager:MonoBehaviour {
 
 	public void DisposeChameleonFruit(int poolIndex)
 	{
-		_cnp[poolIndex] = null;
+		_chameleonNutsPool[poolIndex] = null;
 		UpdateChameleonNutsIndexes();
 	}
 }
