@@ -192,12 +192,12 @@ public class ItemsManager:MonoBehaviour {
 	public float GetPercentGrabbedRightPerLevel() {
 		
 		// Divides by _collectableAmount, so with no good items the result is NaN or infinity, not zero.
-		return (float)(_collectedRightAmount + _grabbedAmount) / (float)_collectableAmount;
+		return (float)(_collectedRightAmount + _grabbedAmount) / _collectableAmount;
 	}
 	
 	public float GetPercentGrabbedRightPerInteraction() {
 		
-		return (float)_grabbedAmount / (float)_collectableAmount;
+		return (float)_grabbedAmount / _collectableAmount;
 	}
 	
 	public bool HasItemsGrabbed(int colorId) {
@@ -321,7 +321,7 @@ public class ItemsManager:MonoBehaviour {
 			
 			// Staggers the entrance over one second: with 4 items the delays are 0, 0.25, 0.5 and
 			// 0.75 seconds.
-			itemData.Delay = ((i == 0) ? 0f : (((float)i) / ((float)_allItemsAmount)));
+			itemData.Delay = ((i == 0) ? 0f : ((float)i / _allItemsAmount));
 			
 			if (Global.LOW_PERFORMANCE) {
 				
@@ -479,13 +479,13 @@ public class ItemsManager:MonoBehaviour {
 			_collectedRightAmount++;
 			// Reaches 1 only when every good item has been collected right; LevelIsSuccessful
 			// relies on this.
-			_percentCollectedRightPerLevel = (float)_collectedRightAmount / (float)_collectableAmount;
+			_percentCollectedRightPerLevel = (float)_collectedRightAmount / _collectableAmount;
 			_collectedRightPerInteraction++;
 			_itemsCollectedPerInteraction[item.Data.ColorId]++;
 			_itemsCollectedPerLevel[item.Data.ColorId]++;
 			// The denominator is the colour's current total, which repainting can change after
 			// some items were already counted.
-			_percentCollectedPerColor[item.Data.ColorId] = (float)_itemsCollectedPerLevel[item.Data.ColorId] / (float)ItemsAmountPerColor[item.Data.ColorId];
+			_percentCollectedPerColor[item.Data.ColorId] = (float)_itemsCollectedPerLevel[item.Data.ColorId] / ItemsAmountPerColor[item.Data.ColorId];
 			_grabbedItems.Remove(item);
 			
 			// A collected item is no longer held, so it leaves the grabbed counters, which are
@@ -515,7 +515,7 @@ public class ItemsManager:MonoBehaviour {
 			_collectedWrongAmount++;
 			// Wasting more than 67% of the good items ends the level as failed; e.g. 3 items fail
 			// on the third waste.
-			_percentCollectedWrongPerLevel = (float)_collectedWrongAmount / (float)_collectableAmount;
+			_percentCollectedWrongPerLevel = (float)_collectedWrongAmount / _collectableAmount;
 			
 			// Items already being dropped skip this so that dropping does not trigger another
 			// drop.
@@ -528,7 +528,7 @@ public class ItemsManager:MonoBehaviour {
 		Collected++;
 		CollectedPerInteraction++;
 		// CollectedPerInteraction is at least 1 here, so this division is never by zero.
-		_collectedRightAveragePerInteraction = (float)_collectedRightPerInteraction / (float)CollectedPerInteraction;
+		_collectedRightAveragePerInteraction = (float)_collectedRightPerInteraction / CollectedPerInteraction;
 		
 		if (_percentCollectedWrongPerLevel > 0.67f) {
 			
@@ -694,7 +694,7 @@ public class ItemsManager:MonoBehaviour {
 				
 			// Chameleon nuts start changing colour in sequence, with offsets spread from 0 up to
 			// just under 0.3 seconds.
-			_chameleonNutsPool[i].StartColorChanging(i, ((float)i / (float)_chameleonNutsAmount) * 0.3f);
+			_chameleonNutsPool[i].StartColorChanging(i, ((float)i / _chameleonNutsAmount) * 0.3f);
 		}
 	}
 	
