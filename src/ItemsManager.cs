@@ -87,8 +87,6 @@ public class ItemsManager:MonoBehaviour {
 		}
 	}
 	
-	private static Dictionary<string, int> dz;
-	
 	public bool LevelFailed {
 		
 		get {
