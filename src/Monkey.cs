@@ -31,12 +31,12 @@ public class Monkey : MonoBehaviour
 	public Tail				TailScript;
 	public TailTip			TailTipScript;
 	
-	private exSprite 		_s;
-	private exAtlas 		_sa;
-	private string 			_ams;
+	private exSprite 		_sprite;
+	private exAtlas 		_lowPerformanceAtlas;
+	private string 			_activeMotionState;
 	
 	private Camera			_cam;
-	private GameObject		_fkt;
+	private GameObject		_fakeTail;
 
 	private bool			_userIsMovingTheTail;
 	private bool			_userIsInteracting;
@@ -131,7 +131,7 @@ public class Monkey : MonoBehaviour
 		// origin as the start position, along the same line.
 		_outPos.Scale(new Vector3(2,2,2));
 
-		_fkt 							= transform.FindChild("FakeTail").gameObject;
+		_fakeTail 						= transform.FindChild("FakeTail").gameObject;
 													
 		_cam						 	= GameObject.FindGameObjectWithTag(CameraType.ORTHOGRAPHIC).camera;
 		
@@ -166,15 +166,15 @@ public class Monkey : MonoBehaviour
 			MonkeyAnimations								= null;
 			MonkeyFaceAnimations							= null;
 			
-			_sa 											= Resources.Load("Atlas/LowPerformance/Monkeys/LowPerformanceMonkeysAtlas", typeof(exAtlas)) as exAtlas;
+			_lowPerformanceAtlas 							= Resources.Load("Atlas/LowPerformance/Monkeys/LowPerformanceMonkeysAtlas", typeof(exAtlas)) as exAtlas;
 			
-			_s 												= gameObject.GetComponent<exSprite>();
-			_s.renderCamera 								= _cam;
-			_s.SetSprite(_sa, _sa.GetIndexByName(name), false);
+			_sprite 										= gameObject.GetComponent<exSprite>();
+			_sprite.renderCamera 							= _cam;
+			_sprite.SetSprite(_lowPerformanceAtlas, _lowPerformanceAtlas.GetIndexByName(name), false);
 			
-			exSprite fts 									= _fkt.GetComponent<exSprite>();
-			fts.SetSprite(_sa, _sa.GetIndexByName(name+"Tail"), false);
-			fts.Commit();
+			exSprite fakeTailSprite 						= _fakeTail.GetComponent<exSprite>();
+			fakeTailSprite.SetSprite(_lowPerformanceAtlas, _lowPerformanceAtlas.GetIndexByName(name+"Tail"), false);
+			fakeTailSprite.Commit();
 			
 			MonkeyFaceAnimations 							= transform.FindChild("MonkeyFace").GetComponent<exSpriteAnimation>();
 		}
@@ -261,7 +261,7 @@ public class Monkey : MonoBehaviour
 		
 		if(_userIsMovingTheTail)
 		{
-			_fkt.SetActive(false);
+			_fakeTail.SetActive(false);
 		}
 		else MonkeysManager.Instance.RemoveActiveMonkey(ColorId);
 		
@@ -333,7 +333,7 @@ public class Monkey : MonoBehaviour
 				}
 			}			
 		}
-		else if(TailScript.IsIddle && _userIsMovingTheTail == false && _fkt.activeSelf == false)
+		else if(TailScript.IsIddle && _userIsMovingTheTail == false && _fakeTail.activeSelf == false)
 		{
 			Reset();
 		}
@@ -551,29 +551,29 @@ public class Monkey : MonoBehaviour
 		
 		// Any running rotation tween is killed before the start angle is set, so the two tweens
 		// never overlap.
-		HOTween.Kill(_fkt.transform);
+		HOTween.Kill(_fakeTail.transform);
 		
 		// Only colour ids 0 to 3 have a start angle; any other id keeps its current rotation.
-		if(ColorId == 0) _fkt.transform.localRotation = Quaternion.Euler(new Vector3(0,0,90));
-		else if(ColorId == 1) _fkt.transform.localRotation = Quaternion.Euler(new Vector3(0,0,300));
-		else if(ColorId == 2) _fkt.transform.localRotation = Quaternion.Euler(new Vector3(0,0,45));
-		else if(ColorId == 3) _fkt.transform.localRotation = Quaternion.Euler(new Vector3(0,0,45));
+		if(ColorId == 0) _fakeTail.transform.localRotation = Quaternion.Euler(new Vector3(0,0,90));
+		else if(ColorId == 1) _fakeTail.transform.localRotation = Quaternion.Euler(new Vector3(0,0,300));
+		else if(ColorId == 2) _fakeTail.transform.localRotation = Quaternion.Euler(new Vector3(0,0,45));
+		else if(ColorId == 3) _fakeTail.transform.localRotation = Quaternion.Euler(new Vector3(0,0,45));
 
-		_fkt.SetActive(true);
+		_fakeTail.SetActive(true);
 		
 		TweenParms	parms 		= new TweenParms();
 		parms.Prop("localRotation", new Vector3(0,0,0)).Ease(EaseType.EaseOutBack).OnComplete(FakeTailAnimationStart);
 		
-		HOTween.To(_fkt.transform, 0.5f, parms);
+		HOTween.To(_fakeTail.transform, 0.5f, parms);
 	}
 	
 	
 	private void FakeTailAnimationStart()
 	{
-		if(_fkt.animation) 
+		if(_fakeTail.animation) 
 		{
-			_fkt.animation.wrapMode = WrapMode.PingPong;
-			_fkt.animation.CrossFade("FakeTail", 1);
+			_fakeTail.animation.wrapMode = WrapMode.PingPong;
+			_fakeTail.animation.CrossFade("FakeTail", 1);
 		}
 	}
 	
@@ -591,9 +591,9 @@ public class Monkey : MonoBehaviour
 	{
 		// Once the level has failed or is complete, no more motion changes happen. Asking again
 		// for the state already playing does nothing, so it does not restart.
-		if(ItemsManager.Instance.LevelFailed || ItemsManager.Instance.LevelIsComplete || _ams == motionState) return;
+		if(ItemsManager.Instance.LevelFailed || ItemsManager.Instance.LevelIsComplete || _activeMotionState == motionState) return;
 		
-		_ams 				= motionState;
+		_activeMotionState 	= motionState;
 	
 		// Every state change cancels the pending idle timer, and each case that wants idle again
 		// schedules a new one.
@@ -724,25 +724,25 @@ public class Monkey : MonoBehaviour
 		// MONKEYLOOP constants.
 		int randomIndex = UnityEngine.Random.Range(1, _maxLoops+1); 
 		
-		string rs = "MONKEY-LOOP-"+randomIndex.ToString();
+		string loopState = "MONKEY-LOOP-"+randomIndex.ToString();
 		
 		// Loops played in the current round are skipped. It retries up to 1000 times; if every try
-		// repeats, rs stays a repeat.
-		if(Tools.IndexOf(_lastMonkeyLoops, rs) == -1)
+		// repeats, loopState stays a repeat.
+		if(Tools.IndexOf(_lastMonkeyLoops, loopState) == -1)
 		{
-			_lastMonkeyLoops[_activeLoops]	= rs;
+			_lastMonkeyLoops[_activeLoops]	= loopState;
 		}
 		else
 		{
 			for(int i = 0; i< 1000; i++)
 			{
-				int ri2 = UnityEngine.Random.Range(1, _maxLoops+1); 
+				int retryIndex = UnityEngine.Random.Range(1, _maxLoops+1); 
 				
-	    		string rs2 = "MONKEY-LOOP-"+ri2.ToString();
+	    		string retryLoopState = "MONKEY-LOOP-"+retryIndex.ToString();
 				
-				if(Tools.IndexOf(_lastMonkeyLoops, rs2) == -1)
+				if(Tools.IndexOf(_lastMonkeyLoops, retryLoopState) == -1)
 				{
-					rs					= _lastMonkeyLoops[_activeLoops] = rs2;
+					loopState			= _lastMonkeyLoops[_activeLoops] = retryLoopState;
 					
 					break;
 				}
@@ -759,12 +759,12 @@ public class Monkey : MonoBehaviour
 		{
 			for(int i=0;i<_maxLoops;i++) _lastMonkeyLoops[i] = "none";
 			
-			_lastMonkeyLoops[0]	= rs;
+			_lastMonkeyLoops[0]	= loopState;
 			
 			_activeLoops				= 1;
 		}
 		
-		return rs;
+		return loopState;
 	}
 	
 	
