@@ -108,7 +108,7 @@ public class Monkey : MonoBehaviour
 		// Height over width; on screens taller than 4:3 each monkey is pulled toward the centre by
 		// 150 units per unit of excess ratio. For example, 16:9 portrait gives 1.778, so the shift
 		// is about 0.444*150 = 66.7 toward x = 0.
-		float screenRatio	= (float)UnityEngine.Screen.height / (float)UnityEngine.Screen.width;
+		float screenRatio	= (float)UnityEngine.Screen.height / UnityEngine.Screen.width;
 		
 		if(screenRatio > STANDARDSCREENRATIO)
 		{
