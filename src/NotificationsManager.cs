@@ -14,8 +14,8 @@ public class NotificationsManager : MonoBehaviour
 	
 	public List<ComboType> StandardTypes = new List<ComboType>();
 	
-	private string[] _npn;
-	private int _ana,_ui,_amt;
+	private string[] _prefabNames;
+	private int _activeNotificationsAmount,_nextIndex,_prefabsAmount;
 	private exSprite _spr;
 	private string _tag = "Notification";
 	
@@ -35,7 +35,7 @@ public class NotificationsManager : MonoBehaviour
 	{
     	get
 		{
-      		return _ana;
+      		return _activeNotificationsAmount;
     	}
 	}
 	
@@ -43,8 +43,8 @@ public class NotificationsManager : MonoBehaviour
 	{
     	get
 		{
-      		// _ana is decremented through DestroyNotification and clamped at 0.
-      		return _ana >= 1;
+      		// _activeNotificationsAmount is decremented through DestroyNotification and clamped at 0.
+      		return _activeNotificationsAmount >= 1;
     	}
 	}
 	
@@ -66,11 +66,11 @@ public class NotificationsManager : MonoBehaviour
 		}
 		
 		// Caches the prefab names for GetPrefab's name lookup.
-		_amt = NotificationPrefabs.Length;
-		_npn = new string[_amt];
-		for(int i = 0; i < _amt; i++)
+		_prefabsAmount = NotificationPrefabs.Length;
+		_prefabNames = new string[_prefabsAmount];
+		for(int i = 0; i < _prefabsAmount; i++)
 		{
-			_npn[i] = NotificationPrefabs[i].name;
+			_prefabNames[i] = NotificationPrefabs[i].name;
 		}
 	}
 	
@@ -98,21 +98,21 @@ public class NotificationsManager : MonoBehaviour
 		
 		// Counted before this pop-up is placed; it is already tagged in the scene, so a standard
 		// one takes itself off the count.
-		int sna = GetStandardNotificationsAmount() - 1;
+		int standardAmount = GetStandardNotificationsAmount() - 1;
 		
-		if(sna > 0 && notification.StandardNotification)
+		if(standardAmount > 0 && notification.StandardNotification)
 		{
-			position.y -= sna * 30;
-			position.z -= sna;
+			position.y -= standardAmount * 30;
+			position.z -= standardAmount;
 		}
 		
 		
 		notificationGameObject.transform.localPosition = position;
-		// _ui only grows until Reset and gives each pop-up a unique index.
-		notification.Index = _ui;
+		// _nextIndex only grows until Reset and gives each pop-up a unique index.
+		notification.Index = _nextIndex;
 		notification.Animate(transitionOutDelay, transitionInDelay, movement, oscillate);
-		_ana++;
-		_ui++;
+		_activeNotificationsAmount++;
+		_nextIndex++;
 		
 		return notification;
 	}
@@ -124,8 +124,8 @@ public class NotificationsManager : MonoBehaviour
 	{
 		GameObject[] notifications = GameObject.FindGameObjectsWithTag(_tag);
 		Tools.DestroyItemsIn(notifications, false);
-		_ana = 0;
-		_ui = 0;
+		_activeNotificationsAmount = 0;
+		_nextIndex = 0;
 	}
 	
 	/// <summary>
@@ -162,16 +162,16 @@ public class NotificationsManager : MonoBehaviour
 	/// </summary>
 	public void DestroyNotification(ComboType comboType, int notificationIndex)
 	{
-		_ana--;
-		if(_ana <= 0)
+		_activeNotificationsAmount--;
+		if(_activeNotificationsAmount <= 0)
 		{
-			_ana = 0;
+			_activeNotificationsAmount = 0;
 		}
 	}
 	
 	private GameObject GetPrefab(String name)
 	{
-		int index = Tools.IndexOf(_npn, name);
+		int index = Tools.IndexOf(_prefabNames, name);
 		if(index != -1)
 		{
 			return NotificationPrefabs[index];
@@ -185,7 +185,7 @@ public class NotificationsManager : MonoBehaviour
 	private GameObject GetComboPrefab(ComboType comboType)
 	{
 		GameObject comboPrefab = null;
-		for(int i = 0; i < _amt; i++)
+		for(int i = 0; i < _prefabsAmount; i++)
 		{
 			AbstractNotification notification = NotificationPrefabs[i].GetComponent<AbstractNotification>();
 			if(notification.Type == comboType)
