@@ -26,7 +26,7 @@ public class MonkeysManager : MonoBehaviour {
 
 	private List<int> _activeMonkeys;
 	private int _activeMonkeysAmount;
-	private Monkey[] _ms = new Monkey[4];
+	private Monkey[] _monkeyScripts = new Monkey[4];
 	private static MonkeysManager instance;
 	private MovementCounter _movementCounter;
 
@@ -38,7 +38,7 @@ public class MonkeysManager : MonoBehaviour {
 		monkeysAmount = Monkeys.Length;
 
 		for (int i = 0; i < monkeysAmount; i++) {
-			_ms[i] = Monkeys[i].GetComponent<Monkey>();
+			_monkeyScripts[i] = Monkeys[i].GetComponent<Monkey>();
 		}
 
 		_activeMonkeys = new List<int>(monkeysAmount);
@@ -62,11 +62,11 @@ public class MonkeysManager : MonoBehaviour {
 
 		if( colorId == -1) {
 			for( int i = 0; i < monkeysAmount; i++ ) {
-				totalLength += _ms[i].TailScript.TailInputData.ActualTailLength;
+				totalLength += _monkeyScripts[i].TailScript.TailInputData.ActualTailLength;
 			}
 
 		} else {
-			totalLength = _ms[colorId].TailScript.TailInputData.ActualTailLength;
+			totalLength = _monkeyScripts[colorId].TailScript.TailInputData.ActualTailLength;
 		}
 
 		return totalLength;
@@ -79,11 +79,11 @@ public class MonkeysManager : MonoBehaviour {
 	public int GetTotalTailsLength() {
 		int totalLength = 0;
 		for( int i = 0; i < monkeysAmount; i++ ) {
-			float potentialTailLength = _ms[i].TailScript.TailInputData.TailLength;
+			float potentialTailLength = _monkeyScripts[i].TailScript.TailInputData.TailLength;
 			if( potentialTailLength >= 0.0001f ) {
-				totalLength += Mathf.RoundToInt(_ms[i].TailScript.TailInputData.TotalTailLength + potentialTailLength);
+				totalLength += Mathf.RoundToInt(_monkeyScripts[i].TailScript.TailInputData.TotalTailLength + potentialTailLength);
 			} else {
-				totalLength += Mathf.RoundToInt(_ms[i].TailScript.TailInputData.TotalTailLength);
+				totalLength += Mathf.RoundToInt(_monkeyScripts[i].TailScript.TailInputData.TotalTailLength);
 			}
 			
 		}
@@ -94,7 +94,7 @@ public class MonkeysManager : MonoBehaviour {
 
 	public void SetCollidersUse( bool use ) {
 		for( int i = 0; i < monkeysAmount; i++ ) {
-			_ms[i].TailScript.UseColliders = use;
+			_monkeyScripts[i].TailScript.UseColliders = use;
 		}
 	}
 
@@ -117,7 +117,7 @@ public class MonkeysManager : MonoBehaviour {
 		
 		int validCount = 0;
 		for( int i = 0; i < monkeysAmount; i++ ) {
-			float fs = _ms[i].TailScript.TailInputData.TailSpeedData.AverageTailSpeed.PersistentFinalAverage;
+			float fs = _monkeyScripts[i].TailScript.TailInputData.TailSpeedData.AverageTailSpeed.PersistentFinalAverage;
 			if( fs >= 0.001f ) {
 				hotFinalTotal += fs;
 				validCount++;
@@ -132,7 +132,7 @@ public class MonkeysManager : MonoBehaviour {
 
 	public void SetupMonkeys( LevelData levelData ) {
 		for (int i = 0; i < monkeysAmount; i++) {
-			_ms[i].Setup( levelData );
+			_monkeyScripts[i].Setup( levelData );
 		}
 	}
 	
@@ -147,7 +147,7 @@ public class MonkeysManager : MonoBehaviour {
 			bool allAreIddle = true;
 
 			for( int i = 0; i < monkeysAmount; i++ ) {
-				if( ! _ms[i].TailScript.IsIddle ) {
+				if( ! _monkeyScripts[i].TailScript.IsIddle ) {
 					allAreIddle = false;
 					break;
 				}
@@ -238,8 +238,8 @@ public class MonkeysManager : MonoBehaviour {
 		hasMixedColors = false;
 		
 		for( int i = 0; i < monkeysAmount; i++ ) {
-			_ms[i].Reset( true, true );
-			_ms[i].ChangeMotionState( "MONKEY-STOPPED" );
+			_monkeyScripts[i].Reset( true, true );
+			_monkeyScripts[i].ChangeMotionState( "MONKEY-STOPPED" );
 		}
 
 		ClearActiveMixColors();
@@ -247,7 +247,7 @@ public class MonkeysManager : MonoBehaviour {
 	}
 	
 	public void NotifyGoodItemCollected( int colorId ) {
-		_ms[colorId].NotifyGoodItemCollected();
+		_monkeyScripts[colorId].NotifyGoodItemCollected();
 	}
 	
 	/// <summary>
@@ -255,7 +255,7 @@ public class MonkeysManager : MonoBehaviour {
 	/// so one bad item ends the current chain for every colour.
 	/// </summary>
 	public void NotifyBadItemCollected( int colorId ) {
-		_ms[colorId].NotifyBadItemCollected();
+		_monkeyScripts[colorId].NotifyBadItemCollected();
 		
 		ItemsManager.Instance.ResetItemsCollectedPerInteraction( colorId );
 		NotificationsManager.Instance.Reset(); // Forces the rest of the combo notifications to be cleaned
@@ -268,7 +268,7 @@ public class MonkeysManager : MonoBehaviour {
 		GameObject monkeyObject = GetMonkey( colorId);
 		Monkey monkey =  monkeyObject.GetComponent<Monkey>();
 
-		_ms[colorId].NotifyNeutralItemCollected();
+		_monkeyScripts[colorId].NotifyNeutralItemCollected();
 
 	}
 
@@ -283,7 +283,7 @@ public class MonkeysManager : MonoBehaviour {
 
 			if( ItemsManager.Instance.LevelIsComplete ) {
 				for( int i = 0; i < monkeysAmount; i++ ) {
-					_ms[i].TransitionOut();
+					_monkeyScripts[i].TransitionOut();
 				}
 			}
 		}
@@ -314,7 +314,7 @@ public class MonkeysManager : MonoBehaviour {
 	
 	public void ChangeMonkeysMotionState( string state ) {
 		for( int i = 0; i < monkeysAmount; i++ ) {
-			_ms[i].ChangeMotionState( state );
+			_monkeyScripts[i].ChangeMotionState( state );
 		}
 	}
 
@@ -368,37 +368,37 @@ public class MonkeysManager : MonoBehaviour {
 
 	public void DisableMonkeysColliders() {
 		for( int i = 0; i < monkeysAmount; i++ ) {
-			_ms[i].collider.enabled = false;
+			_monkeyScripts[i].collider.enabled = false;
 		}
 	}
 
 	public void DisableMonkeys() {
 		for( int i = 0; i < monkeysAmount; i++ ) {
-			_ms[i].DisableMonkey();
+			_monkeyScripts[i].DisableMonkey();
 		}
 	}
 
 	public void EnableMonkeys() {
 		for( int i = 0; i < monkeysAmount; i++ ) {
-			_ms[i].EnableMonkey();
+			_monkeyScripts[i].EnableMonkey();
 		}
 	}
 
 	public void TransitionInMonkeys() {
 		for( int i = 0; i < monkeysAmount; i++ ) {
-			_ms[i].TransitionIn();
+			_monkeyScripts[i].TransitionIn();
 		}
 	}
 
 	public void TransitionOutMonkeys() {
 		for( int i = 0; i < monkeysAmount; i++ ) {
-			_ms[i].TransitionOut();
+			_monkeyScripts[i].TransitionOut();
 		}
 	}
 
 	public bool HasBadItemCollected() {
 		for( int i = 0; i < monkeysAmount; i++ ) {
-			if( _ms[i].BadItemCollected ) {
+			if( _monkeyScripts[i].BadItemCollected ) {
 				return true;
 			}
 		}
@@ -410,7 +410,7 @@ public class MonkeysManager : MonoBehaviour {
 		bool colorMix = false;
 
 		for( int i = 0; i < monkeysAmount; i++ ) {
-			if( _ms[i].TailScript.IsColorMixActive ) {
+			if( _monkeyScripts[i].TailScript.IsColorMixActive ) {
 				colorMix = true;
 				break;
 			}
@@ -420,6 +420,6 @@ public class MonkeysManager : MonoBehaviour {
 	}
 
 	public void EnableMix( int colorId ) {
-		_ms[colorId].EnableMix();
+		_monkeyScripts[colorId].EnableMix();
 	}
 }
