@@ -117,9 +117,9 @@ public class MonkeysManager : MonoBehaviour {
 		
 		int validCount = 0;
 		for( int i = 0; i < monkeysAmount; i++ ) {
-			float fs = _monkeyScripts[i].TailScript.TailInputData.TailSpeedData.AverageTailSpeed.PersistentFinalAverage;
-			if( fs >= 0.001f ) {
-				hotFinalTotal += fs;
+			float finalAverage = _monkeyScripts[i].TailScript.TailInputData.TailSpeedData.AverageTailSpeed.PersistentFinalAverage;
+			if( finalAverage >= 0.001f ) {
+				hotFinalTotal += finalAverage;
 				validCount++;
 			}
 		}
