@@ -333,21 +333,21 @@ public class MonkeysManager : MonoBehaviour {
 			ComputeTailsLengths();
 		}
 
-		float unlockPeg;
-		unlockPeg = ItemsManager.Instance.GetPercentCollectedRightPerLevel();
+		float percentCollectedRight;
+		percentCollectedRight = ItemsManager.Instance.GetPercentCollectedRightPerLevel();
 
-		if( unlockPeg < 0.33f ){
+		if( percentCollectedRight < 0.33f ){
 			ChangeMonkeysMotionState( "MONKEY-FAILED" );
 			Global.SoundFxAudioManager.PlayOneShotAudio( "MonkeyFailed" + Random.Range(1, 3).ToString() , Vector3.zero, 1f, false, 1f);
 		}else{
 			Warning warning = NotificationsManager.Instance.Notify( ComboType.Warning, new Vector3( 0, -300, 0 ), 0.5f, 0, 0, -35, true ) as Warning;
 
-			if( unlockPeg < 0.66f){
+			if( percentCollectedRight < 0.66f){
 				if( warning ) {
 					warning.SetValue( "GOOD!" );
 				}
 			}
-			else if(unlockPeg < 1f){
+			else if(percentCollectedRight < 1f){
 				if( warning ) {
 					warning.SetValue( "VERY GOOD!" );
 				}
