@@ -35,7 +35,7 @@ public class Tail : MonoBehaviour {
 	public bool FirstMonkeyInColorMix;
 	public bool BlockFirstMonkeyLineRenderer;
 	private Vector3[] _tailNodes = new Vector3[Monkey.INKAMOUNT];
-	private Vector3[] _tcns = new Vector3[2];
+	private Vector3[] _colliderNodes = new Vector3[2];
 	private int _tailNodesAmount;
 	private int _lastTailNodeIndex;
 	private LineRenderer _lineRenderer;
@@ -49,7 +49,7 @@ public class Tail : MonoBehaviour {
 	private TailColliders _tailColliders;
 	private Vector3 _tailTipPosition;
 	
-	private Vector3 _licc = Vector3.zero;
+	private Vector3 _lastCatchPosition = Vector3.zero;
 	private Vector3 _lickPosition;
 	private Vector3 _adjacentPosition;
 	private Vector3 _direction;
@@ -57,14 +57,14 @@ public class Tail : MonoBehaviour {
 	private Ray _ray;
 	private int _i;
 	private float _dist;
-	private float _fmtc;
+	private float _bridgeProgress;
 	private int _hitsAmount;
 
 	private RaycastHit[] _hits;
 	private RaycastHit _hit;
-	private float _radiusRatio;
-	private bool _blk;
-	private bool _htz = true;
+	private float _castRadius;
+	private bool _skipInput;
+	private bool _hideTailZoom = true;
 
 	public TailInputData TailInputData{
 		get{
@@ -111,7 +111,7 @@ public class Tail : MonoBehaviour {
 		_lineRenderer = gameObject.GetComponent<LineRenderer>();
 		_lineRenderer.useWorldSpace = true;
 		_lineRenderer.SetWidth( StartWidth, EndWidth );
-		_radiusRatio = EndWidth * 0.3f;
+		_castRadius = EndWidth * 0.3f;
 
 		if( UseColliders ) {
 			_tailColliders = gameObject.AddComponent<TailColliders>();
@@ -122,7 +122,7 @@ public class Tail : MonoBehaviour {
 	}
 
 	public void Reset() {
-		_htz = true;
+		_hideTailZoom = true;
 		IsIddle = true;
 		HasInk = true;
 		UserIsInteracting = false;
@@ -192,16 +192,16 @@ public class Tail : MonoBehaviour {
 	private IEnumerator UpdateTail() {
 		while( true ) {
 
-			_blk = false;
+			_skipInput = false;
 
 			if( ! TimeManager.IsPaused ) {
 
 				if( ! UserIsInteracting ) {
 					if( ! IsIddle ) {
 
-						if( _htz ) {
+						if( _hideTailZoom ) {
 							HudManager.Instance.HideTailZoom();
-							_htz = false;
+							_hideTailZoom = false;
 						}
 
 						// Retracts two nodes per tick, or three after a bad item or a failed
@@ -213,10 +213,10 @@ public class Tail : MonoBehaviour {
 						}
 						
 					}
-					_blk = true;
+					_skipInput = true;
 				}
 
-				if( ! _blk ) {
+				if( ! _skipInput ) {
 					_tailInputData.UpdateInputData( _tailNodesAmount );
 
 					if( _tailInputData.InputActive ) {
@@ -229,7 +229,7 @@ public class Tail : MonoBehaviour {
 							// Update the line renderer to reflect the new nodes
 							if( ! BlockFirstMonkeyLineRenderer ) {
 								if( ! _tailInputData.Stopped ) {
-									_fmtc = 0f;
+									_bridgeProgress = 0f;
 									IsIddle = false;
 									_tailNodes[_tailNodesAmount] = _tailInputData.inputWorldPos;
 									if( IsColorMixActive ) {
@@ -240,19 +240,19 @@ public class Tail : MonoBehaviour {
 								}
 							} else {
 								if( _monkeyScript.OtherMonkeyScript.TailScript.TailInputData.inputRoughWorldPos != Vector3.zero ) {
-									if( _fmtc <= 1f ) {
+									if( _bridgeProgress <= 1f ) {
 										IsIddle = false;
 										// Bridges the gap to the other monkey's tip in steps of
 										// 0.1, giving about 11 interpolated nodes. The last node
 										// then snaps exactly onto the other tip and the tip sprite
 										// is hidden.
-										_tailNodes[_tailNodesAmount] = Vector3.Lerp( TailInputData.inputWorldPos, _monkeyScript.OtherMonkeyScript.TailScript.TailInputData.inputWorldPos, _fmtc );
+										_tailNodes[_tailNodesAmount] = Vector3.Lerp( TailInputData.inputWorldPos, _monkeyScript.OtherMonkeyScript.TailScript.TailInputData.inputWorldPos, _bridgeProgress );
 										// This reads the previous node, so it needs at least one
 										// node already drawn.
 										_tailNodes[_tailNodesAmount].z = _tailNodes[_tailNodesAmount - 1].z;
 										_tailNodesAmount++;
 										UpdateLineRenderer();
-										_fmtc += 0.1f;
+										_bridgeProgress += 0.1f;
 									} else if( _tailTipScript.renderer.enabled ) {
 										_monkeyScript.OtherMonkeyScript.TailScript.MixColorNodeIndex = _monkeyScript.OtherMonkeyScript.TailScript.NodeIndex;
 										_tailNodes[_tailNodesAmount] = _monkeyScript.OtherMonkeyScript.TailScript.TailInputData.inputWorldPos;
@@ -382,9 +382,9 @@ public class Tail : MonoBehaviour {
 			NotificationsManager.Instance.Notify( ComboType.MegaChain, Vector3.zero, 0.7f, 0f, 4f, -37f , false );
 		}
 
-		_htz = true;
+		_hideTailZoom = true;
 		_lineRenderer.SetWidth( StartWidth, EndWidth );
-		_licc = Vector3.zero;
+		_lastCatchPosition = Vector3.zero;
 		_lastTailNodeIndex = 0;
 
 		// Set the tailTip to default position
@@ -434,7 +434,7 @@ public class Tail : MonoBehaviour {
 			_distanceToCast = Vector2.Distance( _lickPosition, _adjacentPosition ) + ForwardDetectionLimit;
 			
 			_ray = new Ray( _adjacentPosition, _direction );
-			_hits = Physics.SphereCastAll( _ray, _radiusRatio , _distanceToCast, 1 << ItemsLayer );
+			_hits = Physics.SphereCastAll( _ray, _castRadius , _distanceToCast, 1 << ItemsLayer );
 			
 			_i = 0;
 			_hitsAmount = _hits.Length;
@@ -446,15 +446,15 @@ public class Tail : MonoBehaviour {
 				_hit = _hits[_i];
 				
 				if( goodTag != "none" && _hit.collider.CompareTag( ItemTypes.GOODITEMTAG ) ) {
-					if( _licc != Vector3.zero ) {
-						TailInputData.TailSpeedData.UpdateTailSpeed( _adjacentPosition, _licc );
+					if( _lastCatchPosition != Vector3.zero ) {
+						TailInputData.TailSpeedData.UpdateTailSpeed( _adjacentPosition, _lastCatchPosition );
 					}
 
 					AbstractGoodItem goodItem = _hit.collider.gameObject.GetComponent<AbstractGoodItem>();
 
 					if( ! goodItem.Data.IsDead ) {
 						goodItem.NotifyCollision( this, false );
-						_licc = _adjacentPosition;
+						_lastCatchPosition = _adjacentPosition;
 					}
 				} else if( neutralTag != "none" && _hit.collider.CompareTag( ItemTypes.NEUTRALITEMTAG ) ) {
 					AbstractNeutralItem neutralItem = _hit.collider.gameObject.GetComponent<AbstractNeutralItem>();
@@ -473,7 +473,7 @@ public class Tail : MonoBehaviour {
 			
 
 			// When no good item has been hit yet, the speed counter still advances.
-			if( goodTag != "none" && _licc == Vector3.zero ) {
+			if( goodTag != "none" && _lastCatchPosition == Vector3.zero ) {
 				_tailInputData.TailSpeedData.UpdateCounter();
 			}
 			
@@ -492,19 +492,19 @@ public class Tail : MonoBehaviour {
 		_lineRenderer.SetVertexCount( _tailNodesAmount );
 		if( _lastTailNodeIndex < _tailNodesAmount ) {
 			_lineRenderer.SetPosition( _lastTailNodeIndex, _tailNodes[_lastTailNodeIndex] );
-			_tcns[0] = _tailNodes[_lastTailNodeIndex];
+			_colliderNodes[0] = _tailNodes[_lastTailNodeIndex];
 
 			// A second point is set only when exactly two nodes are new; otherwise the collider
 			// gets a zero end and skips.
 			if( _tailNodesAmount - _lastTailNodeIndex == 2 ) {
 				_lineRenderer.SetPosition( _lastTailNodeIndex + 1, _tailNodes[_lastTailNodeIndex + 1] );
-				_tcns[1] = _tailNodes[_lastTailNodeIndex + 1];
+				_colliderNodes[1] = _tailNodes[_lastTailNodeIndex + 1];
 			} else {
-				_tcns[1] = Vector3.zero;
+				_colliderNodes[1] = Vector3.zero;
 			}
 			
 			if( UseColliders ) {
-				_tailColliders.AddColliders( _tcns, _lastTailNodeIndex );
+				_tailColliders.AddColliders( _colliderNodes, _lastTailNodeIndex );
 			}
 
 		}
