@@ -35,29 +35,29 @@ public class Oscillator : MonoBehaviour
 	public Vector3 OriginalScale;
 	public Vector3 OriginalPosition;
 	public float OriginalRotation;
-	public float RotOscillation { get{ return _ro; } }
-	float _spy, _cpy, _ssx, _csy, _ro, _sf, _rpx, _rpy, _rpr, _rsx, _rsy;
-	float _plp, _rlp, _slp;
+	public float RotOscillation { get{ return _cosRot; } }
+	float _sinPosX, _cosPosY, _sinScaleX, _cosScaleY, _cosRot, _speedFade, _phasePosX, _phasePosY, _phaseRot, _phaseScaleX, _phaseScaleY;
+	float _posSqrDistance, _rotSqrDistance, _sclSqrDistance;
 	exSprite _spr;
 	bool _blockFlip;
 	private Vector2 _sprScl;
-	private float _sfInc = .05f;
+	private float _speedFadeIncrement = .05f;
 	
 	private bool _started;
 	public exSprite Sprite { get{ return _spr; } set{ _spr = value; } }
 	
 	bool _lowPerformanceBlock;
 	/// <summary>
-	/// sf is the starting speed factor. It grows by _sfInc each tick up to 1, so passing 0 fades
-	/// the motion in from rest.
+	/// speedFade is the starting speed factor. It grows by _speedFadeIncrement each tick up to 1,
+	/// so passing 0 fades the motion in from rest.
 	/// </summary>
-	public void StartOscillator(float sf = 0){		
+	public void StartOscillator(float speedFade = 0){		
 		if(CheckForLowPerformanceBlock){
 			_lowPerformanceBlock = Global.LOW_PERFORMANCE;
 		}
 		
 		if(_lowPerformanceBlock) return;
-		_sf = sf;
+		_speedFade = speedFade;
 		Running = true;
 		// Stopping first keeps only one loop running. StopCoroutine by name only stops coroutines
 		// that were started by name.
@@ -71,11 +71,11 @@ public class Oscillator : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Resetting _sf to 0 makes the motion fade in again from rest.
+	/// Resetting _speedFade to 0 makes the motion fade in again from rest.
 	/// </summary>
-	public void SetSpeedFadeIncrement(float sfInc = .05f, bool reset = true){
-		_sfInc = sfInc;
-		if(reset) _sf = 0;
+	public void SetSpeedFadeIncrement(float speedFadeIncrement = .05f, bool reset = true){
+		_speedFadeIncrement = speedFadeIncrement;
+		if(reset) _speedFade = 0;
 	}
 	
 	public void ResetScales(Vector3 ls, Vector2 ss){
@@ -97,8 +97,8 @@ public class Oscillator : MonoBehaviour
 	
 	Vector3 _p, _ls, _lr;
 	
-	float _sqrtLimit = .000009F;
-	bool _ff = true;
+	float _sqrLimit = .000009F;
+	bool _firstPass = true;
 	/// <summary>
 	/// A zero vector or NaN means "not set", so the current pose is captured instead. A
 	/// SettedPosition or SettedScale that is deliberately zero is overwritten.
@@ -129,21 +129,21 @@ public class Oscillator : MonoBehaviour
 		while(Running){
 			if(!TimeManager.IsPaused){
 				if(!RotLocked){
-					// Phase advances per tick, not per second. With speed .1, _sf 1, Scale 1 and
+					// Phase advances per tick, not per second. With speed .1, _speedFade 1, Scale 1 and
 					// Frequency .02, that is about 5 radians per second.
-					_rpr += SpeedRadiansR * _sf * TimeManager.Scale;
-					_ro = Mathf.Cos(_rpr + DelayRot);
+					_phaseRot += SpeedRadiansR * _speedFade * TimeManager.Scale;
+					_cosRot = Mathf.Cos(_phaseRot + DelayRot);
 					
 					_lr = this.transform.localEulerAngles; 
 					
 					if(Mathf.Approximately(RotationOscillation, 0)){
-						// _sqrtLimit .000009 is 0.003 squared, so both sides are squared
+						// _sqrLimit .000009 is 0.003 squared, so both sides are squared
 						// distances.
-						_rlp =(_lr - new Vector3(0, 0, OriginalRotation)).sqrMagnitude; //ROTATION LOCKED VERIFICATION			
-						RotLocked = _rlp <= _sqrtLimit;
+						_rotSqrDistance =(_lr - new Vector3(0, 0, OriginalRotation)).sqrMagnitude; //ROTATION LOCKED VERIFICATION			
+						RotLocked = _rotSqrDistance <= _sqrLimit;
 						
 					}else{
-						this.transform.localEulerAngles = new Vector3(0, 0, SettedRotation + (_ro * RotationOscillation));						
+						this.transform.localEulerAngles = new Vector3(0, 0, SettedRotation + (_cosRot * RotationOscillation));						
 					}					
 				}
 				
@@ -151,13 +151,13 @@ public class Oscillator : MonoBehaviour
 				// horizontal position phase.
 				if(!SclLocked || AllowFlip){
 					if(SpeedRadiansSX != 0){
-						_rsx += SpeedRadiansSX * _sf * TimeManager.Scale;
-						_ssx = Mathf.Sin(_rsx + DelayX);
+						_phaseScaleX += SpeedRadiansSX * _speedFade * TimeManager.Scale;
+						_sinScaleX = Mathf.Sin(_phaseScaleX + DelayX);
 					}
 					
 					if(SpeedRadiansSY != 0){
-						_rsy += SpeedRadiansSY * _sf * TimeManager.Scale;
-						_csy = Mathf.Cos(_rsy + DelayY);
+						_phaseScaleY += SpeedRadiansSY * _speedFade * TimeManager.Scale;
+						_cosScaleY = Mathf.Cos(_phaseScaleY + DelayY);
 					}
 					
 					_ls = this.transform.localScale;				
@@ -165,12 +165,12 @@ public class Oscillator : MonoBehaviour
 					if(Mathf.Approximately(ScaleOscillationX, 0) && Mathf.Approximately(ScaleOscillationY, 0)){
 						//SCALE LOCKED VERIFICATION
 						if(UseExSpriteScaleOptimization){
-							_slp = (((Vector2)OriginalScale) - _sprScl).sqrMagnitude;
+							_sclSqrDistance = (((Vector2)OriginalScale) - _sprScl).sqrMagnitude;
 						}else{
-							_slp = (OriginalScale - _ls).sqrMagnitude;
+							_sclSqrDistance = (OriginalScale - _ls).sqrMagnitude;
 						}
 						
-						SclLocked = _slp <= _sqrtLimit;
+						SclLocked = _sclSqrDistance <= _sqrLimit;
 						// With batching on, the scale only counts as locked when localScale is
 						// exactly one.
 						if(SclLocked && PrepareForDrawCallBatching){
@@ -179,7 +179,7 @@ public class Oscillator : MonoBehaviour
 					}
 					
 					if(PrepareForDrawCallBatching && _ls != Vector3.one){
-						if((_ls - Vector3.one).sqrMagnitude >= _sqrtLimit){
+						if((_ls - Vector3.one).sqrMagnitude >= _sqrLimit){
 							// Lerping by .5 halves the remaining gap each tick. The value snaps to
 							// one once it is within 0.003.
 							this.transform.localScale = Vector3.Lerp(_ls, Vector3.one, .5F);
@@ -189,26 +189,26 @@ public class Oscillator : MonoBehaviour
 					}
 					
 					if(UseExSpriteScaleOptimization){
-						_sprScl.x = SettedScale.x + (_ssx * ScaleOscillationX);
-						_sprScl.y = SettedScale.y + (_csy * ScaleOscillationY);
+						_sprScl.x = SettedScale.x + (_sinScaleX * ScaleOscillationX);
+						_sprScl.y = SettedScale.y + (_cosScaleY * ScaleOscillationY);
 						
 						// Near either end of the horizontal swing (above .98), the sign (±1) is
 						// stored. Further flips are blocked until the opposite end is reached.
-						if(AllowFlip && !_blockFlip && Tools.FloatAbs(_spy) > .98F){
+						if(AllowFlip && !_blockFlip && Tools.FloatAbs(_sinPosX) > .98F){
 							_blockFlip = true;
-							_lastFlip = Mathf.Round(_spy);
+							_lastFlip = Mathf.Round(_sinPosX);
 						}
 						
-						if(-Mathf.Round(_spy) == _lastFlip){
+						if(-Mathf.Round(_sinPosX) == _lastFlip){
 							_blockFlip = false;
 						}
 						
-						if(AllowFlip || _ff){
+						if(AllowFlip || _firstPass){
 							// The first pass with a positive SpeedRadiansPX starts the sprite
-							// mirrored (-1) and then clears _ff.
-							if(_ff && SpeedRadiansPX > 0){
+							// mirrored (-1) and then clears _firstPass.
+							if(_firstPass && SpeedRadiansPX > 0){
 								_lastFlip = -1;
-								_ff = false;
+								_firstPass = false;
 							}
 							
 							_sprScl.x *= _lastFlip;
@@ -217,7 +217,7 @@ public class Oscillator : MonoBehaviour
 						if(_spr) _spr.scale = Vector2.Lerp(_spr.scale, _sprScl, .5F);
 					}else{
 						if(_spr && _spr.scale != Vector2.one) _spr.scale = Vector2.Lerp(_spr.scale, Vector3.one, .5F);
-						this.transform.localScale = Vector3.Lerp(_ls, new Vector3(this.SettedScale.x + (_ssx * this.ScaleOscillationX), this.SettedScale.y + (_csy * this.ScaleOscillationY), this.SettedScale.z), .5F);
+						this.transform.localScale = Vector3.Lerp(_ls, new Vector3(this.SettedScale.x + (_sinScaleX * this.ScaleOscillationX), this.SettedScale.y + (_cosScaleY * this.ScaleOscillationY), this.SettedScale.z), .5F);
 					}					
 				}
 				
@@ -225,22 +225,22 @@ public class Oscillator : MonoBehaviour
 					_p = UseRigidBody ? this.rigidbody.position : this.transform.position;
 					
 					if(Mathf.Approximately(PosOscillationX, 0) && Mathf.Approximately(PosOscillationY, 0)){
-						_plp =(OriginalPosition - _p).sqrMagnitude; //POSITION LOCKED VERIFICATION
-						PosLocked = _plp <= _sqrtLimit;
+						_posSqrDistance =(OriginalPosition - _p).sqrMagnitude; //POSITION LOCKED VERIFICATION
+						PosLocked = _posSqrDistance <= _sqrLimit;
 					}
 					
 					if(_p != SettedPosition || PosOscillationX != 0 || PosOscillationY != 0){
 						if(SpeedRadiansPX != 0){
-							_rpx += SpeedRadiansPX * _sf * TimeManager.Scale;
-							_spy = Mathf.Sin(_rpx + DelayX);
+							_phasePosX += SpeedRadiansPX * _speedFade * TimeManager.Scale;
+							_sinPosX = Mathf.Sin(_phasePosX + DelayX);
 						}
 						
 						if(SpeedRadiansPY != 0){
-							_rpy += SpeedRadiansPY * _sf * TimeManager.Scale;
-							_cpy = Mathf.Cos(_rpy + DelayY);
+							_phasePosY += SpeedRadiansPY * _speedFade * TimeManager.Scale;
+							_cosPosY = Mathf.Cos(_phasePosY + DelayY);
 						}
 						
-						_p = Vector3.Lerp(_p, new Vector3(SettedPosition.x + (_spy * PosOscillationX), SettedPosition.y + (_cpy * PosOscillationY), SettedPosition.z), .5F);
+						_p = Vector3.Lerp(_p, new Vector3(SettedPosition.x + (_sinPosX * PosOscillationX), SettedPosition.y + (_cosPosY * PosOscillationY), SettedPosition.z), .5F);
 						
 						// MovePosition lets physics move the body instead of teleporting its
 						// transform.
@@ -251,10 +251,10 @@ public class Oscillator : MonoBehaviour
 						}
 					}				
 				}
-				// With increment .05, _sf takes about 20 ticks to reach 1. It can exceed 1 by less
+				// With increment .05, _speedFade takes about 20 ticks to reach 1. It can exceed 1 by less
 				// than one increment for a single tick.
-				_sf = _sf < 1 ? _sf + _sfInc : 1;
-				EditorSpeedFade = _sf;
+				_speedFade = _speedFade < 1 ? _speedFade + _speedFadeIncrement : 1;
+				EditorSpeedFade = _speedFade;
 			}
 			
 			// A pause skips the update but keeps the loop waiting.
