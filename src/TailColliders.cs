@@ -11,31 +11,31 @@ public class TailColliders : MonoBehaviour {
 	public bool AllowAddColliders = true;
 	public float Precision = 10f;
 
-	private int lgt = Monkey.INKAMOUNT;
+	private int poolSize = Monkey.INKAMOUNT;
 	private Vector3 frstPos;
 	private Vector3 scndPos;
-	private float sqrd;
-	private float d;
+	private float sqrDistance;
+	private float distance;
 	private float dy;
 	private float dx;
 	private float az;
 	private Quaternion angle;
 	private GameObject tgo;
-	private BoxCollider tbc;
-	private Vector3 _lcp = Vector3.zero;
+	private BoxCollider boxCollider;
+	private Vector3 _carriedStartPos = Vector3.zero;
 	
 	private GameObject[] pool;
 	
-	private float _sqrP;
-	private int _lpi;
+	private float _sqrPrecision;
+	private int _usedCount;
 
 	private void Start () {
-		_sqrP = Precision * Precision;
-		pool = new GameObject[lgt];
+		_sqrPrecision = Precision * Precision;
+		pool = new GameObject[poolSize];
 	}
 
 	public void DisableCollider( int i ) {
-		if( i < 0 || i >= lgt ) {
+		if( i < 0 || i >= poolSize ) {
 			return;
 		}
 
@@ -44,8 +44,8 @@ public class TailColliders : MonoBehaviour {
 		}
 	}
 
-	public void AddColliders( Vector3[] c , int ci ) {
-		if( ci >= lgt ) {
+	public void AddColliders( Vector3[] nodes , int ci ) {
+		if( ci >= poolSize ) {
 			return;
 		}
 
@@ -55,26 +55,26 @@ public class TailColliders : MonoBehaviour {
 
 		// A zero point marks a missing end, so nothing is added. A point truly at the origin is
 		// skipped for the same reason.
-		if( c[0] == Vector3.zero || c[1] == Vector3.zero ) {
+		if( nodes[0] == Vector3.zero || nodes[1] == Vector3.zero ) {
 			return;
 		}
 
-		frstPos = _lcp != Vector3.zero ? _lcp : c[0];
-		scndPos = c[1];
+		frstPos = _carriedStartPos != Vector3.zero ? _carriedStartPos : nodes[0];
+		scndPos = nodes[1];
 		frstPos.z = scndPos.z = 0;
 		
-		sqrd = ( frstPos - scndPos ).sqrMagnitude;
+		sqrDistance = ( frstPos - scndPos ).sqrMagnitude;
 		
 		// Segments shorter than Precision are not added. The start point is carried forward until
 		// the gap reaches it; for example, Precision 10 means 100 squared units.
-		if( sqrd < _sqrP ) {
-			_lcp = frstPos;
+		if( sqrDistance < _sqrPrecision ) {
+			_carriedStartPos = frstPos;
 			return;
 		}
 
-		_lcp = Vector3.zero;
+		_carriedStartPos = Vector3.zero;
 
-		d = Mathf.Sqrt( sqrd );
+		distance = Mathf.Sqrt( sqrDistance );
 		dy = frstPos.y - scndPos.y;
 		dx = frstPos.x - scndPos.x;
 		
@@ -91,27 +91,27 @@ public class TailColliders : MonoBehaviour {
 		pool[ci].transform.rotation = angle;
 		pool[ci].layer = Global.TAILS_COLLIDERS_LAYER;
 		
-		tbc = pool[ci].collider as BoxCollider;
-		tbc.size = new Vector3( d, 15f, 15f );
+		boxCollider = pool[ci].collider as BoxCollider;
+		boxCollider.size = new Vector3( distance, 15f, 15f );
 		// The box stretches back from the first point toward the second, along the rotated
 		// negative x axis.
-		tbc.center = new Vector3( -d*0.5f, 0f, 0f );
+		boxCollider.center = new Vector3( -distance*0.5f, 0f, 0f );
 		
-		tbc.enabled = true;
+		boxCollider.enabled = true;
 
-		_lpi = ci + 1;
+		_usedCount = ci + 1;
 		
 	}
 
 	public void Reset() {
-		_lcp = Vector3.zero;
-		// _lpi is one past the last used index, so every collider used so far is disabled.
-		for( int i = 0; i < _lpi; i++ ) {
+		_carriedStartPos = Vector3.zero;
+		// _usedCount is one past the last used index, so every collider used so far is disabled.
+		for( int i = 0; i < _usedCount; i++ ) {
 			if( pool[i] != null ) {
 				pool[i].collider.enabled = false;
 			}
 		}
-		_lpi = 0;
+		_usedCount = 0;
 	}
 
 }
