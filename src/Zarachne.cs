@@ -33,15 +33,15 @@ public class Zarachne : AbstractNeutralItem {
     public float StartingExplosionRadiusPercent = 0.2f;
     public ForceMode ExplosionForceMode = ForceMode.Impulse;
 
-    private float _angRad, _av, _angOsc;
-    private Vector3 _sr;
+    private float _angRad, _sweepAngle, _angOsc;
+    private Vector3 _localEuler;
     private float _angle;
 
-    private Vector3 _rp;
-    private Vector3 _rd;
-    private Vector3 _ro;
-    private Ray _r;
-    private RaycastHit[] _rh;
+    private Vector3 _rayEnd;
+    private Vector3 _rayDirection;
+    private Vector3 _rayOrigin;
+    private Ray _ray;
+    private RaycastHit[] _hits;
     private int _i;
     private int _hitsAmount;
 
@@ -55,16 +55,16 @@ public class Zarachne : AbstractNeutralItem {
     private bool _willDie;
     private bool _onPauseBlock;
 
-    private float _saap;
+    private float _stopAreaFraction;
 
-    private float _roy = 83f;
+    private float _rayOriginDistance = 83f;
     private float _CorrectSensorLength;
 
     private float _maxEyeMovementX = -5f;
     private float _maxEyeMovementY = 2f;
     private Vector3 _eyePos = Vector3.zero;
 
-    private Color _c;
+    private Color _color;
 
     private bool _stoppingAnimBlock = true;
 
@@ -72,7 +72,7 @@ public class Zarachne : AbstractNeutralItem {
         _paintLooping = transform.GetComponentInChildren<exSpriteAnimation>();
         _spiderLooping = transform.GetComponentInChildren<Animation>();
         _eyePos = eye.transform.localPosition;
-        _ro = new Vector3(0, _roy, 0);
+        _rayOrigin = new Vector3(0, _rayOriginDistance, 0);
         if (Global.LOW_PERFORMANCE) {
             web.GetComponent<Oscillator>().StopOscillator();
         }
@@ -94,7 +94,7 @@ public class Zarachne : AbstractNeutralItem {
         paint.renderCamera = Global.OrthographicCamera;
         var c = Colors.Instance.GetAllMonkeyColors()[itemData.ColorId];
         paint.color = c;
-        _c = c;
+        _color = c;
 
         SensorSpeed = itemData.SpiderSensorSpeed;
         SensorAngleVariation = itemData.SpiderSensorAngleVariation;
@@ -104,7 +104,7 @@ public class Zarachne : AbstractNeutralItem {
 
         StopAreaAngle = itemData.SpiderStopAreaAngle;
         // Fraction of a full turn; LateUpdate recomputes it each frame from StopAreaAngle.
-        _saap = StopAreaAngle / 360f;
+        _stopAreaFraction = StopAreaAngle / 360f;
 
         base.Init(itemData);
 
@@ -120,7 +120,7 @@ public class Zarachne : AbstractNeutralItem {
         ExplosionForce *= Data.Scl.x;
 
         // Set correct looping distance
-        _roy *= Data.Scl.x;
+        _rayOriginDistance *= Data.Scl.x;
 
         // Set animations
         _spiderLooping.wrapMode = WrapMode.Loop;
@@ -139,11 +139,11 @@ public class Zarachne : AbstractNeutralItem {
         Osc.StopOscillator();
         Global.SoundFxAudioManager.StopAudio("SpiderLoop");
 
-        var tto = new TweenParms();
+        var tweenParams = new TweenParms();
         // The shrink starts after a 0.6 s delay and lasts 0.5 s; smoke fires at its start and the
         // repaint at its end.
-        tto.Prop("localScale", new Vector3(0f, 0f, 0f)).Delay(0.6f).Ease(EaseType.EaseInBack).OnStart(OnReactionStart).OnComplete(OnReactionComplete);
-        HOTween.To(gameObject.transform, 0.5f, tto);
+        tweenParams.Prop("localScale", new Vector3(0f, 0f, 0f)).Delay(0.6f).Ease(EaseType.EaseInBack).OnStart(OnReactionStart).OnComplete(OnReactionComplete);
+        HOTween.To(gameObject.transform, 0.5f, tweenParams);
 
         // Set before the dying animation, so LateUpdate stops sweeping at once.
         _willDie = true;
@@ -199,20 +199,20 @@ public class Zarachne : AbstractNeutralItem {
             _onPauseBlock = false;
             Global.SoundFxAudioManager.FadeVolume("SpiderLoop", _stoppingAnimBlock ? 0f : 0.3f, 0.05f, false);
         }
-        _sr = transform.localRotation.eulerAngles;
-        web.transform.localEulerAngles = -_sr;
+        _localEuler = transform.localRotation.eulerAngles;
+        web.transform.localEulerAngles = -_localEuler;
         if (!Data.IsReady) return;
         // Degrees to radians of the flipped z rotation; the +180 points the loop origin away from
         // the body, so a z of 0 gives an angle of pi.
-        _angle = 0.017453292f * (-_sr.z + 180);
-        // Ray origin sits _roy units from the spider along that angle; at z 0 with _roy 83 it is
-        // 83 units below the local position.
-        _ro = new Vector3(transform.localPosition.x + Mathf.Sin(_angle) * _roy, transform.localPosition.y + Mathf.Cos(_angle) * _roy, 0);
+        _angle = 0.017453292f * (-_localEuler.z + 180);
+        // Ray origin sits _rayOriginDistance units from the spider along that angle; at z 0 with
+        // _rayOriginDistance 83 it is 83 units below the local position.
+        _rayOrigin = new Vector3(transform.localPosition.x + Mathf.Sin(_angle) * _rayOriginDistance, transform.localPosition.y + Mathf.Cos(_angle) * _rayOriginDistance, 0);
         _angOsc = Mathf.Cos(_angRad);
-        _saap = StopAreaAngle / 360f;
-        // Stop zone: with StopAreaAngle 15, _saap is about 0.042, so the spider waits whenever the
-        // absolute rotation oscillation is above roughly 0.958.
-        if ((1 - Tools.FloatAbs(Osc.RotOscillation)) < _saap) {
+        _stopAreaFraction = StopAreaAngle / 360f;
+        // Stop zone: with StopAreaAngle 15, _stopAreaFraction is about 0.042, so the spider waits
+        // whenever the absolute rotation oscillation is above roughly 0.958.
+        if ((1 - Tools.FloatAbs(Osc.RotOscillation)) < _stopAreaFraction) {
             // The block flag makes each switch run once per change of state, not on every frame.
             if (!_stoppingAnimBlock) {
                 _stoppingAnimBlock = true;
@@ -233,19 +233,19 @@ public class Zarachne : AbstractNeutralItem {
 
         // Sweep angle swings by up to SensorAngleVariation degrees either side of _angle,
         // following cos(_angRad).
-        _av = _angle + (_angOsc * (0.017453292f * SensorAngleVariation));
-        _rp = new Vector3(_ro.x + Mathf.Sin(_av) * SensorLength, _ro.y + Mathf.Cos(_av) * SensorLength, _ro.z);
-        _rd = _rp - _ro;
-        _rd.Normalize();
-        _r = new Ray(_ro, _rd);
+        _sweepAngle = _angle + (_angOsc * (0.017453292f * SensorAngleVariation));
+        _rayEnd = new Vector3(_rayOrigin.x + Mathf.Sin(_sweepAngle) * SensorLength, _rayOrigin.y + Mathf.Cos(_sweepAngle) * SensorLength, _rayOrigin.z);
+        _rayDirection = _rayEnd - _rayOrigin;
+        _rayDirection.Normalize();
+        _ray = new Ray(_rayOrigin, _rayDirection);
 
         // The layer masks are ORed together, so one cast covers items, tail colliders and
         // projectiles.
-        _rh = Physics.RaycastAll(_r, SensorLength, 1 << Global.ITEMS_LAYER | 1 << Global.TAILS_COLLIDERS_LAYER | 1 << Global.PROJECTILES_LAYER);
-        _i = 0; _hitsAmount = _rh.Length;
+        _hits = Physics.RaycastAll(_ray, SensorLength, 1 << Global.ITEMS_LAYER | 1 << Global.TAILS_COLLIDERS_LAYER | 1 << Global.PROJECTILES_LAYER);
+        _i = 0; _hitsAmount = _hits.Length;
         while (_i < _hitsAmount) {
 
-            RaycastHit hit = _rh[_i];
+            RaycastHit hit = _hits[_i];
             if (hit.collider.CompareTag(ItemTypes.GOODITEMTAG)) {
                 var aux = hit.collider.gameObject.GetComponent<Nut>();
                 if (aux) aux.Paint(_itemData.ColorId, true, 4.5f);
@@ -271,7 +271,7 @@ public class Zarachne : AbstractNeutralItem {
         eye.transform.localPosition = new Vector3(_eyePos.x + _maxEyeMovementX * _angOsc, _eyePos.y + (_maxEyeMovementY * Tools.FloatAbs(_angOsc)), _eyePos.z);
 
         if (DEBUG) {
-            Debug.DrawLine(_ro, _rp, Color.red);
+            Debug.DrawLine(_rayOrigin, _rayEnd, Color.red);
         }
 
         // Sweep phase advances with the game time scale, so a scale of zero freezes it.
@@ -284,10 +284,10 @@ public class Zarachne : AbstractNeutralItem {
         newPos.z -= 50f;
         var exp = Instantiate(explosionPrefab) as GameObject;
         var sp = exp.GetComponent<exSprite>();
-        var a = exp.GetComponent<exSpriteAnimation>();
+        var spriteAnimation = exp.GetComponent<exSpriteAnimation>();
         sp.renderCamera = Global.OrthographicCamera;
-        sp.color = _c;
-        a.PlayDefault();
+        sp.color = _color;
+        spriteAnimation.PlayDefault();
         exp.transform.parent = transform.parent;
         exp.transform.localPosition = newPos;
         exp.transform.localRotation = transform.localRotation;
@@ -297,14 +297,14 @@ public class Zarachne : AbstractNeutralItem {
         // the first step, not at 0.
         var angle = 360f / PoisonSmokeAmount;
         for (var i = 0; i < PoisonSmokeAmount; i++) {
-            var ab = 0.017453292f * (angle * (i + 1));
+            var radians = 0.017453292f * (angle * (i + 1));
             // Puffs start at 20% of the explosion radius, then are pushed out by a randomly scaled
             // explosion force.
-            var xx = gameObject.transform.position.x + Mathf.Cos(ab) * ExplosionRadius * StartingExplosionRadiusPercent;
-            var yy = gameObject.transform.position.y + Mathf.Sin(ab) * ExplosionRadius * StartingExplosionRadiusPercent;
+            var xx = gameObject.transform.position.x + Mathf.Cos(radians) * ExplosionRadius * StartingExplosionRadiusPercent;
+            var yy = gameObject.transform.position.y + Mathf.Sin(radians) * ExplosionRadius * StartingExplosionRadiusPercent;
             var pos = new Vector3(xx, yy, gameObject.transform.position.z - 50f);
-            var smk = (Instantiate(smokePrefab, pos, Quaternion.Euler(new Vector3(0f, 0f, (ab * 57.29578f))))) as GameObject;
-            smk.GetComponent<ZarachnePaintSmoke>().Setup(_c);
+            var smk = (Instantiate(smokePrefab, pos, Quaternion.Euler(new Vector3(0f, 0f, (radians * 57.29578f))))) as GameObject;
+            smk.GetComponent<ZarachnePaintSmoke>().Setup(_color);
             smk.name = gameObject.name + "PaintSmoke" + i.ToString();
             smk.rigidbody.AddExplosionForce(ExplosionForce * UnityEngine.Random.Range(0.1f, 1.3f), gameObject.transform.position, ExplosionRadius, UpwardsModifier, ExplosionForceMode);
         }
