@@ -204,7 +204,7 @@ public class Zarachne : AbstractNeutralItem {
         if (!Data.IsReady) return;
         // Degrees to radians of the flipped z rotation; the +180 points the loop origin away from
         // the body, so a z of 0 gives an angle of pi.
-        _angle = 0.017453292f * (-_localEuler.z + 180);
+        _angle = Mathf.Deg2Rad * (-_localEuler.z + 180);
         // Ray origin sits _rayOriginDistance units from the spider along that angle; at z 0 with
         // _rayOriginDistance 83 it is 83 units below the local position.
         _rayOrigin = new Vector3(transform.localPosition.x + Mathf.Sin(_angle) * _rayOriginDistance, transform.localPosition.y + Mathf.Cos(_angle) * _rayOriginDistance, 0);
@@ -233,7 +233,7 @@ public class Zarachne : AbstractNeutralItem {
 
         // Sweep angle swings by up to SensorAngleVariation degrees either side of _angle,
         // following cos(_angRad).
-        _sweepAngle = _angle + (_angOsc * (0.017453292f * SensorAngleVariation));
+        _sweepAngle = _angle + (_angOsc * (Mathf.Deg2Rad * SensorAngleVariation));
         _rayEnd = new Vector3(_rayOrigin.x + Mathf.Sin(_sweepAngle) * SensorLength, _rayOrigin.y + Mathf.Cos(_sweepAngle) * SensorLength, _rayOrigin.z);
         _rayDirection = _rayEnd - _rayOrigin;
         _rayDirection.Normalize();
@@ -297,7 +297,7 @@ public class Zarachne : AbstractNeutralItem {
         // the first step, not at 0.
         var angle = 360f / PoisonSmokeAmount;
         for (var i = 0; i < PoisonSmokeAmount; i++) {
-            var radians = 0.017453292f * (angle * (i + 1));
+            var radians = Mathf.Deg2Rad * (angle * (i + 1));
             // Puffs start at 20% of the explosion radius, then are pushed out by a randomly scaled
             // explosion force.
             var xx = gameObject.transform.position.x + Mathf.Cos(radians) * ExplosionRadius * StartingExplosionRadiusPercent;
