@@ -14,11 +14,11 @@ public class NutParticle : MonoBehaviour
     public exAtlas nutParticlesAtlas;
 	
     private exSprite _spr;
-    private Vector3 _sp;
+    private Vector3 _startPos;
     private Vector3 _p;
     private Vector3 _r;
-    private Vector3 _pv;
-    private Vector3 _rv;
+    private Vector3 _posVelocity;
+    private Vector3 _rotVelocity;
 	
 	private bool _destroy = false;
     
@@ -53,10 +53,10 @@ public class NutParticle : MonoBehaviour
         transform.localEulerAngles = new Vector3(0, 0, UnityEngine.Random.Range (0f, 360f));
         
         //keep starting position
-        _sp = transform.localPosition;
+        _startPos = transform.localPosition;
         
         //save current position and rotation
-        _p = _sp;
+        _p = _startPos;
         // The rotation is kept as accumulated Euler angles and written out each frame, never read
         // back.
         _r = transform.localRotation.eulerAngles;
@@ -77,31 +77,31 @@ public class NutParticle : MonoBehaviour
             }else{
                 
                 //stop it
-                _pv = Vector3.zero;
-                _rv = Vector3.zero;
+                _posVelocity = Vector3.zero;
+                _rotVelocity = Vector3.zero;
                 
                 //notify the generator that a particle reached the end
                 transform.parent.GetComponent<NutGenerator>().LimitAchieved = true;
                 
                 //if destroy is not set, set new x and rotation values
-                _sp.x = UnityEngine.Random.Range(-30f,30f);
-                transform.localPosition = _sp;
+                _startPos.x = UnityEngine.Random.Range(-30f,30f);
+                transform.localPosition = _startPos;
                 
                 // set its local rotation to perform an intro animation
                 transform.localEulerAngles = new Vector3(0, 0, UnityEngine.Random.Range (0f, 360f));
                 
                 //save current position and rotation
-                _p = _sp;
+                _p = _startPos;
                 _r = transform.localRotation.eulerAngles;
                 return;
             }
         }
         
         //accelerate position and rotation
-        _pv += PosSpeed;
-        _p += _pv;
-        _rv += RotSpeed;
-        _r += _rv;
+        _posVelocity += PosSpeed;
+        _p += _posVelocity;
+        _rotVelocity += RotSpeed;
+        _r += _rotVelocity;
 
         transform.localPosition = _p;
         transform.localEulerAngles = _r;
