@@ -27,7 +27,7 @@ public class TailInputData : MonoBehaviour {
 
 	private int _colorId;
 	private float _tailAngle;
-	private Vector3 _zwp;
+	private Vector3 _zeroWorldPos;
 	private Camera _cam;
 	private TailSpeedData _tailSpeedData = new TailSpeedData();
 
@@ -42,7 +42,7 @@ public class TailInputData : MonoBehaviour {
 	/// </summary>
 	public Vector3 ZeroWorldPosition {
 		get {
-			return _zwp;
+			return _zeroWorldPos;
 		}
 	}
 
@@ -57,7 +57,7 @@ public class TailInputData : MonoBehaviour {
 
 	public void Init(int colorId, Vector3 position) {
 		_colorId = colorId;
-		_zwp = position;
+		_zeroWorldPos = position;
 		_tailAngle = Mathf.Atan2(position.y, position.x);
 		_cam = Global.OrthographicCamera;
 	}
@@ -82,7 +82,7 @@ public class TailInputData : MonoBehaviour {
 		Stopped = !Moving;
 
 		if (Moving) {
-			Vector3 position = new Vector3(rough.x, rough.y, _zwp.z);
+			Vector3 position = new Vector3(rough.x, rough.y, _zeroWorldPos.z);
 
 			// The first tail of a mix stops following the touch, so it draws no length of its own.
 			if (nodeIndex > 0 && !primaryTailIsMixed) {
