@@ -12,7 +12,7 @@ public class NutGenerator : MonoBehaviour
     public Vector3 PositionSpeed = new Vector3(0, -0.5f, 0);
     public Vector3 RotationSpeed = new Vector3(0, 0, 0.5f);
 	
-    private int _c = 0;
+    private int _spawnedCount = 0;
     private exAtlas _a;
     private bool _running = false;
     private bool _limitAchieved = false;
@@ -49,7 +49,7 @@ public class NutGenerator : MonoBehaviour
         
         _limitAchieved = false;
         _running = true;
-        _c = 0;
+        _spawnedCount = 0;
 
         // Stopping by name first means two spawn loops never run at once; the string form only
         // stops coroutines started by name.
@@ -85,7 +85,7 @@ public class NutGenerator : MonoBehaviour
         // Removes nuts at once and resets the count, unlike StopGenerator without clearing.
         Tools.DestroyItemsIn(particlesObjects);
         // StartGenerator resets the count too, so each start spawns Amount nuts again.
-        _c = 0;
+        _spawnedCount = 0;
     }
     
     IEnumerator GenerateNuts ()
@@ -102,10 +102,10 @@ public class NutGenerator : MonoBehaviour
             
             //set as child of this object
             png.transform.parent = transform;
-            _c++;
+            _spawnedCount++;
             
             //check limits
-            _running = _c < Amount;
+            _running = _spawnedCount < Amount;
             yield return null;
         }
         
