@@ -18,7 +18,7 @@ public class Rope : MonoBehaviour
     /// </summary>
     void Awake(){
 		// A temporary copy placed far away is only used to measure the height, then destroyed.
-		GameObject t = (GameObject)(Instantiate(SegmentPrefab, new Vector3(10000, 10000, 0), Quaternion.identity) as GameObject);
+		GameObject t = Instantiate(SegmentPrefab, new Vector3(10000, 10000, 0), Quaternion.identity) as GameObject;
         _segmentHeight = t.renderer.bounds.size.y;
         UnityEngine.Object.Destroy(t);
 		
@@ -32,7 +32,7 @@ public class Rope : MonoBehaviour
         }
 		
         for(int i = Amount; i >= 0; i--){
-			GameObject go = (GameObject)(Instantiate(SegmentPrefab, _pos, Quaternion.identity) as GameObject);
+			GameObject go = Instantiate(SegmentPrefab, _pos, Quaternion.identity) as GameObject;
 			
 			if(go.rigidbody == null) go.AddComponent<Rigidbody>();
 			
