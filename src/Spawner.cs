@@ -31,11 +31,11 @@ public class Spawner : MonoBehaviour {
 	public GameObject SpawnByIndex(int index, Vector3 position, Quaternion rotation, Transform container = null ){
 		// Index must lie within Prefabs; a null or destroyed container leaves the object
 		// unparented.
-		var Instance = Instantiate( Prefabs[index] as GameObject, position, rotation ) as GameObject;
+		var spawned = Instantiate( Prefabs[index], position, rotation ) as GameObject;
 		if( container ){
-			Instance.transform.parent = container;
+			spawned.transform.parent = container;
 		}
-		return Instance;
+		return spawned;
 	}
 
 	public GameObject SpawnByName( string name ){
