@@ -25,7 +25,7 @@ public class TailSpeedData {
 	/// The tail reached a fruit at from after the one it caught at to.
 	/// </summary>
 	public void UpdateTailSpeed(Vector3 from, Vector3 to) {
-		_speed = Vector2.Distance((Vector2)from, (Vector2)to) / (float)(_counter + 1);
+		_speed = Vector2.Distance((Vector2)from, (Vector2)to) / (_counter + 1);
 		AverageTailSpeed.SetAverage(_speed);
 		_hasThrust = true;
 	}
