@@ -18,9 +18,9 @@ public class Rope : MonoBehaviour
     /// </summary>
     void Awake(){
 		// A temporary copy placed far away is only used to measure the height, then destroyed.
-		GameObject t = Instantiate(SegmentPrefab, new Vector3(10000, 10000, 0), Quaternion.identity) as GameObject;
-        _segmentHeight = t.renderer.bounds.size.y;
-        UnityEngine.Object.Destroy(t);
+		GameObject probe = Instantiate(SegmentPrefab, new Vector3(10000, 10000, 0), Quaternion.identity) as GameObject;
+        _segmentHeight = probe.renderer.bounds.size.y;
+        UnityEngine.Object.Destroy(probe);
 		
         _constraintsAmount = Constraints.Length;
         _pos = this.transform.position;
