@@ -95,13 +95,13 @@ public class NutGenerator : MonoBehaviour
             // A random gap between spawns, e.g. 0.1 to 0.4 s with the defaults.
             yield return new WaitForSeconds(Random.Range(MinDelay,MaxDelay));
             
-            GameObject png = Instantiate(prefab) as GameObject;
-            NutParticle ps = png.GetComponent<NutParticle>();
+            GameObject nutObject = Instantiate(prefab) as GameObject;
+            NutParticle ps = nutObject.GetComponent<NutParticle>();
             ps.RotSpeed = RotationSpeed;
             ps.PosSpeed = PositionSpeed;
             
             //set as child of this object
-            png.transform.parent = transform;
+            nutObject.transform.parent = transform;
             _spawnedCount++;
             
             //check limits
