@@ -15,8 +15,8 @@ public class NutParticle : MonoBehaviour
 	
     private exSprite _spr;
     private Vector3 _startPos;
-    private Vector3 _p;
-    private Vector3 _r;
+    private Vector3 _pos;
+    private Vector3 _rot;
     private Vector3 _posVelocity;
     private Vector3 _rotVelocity;
 	
@@ -56,10 +56,10 @@ public class NutParticle : MonoBehaviour
         _startPos = transform.localPosition;
         
         //save current position and rotation
-        _p = _startPos;
+        _pos = _startPos;
         // The rotation is kept as accumulated Euler angles and written out each frame, never read
         // back.
-        _r = transform.localRotation.eulerAngles;
+        _rot = transform.localRotation.eulerAngles;
     }
     
     // Update is called once per frame
@@ -91,19 +91,19 @@ public class NutParticle : MonoBehaviour
                 transform.localEulerAngles = new Vector3(0, 0, UnityEngine.Random.Range (0f, 360f));
                 
                 //save current position and rotation
-                _p = _startPos;
-                _r = transform.localRotation.eulerAngles;
+                _pos = _startPos;
+                _rot = transform.localRotation.eulerAngles;
                 return;
             }
         }
         
         //accelerate position and rotation
         _posVelocity += PosSpeed;
-        _p += _posVelocity;
+        _pos += _posVelocity;
         _rotVelocity += RotSpeed;
-        _r += _rotVelocity;
+        _rot += _rotVelocity;
 
-        transform.localPosition = _p;
-        transform.localEulerAngles = _r;
+        transform.localPosition = _pos;
+        transform.localEulerAngles = _rot;
     }
 }
