@@ -44,8 +44,8 @@ public class TailColliders : MonoBehaviour {
 		}
 	}
 
-	public void AddColliders( Vector3[] nodes , int ci ) {
-		if( ci >= poolSize ) {
+	public void AddColliders( Vector3[] nodes , int index ) {
+		if( index >= poolSize ) {
 			return;
 		}
 
@@ -81,17 +81,17 @@ public class TailColliders : MonoBehaviour {
 		az = Mathf.Atan2( dy, dx ) * Mathf.Rad2Deg;
 		angle = Quaternion.Euler( new Vector3( 0f, 0f, az ) );
 		
-		if( pool[ci] == null ) {
-			pool[ci] = Instantiate( TailColliderSegment ) as GameObject;
-			pool[ci].name =  transform.parent.name + "_TailCollider_" + ci;
-			pool[ci].transform.parent = transform;
+		if( pool[index] == null ) {
+			pool[index] = Instantiate( TailColliderSegment ) as GameObject;
+			pool[index].name =  transform.parent.name + "_TailCollider_" + index;
+			pool[index].transform.parent = transform;
 		}
 		
-		pool[ci].transform.position = frstPos;
-		pool[ci].transform.rotation = angle;
-		pool[ci].layer = Global.TAILS_COLLIDERS_LAYER;
+		pool[index].transform.position = frstPos;
+		pool[index].transform.rotation = angle;
+		pool[index].layer = Global.TAILS_COLLIDERS_LAYER;
 		
-		boxCollider = pool[ci].collider as BoxCollider;
+		boxCollider = pool[index].collider as BoxCollider;
 		boxCollider.size = new Vector3( distance, 15f, 15f );
 		// The box stretches back from the first point toward the second, along the rotated
 		// negative x axis.
@@ -99,7 +99,7 @@ public class TailColliders : MonoBehaviour {
 		
 		boxCollider.enabled = true;
 
-		_usedCount = ci + 1;
+		_usedCount = index + 1;
 		
 	}
 
